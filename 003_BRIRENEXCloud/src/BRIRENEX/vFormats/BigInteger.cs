@@ -1,0 +1,12 @@
+namespace BRIRENEX.vFormats
+{
+    internal enum BigInteger
+    {
+        ProcId,
+        SourceBundle,
+        IsNull,
+        Scanned,
+        ColorRange,
+        ClassMeta
+    }
+}

@@ -1,0 +1,8 @@
+namespace BRIRENEX.vFormats
+{
+    internal interface IvPropertiesOwner
+    {
+
+        vSerializer vProperties { get; set; }
+    }
+}

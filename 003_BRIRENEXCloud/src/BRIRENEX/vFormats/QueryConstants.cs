@@ -1,0 +1,11 @@
+namespace BRIRENEX.vFormats {
+	internal enum QueryConstants
+	{
+		Document,
+		GreenChannel,
+		Stamps,
+		ManagedMask,
+		PaddingPattern,
+		ReadType
+	}
+}

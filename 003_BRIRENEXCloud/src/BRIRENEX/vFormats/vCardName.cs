@@ -1,0 +1,60 @@
+using System;
+using BRIRENEX.Cloud;
+using BRIRENEX.Common;
+
+namespace BRIRENEX.vFormats
+{
+    public class vCardName : vTypeBase
+    {
+        private string NamesBuilder;
+        public string FirstName
+        {
+            get { return NamesBuilder; }
+            set { NamesBuilder = value; }
+        }
+        public string LastName { get; set; }
+        public string MiddleName { get; set; }
+        public string NamePrefix { get; set; }
+        public string NameSuffix { get; set; }
+
+        public override void Encode(vCalenderVersion version)
+        {
+            throw new NotImplementedException();
+        }
+
+        public override void Decode(vCalenderVersion version)
+        {
+            throw new NotImplementedException();
+        }
+
+        public override void Encode(vCardVersion version)
+        {
+            StringList slEncoding = new StringList();
+            slEncoding.Delimiter = ';';
+            slEncoding.Add(FirstName);
+            slEncoding.Add(LastName);
+            slEncoding.Add(MiddleName);
+            slEncoding.Add(NamePrefix);
+            slEncoding.Add(NameSuffix);
+            Value = slEncoding.CommaText;
+        }
+
+        public override void Decode(vCardVersion version)
+        {
+            StringList sl = new StringList();
+            sl.Delimiter = ';';
+            sl.CommaText = Value;
+            if (sl.Count > 0) { FirstName = sl[0]; }
+            if (sl.Count > 1) { LastName = sl[1]; }
+            if (sl.Count > 2) { MiddleName = sl[2]; }
+            if (sl.Count > 3) { NamePrefix = sl[3]; }
+            if (sl.Count > 4) { NameSuffix = sl[4]; }
+        }
+
+        public override vValueType ValueType
+        {
+            get { throw new NotImplementedException(); }
+        }
+
+    }
+}

@@ -1,0 +1,4 @@
+namespace BRIRENEX.vFormats
+{
+    public delegate object PropertyValueProvider(vTypeBase value, string propertyName);
+}

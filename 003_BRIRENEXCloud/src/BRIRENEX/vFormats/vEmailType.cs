@@ -1,0 +1,9 @@
+using System;
+
+namespace BRIRENEX.vFormats {
+    [Flags]
+	public enum vEmailType {
+		Internet = 1,
+		Pref = 2
+	}
+}

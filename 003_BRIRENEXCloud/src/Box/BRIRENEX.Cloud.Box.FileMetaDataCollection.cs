@@ -1,0 +1,7 @@
+using System.Diagnostics.CodeAnalysis;
+namespace BRIRENEX.Cloud.Box
+{
+    public class FileMetaDataCollection : BoxCollectionBase<FileMetaData>
+    {
+    }
+}

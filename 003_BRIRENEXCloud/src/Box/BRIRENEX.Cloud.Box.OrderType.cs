@@ -1,0 +1,16 @@
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.Serialization;
+
+namespace BRIRENEX.Cloud.Box
+{
+    public sealed class OrderType
+    {
+        #region Properties       
+        [DataMember(Name = "by")]
+        public string By { get; set; }
+
+        [DataMember(Name = "direction")]
+        public string Direction { get; set; }
+        #endregion
+    }
+}

@@ -1,0 +1,23 @@
+namespace BRIRENEX.Cloud.Dropbox
+{
+    using BRIRENEX.Cloud.Base;
+
+    public class DropboxFolderCollection : CloudStorageFolderCollection<DropboxFolder>
+
+    {
+        public DropboxFolderCollection(object parent)
+            : base(parent)
+        {
+        }
+
+        public override DropboxFolder Add(string referer)
+        {
+            DropboxFolder dropboxFolder = new DropboxFolder()
+            {
+                Referer = referer
+            };
+            this.Add(dropboxFolder);
+            return dropboxFolder;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Runtime.Serialization;
+
+using BRIRENEX.Cloud.Base;
+using BRIRENEX.Cloud.ProtocolProvider;
+
+namespace BRIRENEX.Cloud.Facebook
+{
+	[Serializable]
+	
+	[DataContract]
+	public class FriendList:FacebookItemBase
+
+	{
+		[DataMember(Name="id")]
+		public override string Id { get; set; }
+		[DataMember(Name="name")]
+		public string Name { get; set; }
+		[DataMember(Name="list_type")]
+		public string ListType { get; set; }
+		public ProfileBaseCollection Members{ get; set; }
+
+	}
+}

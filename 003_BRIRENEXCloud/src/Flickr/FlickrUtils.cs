@@ -1,0 +1,34 @@
+using System;
+
+using BRIRENEX.Cloud.Base;
+
+namespace BRIRENEX.Cloud.Flickr
+{
+    public interface IFlickrComponent 
+    {
+        object Parent { get; set; }
+        Flickr Flickr { get; }
+    }
+
+    public enum SafetyLevel
+    {
+        Safe = 1,
+        Moderate = 2,
+        Restricted = 3
+    }
+
+    public enum ContentType
+    {
+        Photo = 1,
+        Screenshot = 2,
+        Other = 3
+    }
+
+    [Flags()]
+    public enum Privacy
+    {
+        IsPublic = 0x1,
+        IsFamily = 0x2,
+        IsFriend = 0x4
+    }
+}

@@ -1,0 +1,32 @@
+using BRIRENEX.Cloud.Base;
+
+namespace BRIRENEX.Cloud.GoogleCalendar
+{
+    public interface IGoogleCalendarComponent 
+    {
+        object Parent { get; set; }
+        GoogleCalendar GoogleCalendar { get; }
+    }
+
+    public enum ResponseStatus
+    {
+        NeedsAction,
+        Declined,
+        Tentative,
+        Accepted
+    }
+
+    public enum Status
+    {
+        Confirmed,
+        Tentative,
+        Cancelled
+    }
+
+    public enum Visibility
+    {
+        Default = 0,
+        Public = 1,
+        Private = 2
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Runtime.Serialization;
+using BRIRENEX.Common;
+
+namespace BRIRENEX.Cloud.GoogleCalendar
+{
+    [Serializable]
+    [DataContract]
+    public class StartEndTime
+    {
+        [DataMember(Name = "dateTime")]
+        protected string _dateTime
+        {
+            get;
+            set;
+        }
+
+        [DataMember(Name = "date")]
+        protected string _date
+        {
+            get;
+            set;
+        }
+
+        public DateTime DateTime
+        {
+            get
+            {
+                if (IsAllDay)
+                {
+                    return BRIRENEXBase.WLToDate(_date);
+                }
+                return BRIRENEXBase.WLToDateTime(_dateTime);
+            }
+            set
+            {
+                if (IsAllDay)
+                {
+                    _date = BRIRENEXBase.DateToWL(value);
+                    _dateTime = null;
+                }
+                else
+                {
+                    _date = null;
+                    _dateTime = BRIRENEXBase.DateTimeToWL(value);
+                }
+            }
+        }
+
+        public bool IsAllDay
+        {
+            get
+            {
+                if (string.IsNullOrEmpty(_date))
+                {
+                    return false;
+                }
+                return true;
+            }
+            set
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using BRIRENEX.Cloud.Base;
+
+namespace BRIRENEX.Cloud.GoogleDrive {
+	internal interface IGoogleDriveComponent : ICloudComponent {
+		GoogleDrive GoogleDrive { get; }
+	}
+}

@@ -1,0 +1,10 @@
+using System.Runtime.Serialization;
+using BRIRENEX.Cloud.Base.JSONObjects;
+
+namespace BRIRENEX.Cloud.LinkedIn
+{
+    [CollectionDataContract]
+    public class CodeNNameCollection : LinkedinCollectionBase<CodeNName>
+    {
+    }
+}

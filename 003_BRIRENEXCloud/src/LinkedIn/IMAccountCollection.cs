@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+using BRIRENEX.Cloud.Base.JSONObjects;
+
+namespace BRIRENEX.Cloud.LinkedIn
+{
+    [CollectionDataContract]
+    public class IMAccountCollection : LinkedinCollectionBase<IMAccount>
+    {
+
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using BRIRENEX.Cloud.Base;
+using BRIRENEX.Cloud.Base.JSONObjects;
+using System.Runtime.Serialization;
+
+namespace BRIRENEX.Cloud.LinkedIn
+{
+    [Serializable]
+    [DataContract]
+    public class Inventor : IdBase
+    {
+        [DataMember(Name = "person")]
+        public String Profile
+        {
+            get;
+            set;
+        }
+    }
+
+    [CollectionDataContract]
+    public class InventorCollection : LinkedinCollectionBase<IdBase>
+    {
+    }
+}

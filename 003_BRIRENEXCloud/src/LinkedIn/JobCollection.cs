@@ -1,0 +1,6 @@
+namespace BRIRENEX.Cloud.LinkedIn
+{
+    public class JobCollection : LinkedInCursroredCollection<Job>
+    {
+    }
+}

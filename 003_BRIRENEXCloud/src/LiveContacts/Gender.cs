@@ -1,0 +1,7 @@
+namespace BRIRENEX.Cloud.LiveContacts {
+	public enum Gender {
+		NotSpecified,
+		Female,
+		Male
+	}
+}

@@ -1,0 +1,3 @@
+namespace BRIRENEX.Cloud.MyCloudData.MetaData {
+    public enum TypedFieldTypes { Radiobutton, CheckBox, ComboBox }
+}

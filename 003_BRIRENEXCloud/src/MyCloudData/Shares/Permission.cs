@@ -1,0 +1,3 @@
+namespace BRIRENEX.Cloud.MyCloudData.Shares {
+    public enum Permission { Create, Read, Update, Delete }
+}

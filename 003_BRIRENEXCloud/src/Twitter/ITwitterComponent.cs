@@ -1,0 +1,7 @@
+using BRIRENEX.Cloud.Base;
+
+namespace BRIRENEX.Cloud.Twitter {
+	public interface ITwitterComponent : ICloudComponent {
+		Twitter Twitter {get; }
+	}
+}
