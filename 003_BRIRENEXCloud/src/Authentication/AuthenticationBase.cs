@@ -30,6 +30,76 @@ namespace BRIRENEX.Cloud.Authentication
         bool Opening {get;}
     }
 
+    /// <summary>
+    /// Signs the requests of the component that owns it in.
+    /// </summary>
+    public class AuthenticationBase : IAuthenticator
+    {
+        private readonly CloudBase _owner;
+
+        public AuthenticationBase(CloudBase owner)
+        {
+            _owner = owner;
+        }
+
+        protected CloudBase Owner
+        {
+            get { return _owner; }
+        }
+
+        public event OAuthHandlerEvent BeforeGetAuthTokens;
+
+        public string Username { get; set; }
+        public string Password { get; set; }
+        public bool Loaded { get; protected set; }
+        public virtual bool AsyncAuthentication
+        {
+            get { return false; }
+        }
+
+        public virtual bool UsingTokens
+        {
+            get { return false; }
+        }
+
+        protected bool OnBeforeGetAuthTokens(string url)
+        {
+            bool handled = false;
+            if (BeforeGetAuthTokens != null)
+                BeforeGetAuthTokens(this, url, ref handled);
+            return handled;
+        }
+
+        public virtual bool Logon()
+        {
+            Loaded = true;
+            return ((IAuthorizable)_owner).DoLogin();
+        }
+
+        public virtual bool Logout()
+        {
+            Loaded = false;
+            return ((IAuthorizable)_owner).DoLogout();
+        }
+
+        public virtual void Cleanup()
+        {
+        }
+
+        public virtual bool CheckForAuthentication()
+        {
+            return true;
+        }
+
+        public virtual void LoadSettings()
+        {
+        }
+
+        public virtual void RequestAuthentication(String method, ref String url, ref Stream requestStream, Stream responseContent, HttpRequestInfo requestInfo)
+        {
+        }
+    }
+
     class WriteResult   // Value to sort by.
     {
         private string _FilePath;

@@ -32,7 +32,8 @@ namespace BRIRENEX.Cloud.Base
             }
             catch (Exception ex)
             {
-                if (ex is WebException && ((WebException)ex).Response is HttpWebResponse && ((HttpWebResponse)((WebException)ex).Response).StatusCode == HttpStatusCode.Unauthorized)
+                if ((ex is WebException && ((WebException)ex).Response is HttpWebResponse && ((HttpWebResponse)((WebException)ex).Response).StatusCode == HttpStatusCode.Unauthorized)
+                    || (ex is CloudWebException && ((CloudWebException)ex).StatusCode == HttpStatusCode.Unauthorized))
                 {
                     return TokensValidation.InvalidTokensOrExpired;
                 }

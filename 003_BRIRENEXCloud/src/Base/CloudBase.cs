@@ -17,14 +17,6 @@ using System.Drawing.Design;
 
 namespace BRIRENEX.Cloud.Base
 {
-    // Delegate Declarations
-    public delegate void SimpleEvent(ICloudBase sender);
-    public delegate void DefaultEvent(ICloudBase sender, ref bool handled);
-    public delegate void OnError	(ICloudBase sender, CloudResponse response, Stream content, ref bool handled);
-    public delegate void OnWork		(ICloudBase sender, HttpWorkType worktype, HttpRequestContext requestcontext, long workCount, long contentLength);
-    public delegate void OnBeforeRequest (ICloudBase sender, HttpRequestContext requestcontext, ref bool canceled);
-    public delegate void OnAfterRequest	(ICloudBase sender, HttpRequestContext requestcontext);
-
 	[DesignTimeVisible(false)]
 	public partial class CloudBase : ConnectableComponent, ISupportInitialize, ICloudBase, IAuthorizable
 	{
@@ -537,6 +529,41 @@ namespace BRIRENEX.Cloud.Base
         }
 
         #region Connection
+        public virtual void Open()
+        {
+            try
+            {
+                if (CantOpen)
+                    return;
+                BeginOpen();
+                if (Active)
+                    return;
+                if (OpenInit())
+                    _active = true;
+            }
+            finally
+            {
+                EndOpen();
+            }
+        }
+
+        public virtual void Sync()
+        {
+            Synchronizing = true;
+            try
+            {
+                Refresh();
+            }
+            finally
+            {
+                Synchronizing = false;
+            }
+        }
+
+        public virtual void Refresh()
+        {
+        }
+
 		public virtual void Close()
 		{
            
@@ -672,6 +699,11 @@ namespace BRIRENEX.Cloud.Base
 			CheckCanExecute(HttpRequestMethods.Delete, true);
 		    return DoRequest("DELETE", serverPath, requestStream, responseStream, requestInfo);
 		}
+
+        public virtual string Delete(string serverPath)
+        {
+            return Delete(serverPath, (string)null);
+        }
 
         public virtual string Delete(string serverPath, string request)
         {
@@ -967,7 +999,8 @@ namespace BRIRENEX.Cloud.Base
 		/// </summary>
 		protected virtual void ProcessErrors(CloudResponse response, Stream content, Exception originalException)
 		{
-            throw new CloudWebException("Status Code :" +response.StatusCode +"\r\n" + ((CloudStringStream)content).StringData, ((CloudStringStream)content).StringData, response.StatusCode);
+            string body = content is CloudStringStream ? ((CloudStringStream)content).StringData : null;
+            throw new CloudWebException("Status Code :" +response.StatusCode +"\r\n" + body, body, response.StatusCode);
 		}
 
         protected virtual void GetResponseStream(WebResponse response, Stream output, HttpRequestContext requestContext)
@@ -988,7 +1021,7 @@ namespace BRIRENEX.Cloud.Base
                     Size = input.Read(buffer, 0, 4096);
                     s.Write(buffer, 0, Size);
                     workCount += Size;
-                    OnWorkingProgress(HttpWorkType.Sending, requestContext, workCount, response.ContentLength);
+                    OnWorkingProgress(HttpWorkType.Receiving, requestContext, workCount, response.ContentLength);
 
                 } while (Size > 0);
                 
@@ -1143,6 +1176,11 @@ namespace BRIRENEX.Cloud.Base
                     httpWebRequest.Method = method;
                     httpWebRequest.ContentType = RequestInfo.ContentType;
                     httpWebRequest.Headers["Accept-Encoding"] = RequestInfo.AcceptEncoding;
+                    httpWebRequest.Accept = requestInfo.Accept ?? RequestInfo.Accept;
+                    foreach (string key in RequestInfo.Headers.Keys)
+                    {
+                        httpWebRequest.Headers.Set(key, RequestInfo.Headers[key]);
+                    }
                     if (requestInfo != null)
                     {
                         httpWebRequest.ContentType = !String.IsNullOrEmpty(requestInfo.ContentType) ? requestInfo.ContentType : !String.IsNullOrEmpty(RequestInfo.ContentType) ? RequestInfo.ContentType: httpWebRequest.ContentType;

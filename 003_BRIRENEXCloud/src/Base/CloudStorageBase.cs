@@ -150,3 +150,26 @@ namespace BRIRENEX.Cloud.Base
         }
     }
 }
+
+namespace BRIRENEX.Cloud.Base
+{
+    /// <summary>
+    /// The path based storage calls; storage components override the ones they support.
+    /// </summary>
+    public abstract class CloudStorageBase : CloudOAuthBase
+    {
+        public virtual bool CopyTo(string source, string target) { throw new NotSupportedException(); }
+        public virtual bool MoveTo(string source, string target) { throw new NotSupportedException(); }
+        public abstract bool DownloadFrom(string path, System.IO.Stream stream);
+        public abstract bool DownloadFrom(string path, string fileName);
+        public abstract bool UploadTo(string path, System.IO.Stream stream);
+        public abstract bool UploadTo(string path, string fileName);
+        public abstract bool Edit(string path, System.IO.Stream stream);
+        public abstract bool Edit(string path, string fileName);
+        public abstract bool DeleteFile(string path);
+        public abstract bool CreateDir(string path);
+        public abstract bool RemoveDir(string path);
+        public abstract ShareResult GetShare(string id, ShareVisibility visibility = ShareVisibility.Public, int shareValidityInMinutes = 3600);
+        public abstract ShareResult GetShare(CloudStorageItemBase item, ShareVisibility visibility = ShareVisibility.Public, int shareValidityInMinutes = 3600);
+    }
+}

@@ -32,5 +32,13 @@ public static class Extentions
             return null;
         }
 
+        /// <summary>
+        /// Deserializes the Json string into T, as JsonComponentUtil.LoadFromJson does.
+        /// </summary>
+        public static T LoadFromJson<T>(this string json, object parent = null)
+        {
+            return JsonComponentUtil.LoadFromJson<T>(json, parent);
+        }
+
 }
 }

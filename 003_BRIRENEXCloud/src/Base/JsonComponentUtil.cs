@@ -80,18 +80,28 @@ namespace BRIRENEX.Cloud.Base
         /// Serializes the current component into a Json string
         /// </summary>
         /// <param name="anObject">Instance of the object to serialize</param>
-        /// <param name="removeNullObject">If true, nulls and empty objects and arrays are removed</param>
+        /// <param name="justContent">If true, null members are removed and arrays of nulls become empty</param>
         /// <returns>JSON string</returns>
-        public static string GetJsonFrom<T>(object anObject, bool removeNullObject = true)
+        public static string GetJsonFrom<T>(object anObject, bool justContent = true)
             where T : class
         {
             var ser = new DataContractJsonSerializer(typeof(T));
             var output = new CloudStringStream();
             ser.WriteObject(output, anObject);
 
-            // With removeNullObject true the text passes through RemoveJsonNulls, so an empty
+            // With justContent true the text passes through RemoveJsonNulls, so an empty
             // serialization comes back as null.
-            return !removeNullObject ? output.StringData : output.StringData.RemoveJsonNulls();
+            return !justContent ? output.StringData : output.StringData.RemoveJsonNulls();
+        }
+
+        /// <summary>
+        /// Serializes an object into a Json string with the contract of its static type, so the
+        /// type argument can be left to inference.
+        /// </summary>
+        public static string GetJsonFrom<T>(T anObject, bool justContent = true)
+            where T : class
+        {
+            return GetJsonFrom<T>((object)anObject, justContent);
         }
     #endregion
 

@@ -180,6 +180,16 @@ public class RequestParameters : Dictionary<string, RequestParameter>
     }
 
     /// <summary>
+    /// Adds a stream part whose headers are exactly headerString (e.g. "Content-Type: ..."), with
+    /// no Content-Disposition; trailing line breaks of headerString are dropped, since the blank
+    /// line that ends the headers is written anyway.
+    /// </summary>
+    public void AddStream(string key, string fileName, Stream stream, string contentType, string headerString)
+    {
+        AddStream(key, fileName, stream, contentType, null, headerString.TrimEnd('\r', '\n'), false);
+    }
+
+    /// <summary>
     /// Sets a form variable that can be file based or text based. Use StreamType
     /// to determine what you are adding to the collection.
     /// </summary>
@@ -222,6 +232,15 @@ public class RequestParameters : Dictionary<string, RequestParameter>
     }
 
     /// <summary>
+    /// Adds a text parameter with Auto encoding; lets a collection initializer list key/value
+    /// pairs.
+    /// </summary>
+    public void Add(string key, string value)
+    {
+        AddString(key, value);
+    }
+
+    /// <summary>
     /// Adds the parameters to the url, appending a '?' if the url has none
     /// </summary>
 
@@ -230,10 +249,13 @@ public class RequestParameters : Dictionary<string, RequestParameter>
     {
         StringBuilder urlBuilder = new StringBuilder(url);
 
-        // Adds a question mark only when the url has none yet. For example, /api with parameters a
-        // and b gives /api? followed by the encoded a pair, the separator and the encoded b pair.
+        // Adds a question mark only when the url has none yet, else the separator after a query
+        // that has pairs. For example, /api with parameters a and b gives /api? followed by the
+        // encoded a pair, the separator and the encoded b pair.
         if (url.IndexOf("?", StringComparison.Ordinal) == -1)
             urlBuilder.Append("?");
+        else if (!url.EndsWith("?") && !url.EndsWith(separator))
+            urlBuilder.Append(separator);
 
         urlBuilder.Append(GetRequestsString(separator));
 
@@ -298,13 +320,17 @@ public class RequestParameters : Dictionary<string, RequestParameter>
                 string temp = $"--{boundary}\r\n";
 
                 // The filename is the last path segment of FileName, or the trimmed key when
-                // FileName is null. Content-Type comes from MimeType.GetMimeType on the file
-                // extension. Its fallback is looked up from the file name when ContentType is auto
-                // and is application/octet-stream otherwise; other ContentType values are not
-                // written. A blank line ends the header.
+                // FileName is null. Content-Type is the given ContentType; when that is empty or
+                // auto it comes from MimeType.GetMimeType on the file extension, whose fallback is
+                // looked up from the file name when ContentType is auto and is
+                // application/octet-stream otherwise. AfterBoundaryText, when given, is the last
+                // header line; a blank line ends the header.
+                string contentType = postedKey.Value.ContentType;
+                if (string.IsNullOrEmpty(contentType) || contentType == "auto")
+                    contentType = MimeType.GetMimeType(Path.GetExtension(postedKey.Value.FileName), contentType == "auto" ? MimeType.GetMimeType(postedKey.Value.FileName, "application/octet-stream") : "application/octet-stream");
                 if (postedKey.Value.RenderBoundaryHeaderText)
                     temp =
-                        $"{temp}Content-Disposition: form-data; name=\"{postedKey.Key}\"; filename=\"{Path.GetFileName(postedKey.Value.FileName) ?? postedKey.Key.Trim()}\"\r\nContent-Type: {MimeType.GetMimeType(Path.GetExtension(postedKey.Value.FileName), postedKey.Value.ContentType == "auto" ? MimeType.GetMimeType(postedKey.Value.FileName, "application/octet-stream") : "application/octet-stream")}\r\n\r\n";
+                        $"{temp}Content-Disposition: form-data; name=\"{postedKey.Key}\"; filename=\"{Path.GetFileName(postedKey.Value.FileName) ?? postedKey.Key.Trim()}\"\r\nContent-Type: {contentType}\r\n{(postedKey.Value.AfterBoundaryText == null ? "\r\n" : "")}";
                 output.Write(unicode.GetBytes(temp), 0, unicode.GetByteCount(temp));
 
                 if (postedKey.Value.AfterBoundaryText != null)
@@ -395,11 +421,10 @@ public class RequestParameters : Dictionary<string, RequestParameter>
 
                 switch (encodingType)
                 {
-                    // Rfc2396 mode encodes the key with the RFC 2396 encoder but passes the value
-                    // through Tools.HtmlEncode.
+                    // Rfc2396 mode encodes the key and the value with the RFC 2396 encoder.
                     case UrlEncodingType.Rfc2396:
                         urlEncoded.Append(Tools.UrlEncodeRfc2396(postedKey.Key.Trim()) + "=" +
-                                          Tools.HtmlEncode(postedKey.Value.Text));
+                                          Tools.UrlEncodeRfc2396(postedKey.Value.Text));
                         break;
                     case UrlEncodingType.Rfc1738:
                         // Rfc1738 mode, the default, encodes the key with the RFC 1738 encoder and

@@ -94,14 +94,20 @@ namespace BRIRENEX.Cloud.Base
     public enum CursorPageCountType
     {
         ParentComponent,
-        Self
+        Self,
+        Default = ParentComponent,
+        UseDefault = ParentComponent
     }
 
     public enum CursorLoadType
     {
         ParentComponent,
         Continues,
-        Tracable
+        Tracable,
+        None,
+        Preview,
+        Default = ParentComponent,
+        UseDefault = ParentComponent
     }
 
     public delegate void OnBeforeRequest(Object sender, HttpRequestContext requestContext, ref bool handled);
@@ -271,7 +277,11 @@ namespace BRIRENEX.Cloud.Base
         DeletedInClient,
         UpdatedInServer,
         InsertedInServer,
-        DeletedInServer
+        DeletedInServer,
+        UpToDate = 0x8,
+        Updated = 0x10,
+        DELETED = 0x20,
+        INSYNC = 0x40
     }
 
     public interface ICloudComponent
@@ -448,4 +458,44 @@ namespace BRIRENEX.Cloud.Base
     public delegate void DefaultEvent(Object sender, ref bool handled);
 
     public delegate CloudResponse HttpDoRequest(String method, String url, Stream requestStream, Stream responseStream, HttpRequestInfo requestInfo);
+
+    public interface ICloudStorage : ICloudStorageBase
+    {
+        CloudStorageItemBase Copy(CloudStorageItemBase sourceValue, string target);
+        CloudStorageItemBase Move(CloudStorageItemBase sourceValue, string target);
+        CloudStorageItemBase Download(CloudStorageItemBase item);
+        CloudStorageItemBase Upload(CloudStorageItemBase item);
+        CloudStorageItemBase Edit(CloudStorageItemBase item);
+        CloudStorageItemBase CreateDir(CloudStorageItemBase item);
+        CloudStorageItemBase CreateRootDir(string name);
+        CloudStorageItemBase RemoveDir(CloudStorageItemBase item);
+        CloudStorageItemBase DeleteFile(CloudStorageItemBase item);
+        ICloudStorageFolderCollection Folders { get; }
+    }
+
+    public interface ICloudStorageItemCollection : System.Collections.IEnumerable
+    {
+        ICloudStorageItem this[int index] { get; set; }
+        CloudStorageItemBase this[string referer] { get; set; }
+        CloudStorageItemBase InsertFile(string fileName, Stream stream);
+        CloudStorageItemBase InsertFile(string fileName);
+        CloudStorageItemBase CreateDir(string folderName);
+        CloudStorageItemBase InsertItem();
+        CloudStorageItemBase InsertItem(string referer);
+        CloudStorageItemBase InsertItem(CloudStorageItemBase item);
+        CloudStorageItemBase UpdateItem(string referer);
+        CloudStorageItemBase UpdateItem(int item);
+        CloudStorageItemBase UpdateItem(CloudStorageItemBase item);
+        CloudStorageItemBase DeleteItem(string referer);
+        CloudStorageItemBase DeleteItem(int item);
+        CloudStorageItemBase DeleteItem(CloudStorageItemBase item);
+        int GetIndexByReferer(string referer);
+        CloudStorageItemBase AddItem(string referer);
+    }
+
+    public interface ICloudStorageFolderCollection
+    {
+        ICloudStorageFolder this[int index] { get; }
+        int Count { get; }
+    }
 }

@@ -211,6 +211,15 @@ namespace BRIRENEX.Cloud.Dav
             }
         }
 
+        public void SyncToServer()
+        {
+            Calendars.SyncToServer();
+        }
+
+        public void LoadFromSynchronizer()
+        {
+        }
+
         public override void Refresh()
         {
             Calendars.Refresh(Synchronizing);
@@ -276,7 +285,7 @@ namespace BRIRENEX.Cloud.Dav
 
         public override bool IsSystemFolder
         {
-            get { return (Collection.Parent as CalDav).IsSystemFolder(Referer); }
+            get { return (((CalendarCollection)Collection).Parent as CalDav).IsSystemFolder(Referer); }
         }
 
         public bool IsCalendarFolder { get; set; }
@@ -292,13 +301,13 @@ namespace BRIRENEX.Cloud.Dav
 
                 if (SupportSync)
                 {
-                    Items.DispatchList((Collection.Parent as CalDav).Report(Referer, BuildSyncRequest(synchronizing), 1), SupportSync & synchronizing);
+                    Items.DispatchList((((CalendarCollection)Collection).Parent as CalDav).Report(Referer, BuildSyncRequest(synchronizing), 1), SupportSync & synchronizing);
                 }
                 else
                 {
-                    Items.DispatchList((Collection.Parent as CalDav).PropFind(Referer, BuildSyncRequest(synchronizing), 1), SupportSync & synchronizing);
+                    Items.DispatchList((((CalendarCollection)Collection).Parent as CalDav).PropFind(Referer, BuildSyncRequest(synchronizing), 1), SupportSync & synchronizing);
                 }
-                Items.DispatchListData((Collection.Parent as CalDav).Report(Referer, BuildMultiGetRequest(), 1));
+                Items.DispatchListData((((CalendarCollection)Collection).Parent as CalDav).Report(Referer, BuildMultiGetRequest(), 1));
             }
 
             finally

@@ -64,7 +64,7 @@ namespace BRIRENEX.Cloud.Dav
 
         protected internal override CloudBase CloudObject
         {
-            get { return ((CalendarCollection)((CalDavCalendar)((CalDavItemCollection)Parent).Parent).Collection).Parent; }
+            get { return (CloudBase)((CalendarCollection)((CalDavCalendar)((CalDavItemCollection)Parent).Parent).Collection).Parent; }
             set
             {
                 ((CalendarCollection)((CalDavCalendar)((CalDavItemCollection)Parent).Parent).Collection).Parent = value;

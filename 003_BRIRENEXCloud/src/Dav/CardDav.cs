@@ -157,6 +157,15 @@ namespace BRIRENEX.Cloud.Dav
             }
         }
 
+        public void SyncToServer()
+        {
+            Cards.SyncToServer();
+        }
+
+        public void LoadFromSynchronizer()
+        {
+        }
+
         public override void Refresh()
         {
             foreach (CardDavCard item in Cards)

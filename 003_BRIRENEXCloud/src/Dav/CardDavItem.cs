@@ -21,7 +21,7 @@ namespace BRIRENEX.Cloud.Dav
 
         protected internal override CloudBase CloudObject
         {
-            get { return ((CardCollection)((CardDavCard)((CardDavItemCollection) Parent).Parent).Collection).Parent; }
+            get { return (CloudBase)((CardCollection)((CardDavCard)((CardDavItemCollection) Parent).Parent).Collection).Parent; }
             set
             {
                 ((CardCollection)((CardDavCard)((CardDavItemCollection)Parent).Parent).Collection).Parent = value;

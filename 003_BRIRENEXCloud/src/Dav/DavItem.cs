@@ -20,6 +20,16 @@ namespace BRIRENEX.Cloud.Dav
     {
         protected TFormatType _vFormat = null;
 
+        // A calendar entry or a card holds no items of its own.
+        protected override object ItemsObject
+        {
+            get { return null; }
+        }
+
+        public override void Cleanup()
+        {
+        }
+
         public override string Name
         {
             get

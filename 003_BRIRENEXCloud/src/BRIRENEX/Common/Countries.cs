@@ -112,7 +112,7 @@ namespace BRIRENEX.Common{
 		SaudiArabia,
 		SerbiaAndMontenegro,
 		Senegal,
-		Singaporev,
+		Singapore,
 		ElSalvador,
 		Serbia,
 		Slovakia,

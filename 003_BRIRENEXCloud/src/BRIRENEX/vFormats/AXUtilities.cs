@@ -19,7 +19,7 @@ namespace BRIRENEX.vFormats
         /// <summary>
         /// Gets and sets the component in focus.
         /// </summary>
-        public Input1Checker NullableInt { get; set; }
+        public IvFormatInfo NullableInt { get; set; }
         /// <summary>
         /// Counts the lines read.
         /// </summary>
@@ -41,13 +41,13 @@ namespace BRIRENEX.vFormats
             if (valueBuffer != null)
                 CurrentValue.Value = valueBuffer.ToString();
             valueBuffer = null;
-            switch(NullableInt.JobRunTime)
+            switch(NullableInt.FormatType)
             {
                 case vFormatType.vCalendar:
-                    CurrentValue.Decode((vCalenderVersion)NullableInt.Logging);
+                    CurrentValue.Decode((vCalenderVersion)NullableInt.FormatVersion);
                     break;
                 case vFormatType.vCard:
-                    CurrentValue.Decode((vCardVersion)NullableInt.Logging);
+                    CurrentValue.Decode((vCardVersion)NullableInt.FormatVersion);
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -69,15 +69,15 @@ namespace BRIRENEX.vFormats
                     if(((IvType)CurrentSerializer[hea.Value].Value).IsIterative)
                     {
                         var temp = ((ICloudIterative)CurrentSerializer[hea.Value].Value).Add();
-                        CurrentSerializer = ((EdgeSide)temp).vProperties;
-                        if (temp is Input1Checker)
-                            NullableInt = (Input1Checker)temp;
+                        CurrentSerializer = ((IvPropertiesOwner)temp).vProperties;
+                        if (temp is IvFormatInfo)
+                            NullableInt = (IvFormatInfo)temp;
                     }
                     else
                     {
-                        if (CurrentSerializer[hea.Value].Value is Input1Checker)
-                            NullableInt = (Input1Checker)CurrentSerializer[hea.Value].Value;
-                        CurrentSerializer = ((EdgeSide) CurrentSerializer[hea.Value].Value).vProperties;
+                        if (CurrentSerializer[hea.Value].Value is IvFormatInfo)
+                            NullableInt = (IvFormatInfo)CurrentSerializer[hea.Value].Value;
+                        CurrentSerializer = ((IvPropertiesOwner) CurrentSerializer[hea.Value].Value).vProperties;
                     }
                     return;
                 }

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using BRIRENEX.Common;
 
 namespace BRIRENEX.vFormats
@@ -29,14 +30,22 @@ namespace BRIRENEX.vFormats
         {
             base.Encode(version);
             Params["MEMBER"].Value = Members.CommaText;
-            Params["SENT-BY"].Value = DirectoryEntry;
+            Params["ROLE"].Value = Role;
+            Params["PARTSTAT"].Value = Regex.Replace(ParticipationStatus.ToString(), "(?<=[a-z])(?=[A-Z])", "-").ToUpper();
+            Params["RSVP"].Value = Rsvp ? "TRUE" : null;
         }
 
         public override void Decode(vCalenderVersion version)
         {
             base.Decode(version);
-            DirectoryEntry = Params["DIR"].Value;
-            DirectoryEntry = Params["SENT-BY"].Value;
+            Members.CommaText = Params["MEMBER"].Value;
+            Role = Params["ROLE"].Value;
+            foreach (string status in Enum.GetNames(typeof(TParticipationStatus)))
+            {
+                if (string.Equals(status, (Params["PARTSTAT"].Value ?? "").Replace("-", ""), StringComparison.OrdinalIgnoreCase))
+                    ParticipationStatus = (TParticipationStatus)Enum.Parse(typeof(TParticipationStatus), status);
+            }
+            Rsvp = string.Equals(Params["RSVP"].Value, "TRUE", StringComparison.OrdinalIgnoreCase);
         }
     }
 }

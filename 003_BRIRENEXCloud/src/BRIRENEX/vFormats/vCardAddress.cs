@@ -30,12 +30,12 @@ namespace BRIRENEX.vFormats
 
         public bool Preferred
         {
-            get { return (AddressType & vAddressType.Preferred) > 0; }
+            get { return (AddressType & vAddressType.Pref) > 0; }
             set
             {
                 AddressType = value
-                    ? AddressType | vAddressType.Preferred
-                    : AddressType & ~vAddressType.Preferred;
+                    ? AddressType | vAddressType.Pref
+                    : AddressType & ~vAddressType.Pref;
             }
         }
 
@@ -48,7 +48,7 @@ namespace BRIRENEX.vFormats
 
             if (MailingLabel.Count > 0)
             {
-                Params["LABEL"].Value = Regex.Escape(MailingLabel.Text);
+                Params["LABEL"].Value = MailingLabel.Text.TrimEnd('\r', '\n').Replace("\r\n", "\n").Replace("\n", "\\n");
             }
 
             StringList sl = new StringList();

@@ -22,6 +22,7 @@ namespace BRIRENEX.vFormats
 
         public override void Encode(vCardVersion version)
         {
+            Params.Clear();
             if (version == vCardVersion.v21)
             {
                 Params["INTERNET"].Value = "";
@@ -31,7 +32,9 @@ namespace BRIRENEX.vFormats
             {
                 Params["TYPE"].Value = "INTERNET";
             }
-            vUtility.IsBoolean(Preferred, Params, version);
+            if (Preferred)
+                vUtility.IsBoolean(Preferred, Params, version);
+            Value = EmailAddress;
         }
 
         public override void Decode(vCardVersion version)

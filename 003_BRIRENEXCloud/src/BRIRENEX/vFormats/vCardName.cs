@@ -31,8 +31,8 @@ namespace BRIRENEX.vFormats
         {
             StringList slEncoding = new StringList();
             slEncoding.Delimiter = ';';
-            slEncoding.Add(FirstName);
             slEncoding.Add(LastName);
+            slEncoding.Add(FirstName);
             slEncoding.Add(MiddleName);
             slEncoding.Add(NamePrefix);
             slEncoding.Add(NameSuffix);
@@ -44,8 +44,8 @@ namespace BRIRENEX.vFormats
             StringList sl = new StringList();
             sl.Delimiter = ';';
             sl.CommaText = Value;
-            if (sl.Count > 0) { FirstName = sl[0]; }
-            if (sl.Count > 1) { LastName = sl[1]; }
+            if (sl.Count > 0) { LastName = sl[0]; }
+            if (sl.Count > 1) { FirstName = sl[1]; }
             if (sl.Count > 2) { MiddleName = sl[2]; }
             if (sl.Count > 3) { NamePrefix = sl[3]; }
             if (sl.Count > 4) { NameSuffix = sl[4]; }
@@ -53,7 +53,7 @@ namespace BRIRENEX.vFormats
 
         public override vValueType ValueType
         {
-            get { throw new NotImplementedException(); }
+            get { return vValueType.CardName; }
         }
 
     }

@@ -8,12 +8,12 @@ namespace BRIRENEX.vFormats
         public vPhoneTypes PhoneType { get; set; }
         public bool Preferred
         {
-            get { return (PhoneType & vPhoneTypes.Preferred) > 0; }
+            get { return (PhoneType & vPhoneTypes.Pref) > 0; }
             set
             {
                 PhoneType = value
-                    ? (PhoneType | vPhoneTypes.Preferred)
-                    : PhoneType & ~vPhoneTypes.Preferred;
+                    ? (PhoneType | vPhoneTypes.Pref)
+                    : PhoneType & ~vPhoneTypes.Pref;
             }
         }
 

@@ -3,8 +3,12 @@ using BRIRENEX.Common;
 
 namespace BRIRENEX.vFormats
 {
-    public class vContactCollection : System.Collections.Generic.List<vContact>
+    public class vContactCollection : vComponentCollection<vContact>
     {
+        public vContactCollection() : base(() => new vContact())
+        {
+        }
+
         public vContact Add()
         {
             vContact result = new vContact();

@@ -88,6 +88,8 @@ namespace BRIRENEX.vFormats
         {
             vValueType valueType;
             Enum.TryParse(Params["VALUE"].Value, true, out valueType);
+            string encoding = (Params["ENCODING"].Value ?? "").ToUpper();
+            Encoding = encoding == "BASE64" || encoding == "B" ? vFileEncoding.Base64 : vFileEncoding.AutoDetect;
             if (Encoding == vFileEncoding.Base64)
             {
                 _byteValue = Utility.DecodeBase64(Value.ToCharArray());

@@ -9,12 +9,12 @@ namespace BRIRENEX.vFormats
 
         public override void Encode(vCalenderVersion version)
         {
+            Params["VALUE"].Value = "DATE";
             Value = DateValue == null ? null : Utility.DateToDavIso8601(DateValue.Value, "");
         }
 
         public override void Decode(vCalenderVersion version)
         {
-            Params["VALUE"].Value = "DATE";
             DateValue = Utility.Iso8601ToDate(Value);
         }
 

@@ -82,26 +82,7 @@ namespace BRIRENEX.vFormats
                 }
                 var sbTemp = new StringBuilder();
                 item.AppendToStringBuilder(sbTemp, formatType, formatVersion);
-                var sl = new BRIRENEX.Common.StringList(sbTemp.ToString());
-                int i = 75;
-                foreach (var x in sl)
-                {
-                    if (x.Length > 2 && x.Substring(0, 3) == "!LF")
-                    {
-                        sb.AppendLine(
-                            x.Substring(3, x.Length - 3)
-                            );
-                        continue;
-                    }
-                    for (var j = 0; j < x.Length; j += i)
-                    {
-                        if ( j > 0)
-                            sb.Append(" ");
-                        if (j > 0)
-                            i = 74;
-                        sb.AppendLine(x.Substring(j, x.Length - j < i? x.Length - j : i) + (x.Length - j < i ? "" : "🐐"));
-                    }
-                }
+                vUtility.FoldLines(sb, sbTemp.ToString());
             }
         }
 

@@ -40,45 +40,36 @@ namespace BRIRENEX.vFormats
         {
             if (versionAttr == vCardVersion.v21)
             {
-                return vParamCollection["PREF"] != null;
+                return vParamCollection["PREF"].Value != null;
             }
             else
             {
-                return vParamCollection["TYPE"] != null && vParamCollection["TYPE"].Value == "PREF";
+                foreach (vParam param in vParamCollection)
+                {
+                    if (param.Name == "TYPE" && param.Value != null && Array.IndexOf(param.Value.ToUpper().Split(','), "PREF") >= 0)
+                        return true;
+                }
+                return false;
             }
         }
 
         internal static vAddressType IsSymbolFont(vParamCollection vParamCollection, vCardVersion versionAttr)
         {
-            if (versionAttr == vCardVersion.v21)
+            vAddressType _type = vAddressType.None;
+            foreach (vParam vParam in vParamCollection)
             {
-                foreach (vParam vParam in vParamCollection)
+                string types = versionAttr == vCardVersion.v21 ? vParam.Name : vParam.Name == "TYPE" ? vParam.Value : null;
+                if (types == null)
+                    continue;
+                foreach (string type in types.Split(','))
                 {
-
-                    vAddressType _type = vAddressType.None;
                     vAddressType _currentType = vAddressType.None;
-                    foreach (string type in vParam.Value.Split(','))
-                    {
-                        Enum.TryParse<vAddressType>(type, true, out _currentType);
-                        _type |= _currentType;
-                    }
-                    return _type;
+                    Enum.TryParse<vAddressType>(type, true, out _currentType);
+                    _type |= _currentType;
                 }
             }
-            else
-            {
-                if (vParamCollection["TYPE"] != null)
-                {
-                    vAddressType _type = vAddressType.None;
-                    vAddressType _currentType = vAddressType.None;
-                    foreach (string type in vParamCollection["TYPE"].Value.Split(','))
-                    {
-                        Enum.TryParse<vAddressType>(type, true, out _currentType);
-                        _type |= _currentType;
-                    }
-                    return _type;
-                }
-            }
+            if (_type != vAddressType.None)
+                return _type;
 
             return vAddressType.Work;
         }
@@ -95,7 +86,8 @@ namespace BRIRENEX.vFormats
             }
             if (versionAttr == vCardVersion.v21)
             {
-                vParamCollection[vAddressType.ToString().ToUpper()].RenderIfEmpty = true;
+                foreach (string type in RHC)
+                    vParamCollection[type].RenderIfEmpty = true;
             }
             else
             {
@@ -150,11 +142,39 @@ namespace BRIRENEX.vFormats
             }
             if (versionAttr == vCardVersion.v21)
             {
-                vParamCollection.Add(RHC.CommaText).RenderIfEmpty = true;
+                foreach (string type in RHC)
+                    vParamCollection.Add(type).RenderIfEmpty = true;
             }
             else
             {
                 vParamCollection["TYPE"].Value = (vParamCollection["TYPE"].Value != null ? vParamCollection["TYPE"].Value + "," : "") + RHC.CommaText;
+            }
+        }
+
+        /// <summary>
+        /// Appends the lines of text folded at 75 characters; lines marked !LF are already folded.
+        /// </summary>
+        internal static void FoldLines(System.Text.StringBuilder sb, string text)
+        {
+            var sl = new StringList(text);
+            foreach (var x in sl)
+            {
+                if (x.Length > 2 && x.Substring(0, 3) == "!LF")
+                {
+                    sb.AppendLine(
+                        x.Substring(3, x.Length - 3)
+                        );
+                    continue;
+                }
+                int i = 75;
+                for (var j = 0; j < x.Length; j += i)
+                {
+                    if ( j > 0)
+                        sb.Append(" ");
+                    if (j > 0)
+                        i = 74;
+                    sb.AppendLine(x.Substring(j, x.Length - j < i? x.Length - j : i));
+                }
             }
         }
 
@@ -179,12 +199,11 @@ namespace BRIRENEX.vFormats
             else
             {
                 StringList RHC = new StringList();
-                RHC.CommaText = vParamCollection["TYPE"].Value;
                 foreach (vParam Param in vParamCollection)
                 {
                     if (Param.Name == "TYPE" && Param.Value != null)
                     {
-
+                        RHC.CommaText = Param.Value;
                         vPhoneTypes _currentType = vPhoneTypes.None;
                         foreach (string param in RHC)
                         {

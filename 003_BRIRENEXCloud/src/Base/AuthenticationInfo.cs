@@ -1,0 +1,9 @@
+namespace BRIRENEX.Cloud.Base
+{
+    /// <summary>
+    /// Account information of a component.
+    /// </summary>
+    public class AuthenticationInfo
+    {
+    }
+}

@@ -1,0 +1,25 @@
+using System.Collections.Specialized;
+
+namespace BRIRENEX.Cloud.Base
+{
+    /// <summary>
+    /// Per-request settings handed to the HTTP methods of a component.
+    /// </summary>
+    public class HttpRequestInfo
+    {
+        private NameValueCollection _headers = new NameValueCollection();
+        private bool _allowAutoRedirect = true;
+
+        public string ContentType { get; set; }
+        public string AcceptEncoding { get; set; }
+        public string Accept { get; set; }
+        public bool AllowAutoRedirect { get { return _allowAutoRedirect; } set { _allowAutoRedirect = value; } }
+        public bool DontSendAuthorization { get; set; }
+        public bool IgnoreErrors { get; set; }
+        public NameValueCollection Headers { get { return _headers; } set { _headers = value; } }
+        public RequestParameters ContentRequestParameters { get; set; }
+        public RequestParameters AuthenticationRequestParameters { get; set; }
+        public bool ContainsMultipartRequest { get; set; }
+        public string SignatureUrl { get; set; }
+    }
+}
