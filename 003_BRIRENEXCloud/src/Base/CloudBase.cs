@@ -1076,7 +1076,9 @@ namespace BRIRENEX.Cloud.Base
                 {
                     count = requestStream.Read(buffer, 0, buffer.Length);
                     workCount += count;
-                    connectionStream.Write(buffer, 0, count);
+                    // Mono's request stream sends its buffer again on a write of no bytes.
+                    if (count > 0)
+                        connectionStream.Write(buffer, 0, count);
                     OnWorkingProgress(HttpWorkType.Sending, requestContext, workCount, requestStream.Length);
                 } while (count > 0);
             }

@@ -14,7 +14,6 @@ using System.Drawing;
 using System.IO;
 using BRIRENEX.Cloud.Authentication;
 using BRIRENEX.Cloud.Base;
-using BRIRENEX.Cloud.LinkedIn;
 
 namespace BRIRENEX.Cloud.Dropbox {
 	/// <summary>
@@ -1013,7 +1012,7 @@ namespace BRIRENEX.Cloud.Dropbox {
 				throw new Exception($"{response.StatusCode} : {ms.StringData}");
 			}
 
-			throw new OAuthException(error.Error, error.Error + "\n" + error.State + "\nDescription:" + error.ErrorDescription, "", "response.Status", "");
+			throw new OAuthException(error.Error, error.Error + "\n" + error.State + "\nDescription:" + error.ErrorDescription, "", response.StatusCode.ToString(), "") { StatusCode = response.StatusCode };
 		}
 
 		/// <summary>

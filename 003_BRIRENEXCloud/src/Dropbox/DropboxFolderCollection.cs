@@ -19,5 +19,15 @@ namespace BRIRENEX.Cloud.Dropbox
             this.Add(dropboxFolder);
             return dropboxFolder;
         }
+
+        internal override void ContainsSingle(string value)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public override void Refresh(bool synchronizing)
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

@@ -33,6 +33,16 @@ namespace BRIRENEX.Cloud.Dropbox
             ((ICloudLoadInfo)this).LoadedFromServer = true;
         }
 
+        protected internal override void DispatchList(string xmlData, bool synchronizing)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        protected internal override void DispatchListData(string xmlData)
+        {
+            throw new System.NotImplementedException();
+        }
+
         #endregion Methods
     }
 }

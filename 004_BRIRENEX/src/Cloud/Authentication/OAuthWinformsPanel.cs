@@ -51,6 +51,8 @@ namespace BRIRENEX.Cloud.Authentication
             Width = parent.Width;
             Height = parent.Height;
             CancelButtonText = parent.CancelButtonText;
+            ShowCancelButton = parent.ShowCancelButton;
+            ShowModal = parent.ShowModal;
             FormText = parent.FormText;
             StartPosition = parent.StartPosition;
             WindowState = parent.WindowState;
