@@ -75,8 +75,6 @@ namespace BRIRENEX.Cloud.Base
                 }
                 finally
                 {
-                    if (LoadStream!=null)
-                        LoadStream.Dispose();
                     LoadStream = null;
                 }
             }
@@ -131,8 +129,6 @@ namespace BRIRENEX.Cloud.Base
                 }
                 finally
                 {
-                    if (LoadStream != null)
-                        LoadStream.Dispose();
                     LoadStream = null;
                 }
             }
@@ -232,6 +228,8 @@ namespace BRIRENEX.Cloud.Base
                 case ItemState.UpdatedInServer:
                 case ItemState.InsertedInServer:
                 case ItemState.DeletedInServer:
+                case ItemState.DELETED:
+                case ItemState.INSYNC:
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -241,14 +239,14 @@ namespace BRIRENEX.Cloud.Base
         {
             if (ItemType!=ItemType.Folder)
                 throw new NotSupportedException("Item is a file and you cannot create a directory on it ");
-            CloudOAuth.CreateDir(this);
+            CloudOAuth.CreateDir(FullPath + "/" + folderName);
         }
 
         public override void RemoveDir(string folderName)
         {
             if (ItemType != ItemType.Folder)
                 throw new NotSupportedException("Item is a file");
-            CloudOAuth.RemoveDir(this);
+            CloudOAuth.RemoveDir(FullPath + "/" + folderName);
         }
 
         public override void Move(string path)

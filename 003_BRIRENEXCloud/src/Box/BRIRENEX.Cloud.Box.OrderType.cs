@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 
 namespace BRIRENEX.Cloud.Box
 {
+    [DataContract]
     public sealed class OrderType
     {
         #region Properties       

@@ -488,11 +488,11 @@ namespace BRIRENEX.Cloud.Dropbox {
 
 			RequiredActiveState();
 
-			// Sends ContentStream through PostFile with its default of overwrite=true, so the
-			// remote file is replaced.
+			// Sends LoadStream (ContentStream when it is null) through PostFile with its default
+			// of overwrite=true, so the remote file is replaced.
 			MetaData response = PostFile(ExtractRoot(item.FullPath),
 										 ExtractPath(item.FullPath),
-										 item.ContentStream);
+										 item.LoadStream ?? item.ContentStream);
 			var ret = new DropboxItem(null);
 			ret.LoadFromMetaData(response);
 			return ret;
@@ -610,7 +610,7 @@ namespace BRIRENEX.Cloud.Dropbox {
 			// The revision is sent as rev in the posted body, and the reply is read as the file's
 			// metadata.
 			param["rev"] = revision;
-			var response = Post(ApiBase + $"/revisions/{root.ToString().ToLower()}/{path}", param.Text);
+			var response = Post(ApiBase + $"/restore/{root.ToString().ToLower()}/{path}", param.Text);
 			return JsonComponentUtil.LoadFromJson<MetaData>(response, this);
 		}
 
@@ -621,9 +621,7 @@ namespace BRIRENEX.Cloud.Dropbox {
 		/// <param name="path">Path to search</param>
 		/// <returns></returns>
 		public DropboxOriginalItemCollection GetRevisions(DropboxRootType root, string path) {
-			// Here the root goes into the URL as the enum name without lowercasing, for example
-			// "Dropbox".
-			var response = Get(ApiBase + $"/revisions/{root.ToString()}/{path}");
+			var response = Get(ApiBase + $"/revisions/{root.ToString().ToLower()}/{path}");
 			return JsonComponentUtil.LoadFromJson<DropboxOriginalItemCollection>(response, this);
 		}
 
@@ -676,7 +674,7 @@ namespace BRIRENEX.Cloud.Dropbox {
 		/// <param name="path">Item/Folder path</param>
 		/// <returns>Server response</returns>
 		public DropboxShare CopyRef(DropboxRootType root, string path) {
-			// The reference string comes back in the Url field of DropboxShare.
+			// The reference string comes back in the CopyRef field of DropboxShare.
 			var response = Get(ApiBase + $"/copy_ref/{root.ToString().ToLower()}/{path}");
 			return JsonComponentUtil.LoadFromJson<DropboxShare>(response, this);
 		}
@@ -722,7 +720,7 @@ namespace BRIRENEX.Cloud.Dropbox {
 			RequestParameters param = new RequestParameters();
 			param["format"] = format.ToString().ToLower();
 			param["size"] = dbSizeFormat;
-			Get(ApiBase + $"/thumbnails/{root.ToString().ToLower()}/{path}", stream);
+			Get(ApiBase + $"/thumbnails/{root.ToString().ToLower()}/{path}?{param.Text}", stream);
 			// When no Image is asked for, the thumbnail bytes are only available in the stream the
 			// caller passed in.
 			if (!returnAnImage) {
@@ -746,7 +744,7 @@ namespace BRIRENEX.Cloud.Dropbox {
 			// The JSON reply is captured in a CloudStringStream and deserialized from its
 			// StringData. The UploadId and Offset it returns describe the upload state after this
 			// chunk.
-			Put(ApiBase + $"/chunked_upload", stream, ms, new HttpRequestInfo { ContentType = "application/octet-stream" });
+			Put(ApiBase + $"/chunked_upload?{p.Text}", stream, ms, new HttpRequestInfo { ContentType = "application/octet-stream" });
 			return JsonComponentUtil.LoadFromJson<ChunkUploadResult>(ms.StringData, this);
 		}
 
@@ -775,6 +773,7 @@ namespace BRIRENEX.Cloud.Dropbox {
 			RequestParameters p = new RequestParameters();
 			p["upload_id"] = uploadId;
 			p["offset"] = offset.ToString();
+			p["overwrite"] = overWrite.ToString().ToLower();
 			if (!string.IsNullOrEmpty(parentRev)) {
 				p["parent_rev"] = parentRev;
 			}
@@ -783,7 +782,7 @@ namespace BRIRENEX.Cloud.Dropbox {
 			}
 
 			CloudStringStream ms = new CloudStringStream();
-			Post(ApiContentBase + $"/commit_chunked_upload/{root.ToString().ToLower()}/{path}", stream, ms, new HttpRequestInfo { ContentType = "application/octet-stream" });
+			Post(ApiContentBase + $"/commit_chunked_upload/{root.ToString().ToLower()}/{path}?{p.Text}", stream, ms, new HttpRequestInfo { ContentType = "application/octet-stream" });
 			return JsonComponentUtil.LoadFromJson<MetaData>(ms.StringData, this);
 		}
 
@@ -894,7 +893,7 @@ namespace BRIRENEX.Cloud.Dropbox {
 			// x-dropbox-metadata response header, not from the body.
 			return
 		   JsonComponentUtil.LoadFromJson<MetaData>(
-			   Get(ApiContentBase + $"/files/{root.ToString().ToLower()}/{path}", stream)
+			   Get(ApiContentBase + $"/files/{root.ToString().ToLower()}/{path}?{param.Text}", stream)
 			   .Headers["x-dropbox-metadata"], this);
 		}
 

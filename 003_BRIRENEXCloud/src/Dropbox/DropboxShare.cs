@@ -1,6 +1,6 @@
 /*
- * Reply shape shared by Share, Media and CopyRef. Url holds the link, and Expires keeps the raw
- * timestamp string from the JSON.
+ * Reply shape shared by Share, Media and CopyRef. Url holds the link (CopyRef for a copy
+ * reference), and Expires keeps the raw timestamp string from the JSON.
  */
 using System;
 using System.Runtime.Serialization;
@@ -14,6 +14,14 @@ namespace BRIRENEX.Cloud.Dropbox {
 		/// </summary>
 		[DataMember(Name = "url")]
 		public string Url {
+			get; set;
+		}
+
+		/// <summary>
+		/// Copy reference, from CopyRef.
+		/// </summary>
+		[DataMember(Name = "copy_ref")]
+		public string CopyRef {
 			get; set;
 		}
 
