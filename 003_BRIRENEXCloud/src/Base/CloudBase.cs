@@ -710,6 +710,11 @@ namespace BRIRENEX.Cloud.Base
             return Delete(serverPath, request, null);
         }
 
+        public virtual string Delete(string serverPath, HttpRequestInfo handling)
+        {
+            return Delete(serverPath, null, handling);
+        }
+
         public virtual string Delete(string serverPath, string request, HttpRequestInfo requestInfo)
         {
             CloudStringStream memReq = new CloudStringStream();

@@ -162,8 +162,8 @@ namespace BRIRENEX.Cloud.MyCloudData
             
             try
             {
-                var auth = JsonComponentUtil.LoadFromJson<AuthModule>( Post($"{ApiUrl}/data/tablecount",  json, ShouldHandle()) );
-                return auth.FalseBool;
+                var auth = JsonComponentUtil.LoadFromJson<EntityCountModel>( Post($"{ApiUrl}/data/tablecount",  json, ShouldHandle()) );
+                return auth.Count;
             }
             catch (Exception ex)
             {
@@ -198,7 +198,7 @@ namespace BRIRENEX.Cloud.MyCloudData
             {
                 if (m.DataType == MyCloudDataFieldDataType.Binary)
                     continue;
-                if (!entityToAdd.IpBoth.ContainsKey(m.FieldName))
+                if (!entityToAdd.Values.ContainsKey(m.FieldName))
                     continue;
                 var callback = entityToAdd.GetValue(m.FieldName);
                 if (callback == null)
@@ -207,7 +207,7 @@ namespace BRIRENEX.Cloud.MyCloudData
                 }
                 else
                 {
-                    var prop = new SimpleVariable().LoadFullName(m.DataType, callback);
+                    var prop = new FieldValueConverter().ToClientValue(m.DataType, callback);
                     coll.Add(m.FieldName, prop);
                 }
             }
@@ -215,7 +215,7 @@ namespace BRIRENEX.Cloud.MyCloudData
 
 
 
-            string json = JsonSerializer.VisitSelect( new TheBuildMethod{ServiceClient = entityToAdd.TableId.ToString(), Unloaded = coll});
+            string json = JsonSerializer.SerializeObject( new EntityBatchSaveModel{TableId = entityToAdd.TableId.ToString(), Fields = coll});
             try
             {
                 var response = Post( $"{ApiUrl}/data/table", json, ShouldHandle() );
@@ -280,7 +280,7 @@ namespace BRIRENEX.Cloud.MyCloudData
             {
                 if (m.DataType == MyCloudDataFieldDataType.Binary)
                     continue;
-                if (!entityToUpdate.IpBoth.ContainsKey(m.FieldName))
+                if (!entityToUpdate.Values.ContainsKey(m.FieldName))
                     continue;
                 var prop = entityToUpdate.GetValue(m.FieldName);
                 if (prop == null)
@@ -289,13 +289,13 @@ namespace BRIRENEX.Cloud.MyCloudData
                 }
                 else
                 {
-                    var simpleVariable = new SimpleVariable().LoadFullName(m.DataType, prop);
+                    var simpleVariable = new FieldValueConverter().ToClientValue(m.DataType, prop);
                     coll.Add(m.FieldName, simpleVariable);
                 }
             }
 
 
-            string json = JsonSerializer.VisitSelect(new TheBuildMethod { ServiceClient = entityToUpdate.TableId.ToString(), Unloaded = coll });
+            string json = JsonSerializer.SerializeObject(new EntityBatchSaveModel { TableId = entityToUpdate.TableId.ToString(), Fields = coll });
 
             try
             {
@@ -326,7 +326,7 @@ namespace BRIRENEX.Cloud.MyCloudData
 
             var coll = BuildFieldValues( tableId, fieldsToUpdate );
 
-            string json = JsonSerializer.VisitSelect(new TaskCollection { ServiceClient = tableId.ToString(), GrandChildInt = entityIds, Unloaded = coll });
+            string json = JsonSerializer.SerializeObject(new EntityBatchDeleteModel { TableId = tableId.ToString(), IdList = entityIds, Fields = coll });
             try
             {
                 Put( $"{ApiUrl}/data/table", json, ShouldHandle() );
@@ -361,7 +361,7 @@ namespace BRIRENEX.Cloud.MyCloudData
                 var prop = fieldsToUpdate[m.FieldName];
                 if (prop != null)
                 {
-                    var simpleVariable = new SimpleVariable().LoadFullName(m.DataType, prop);
+                    var simpleVariable = new FieldValueConverter().ToClientValue(m.DataType, prop);
                     coll.Add(m.FieldName, simpleVariable);
                 }
             }
@@ -381,7 +381,7 @@ namespace BRIRENEX.Cloud.MyCloudData
 
             var coll = BuildFieldValues( tableId, fieldsToUpdate );
 
-            string json = JsonSerializer.VisitSelect(new ProfileFields { ServiceClient = tableId.ToString(), Unloaded = coll });
+            string json = JsonSerializer.SerializeObject(new EntityBatchSaveModel { TableId = tableId.ToString(), Fields = coll });
 
             try
             {
@@ -424,7 +424,7 @@ namespace BRIRENEX.Cloud.MyCloudData
                 var stream = new MemoryStream();
 
                 Get(url, stream, ShouldHandle());
-
+                stream.Position = 0;
 
                 return stream;
             }
@@ -706,7 +706,7 @@ namespace BRIRENEX.Cloud.MyCloudData
 
                 foreach (var t in tables)
                 {
-                    collection.Add(t);
+                    collection.Add((MyCloudDataTable)t);
                 }
 
                 _tables = collection;
@@ -757,9 +757,9 @@ namespace BRIRENEX.Cloud.MyCloudData
 
             _tables = null;
 
-            var model = new BooleanExpr
+            var model = new CreateTableModel
                         {
-                            XmlNamespace = tableName
+                            TableName = tableName
                         };
 
             string json = JsonComponentUtil.GetJsonFrom(model);
@@ -796,6 +796,8 @@ namespace BRIRENEX.Cloud.MyCloudData
         {
             RequiredActiveState();
 
+            _tables = null;
+
 
             var parameters = new RequestParameters();
             parameters["tableid"] = tableId.ToString();
@@ -827,10 +829,10 @@ namespace BRIRENEX.Cloud.MyCloudData
 
             _tables = null;
 
-            var model = new ObjChain3
+            var model = new RenameTableModel
                             {
-                                TextContent = table.TableName, 
-                                Status = table.TableId.ToString()
+                                NewName = table.TableName, 
+                                TableId = table.TableId.ToString()
                             };
 
             string json = JsonComponentUtil.GetJsonFrom( model);
@@ -919,12 +921,12 @@ namespace BRIRENEX.Cloud.MyCloudData
         {
             RequiredActiveState();
 
-            var model = new CryptoKeyRow
+            var model = new FieldMetaDataModel
                             {
-                                Milliseconds = fieldToAdd.TableId.ToString(),
-                                Northing = fieldToAdd.FieldName,
-                                PeopleCustom = fieldToAdd.DataType.GetStringValue(),
-                                DefaultRadius2 = fieldToAdd.MaxSize.ToString()
+                                TableId = fieldToAdd.TableId.ToString(),
+                                FieldName = fieldToAdd.FieldName,
+                                DataType = fieldToAdd.DataType.GetStringValue(),
+                                Length = fieldToAdd.MaxSize.ToString()
                             };
 
 
@@ -985,13 +987,13 @@ namespace BRIRENEX.Cloud.MyCloudData
         {
             RequiredActiveState();
 
-            var model = new CacheManager
+            var model = new UpdateFieldMetaDataModel
                             {
-                                SchedulerName = metaData.TableId.ToString(),
-                                Parameter = metaData.FieldName,
-                                ReadRole = metaData.OriginalFieldName,
-                                AsBsonArray = metaData.DataType.GetStringValue(),
-                                RefireCount = metaData.MaxSize.ToString()
+                                TableId = metaData.TableId.ToString(),
+                                NewName = metaData.FieldName,
+                                OldName = metaData.OriginalFieldName,
+                                DataType = metaData.DataType.GetStringValue(),
+                                Length = metaData.MaxSize.ToString()
                             };
 
 
@@ -1023,28 +1025,28 @@ namespace BRIRENEX.Cloud.MyCloudData
         {
             RequiredActiveState();
 
-            var model = new SparkleSpinner
+            var model = new ColumnMetaDataModel
                         {
-                            NIndexesWas = metaData.TableId.ToString(),
-                            BlobEndpoint = metaData.FieldName,
-                            LockOnInsert = metaData.LabelText,
-                            IsGuid = metaData.DefaultValue,
-                            DateTimeValue = metaData.Width,
-                            TopMessage = metaData.Order,
-                            ProcessId = metaData.Mask,
-                            SymReader = metaData.Minimum,
-                            Engine = metaData.Maximum,
-                            Multiline = metaData.MinimumDate?.ToString( "yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture ),
-                            Yellow = metaData.MaximumDate?.ToString( "yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture ),
-                            ExpectedTag = metaData.IsVisible?.ToString().ToLowerInvariant(),
-                            SeatType = metaData.IsEnabled?.ToString().ToLowerInvariant(),
-                            IsolationLevel = metaData.IsRequired?.ToString().ToLowerInvariant(),
-                            ClassSize = metaData.Description,
-                            SomeString = metaData.LookupTable,
-                            CanAccept = metaData.LookupField,
-                            DelegateType = metaData.LookupKeyField,
-                            Routes = metaData.TypedFieldType.HasValue ? ( int? )metaData.TypedFieldType.GetValueOrDefault() : null,
-                            LabelIndent = new List< TypedValue >(),
+                            TableId = metaData.TableId.ToString(),
+                            FieldName = metaData.FieldName,
+                            FieldLabel = metaData.LabelText,
+                            FieldDefaultValue = metaData.DefaultValue,
+                            FieldWidth = metaData.Width,
+                            FieldOrder = metaData.Order,
+                            FieldMask = metaData.Mask,
+                            FieldMin = metaData.Minimum,
+                            FieldMax = metaData.Maximum,
+                            FieldMinDate = metaData.MinimumDate?.ToString( "yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture ),
+                            FieldMaxDate = metaData.MaximumDate?.ToString( "yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture ),
+                            FieldVisible = metaData.IsVisible?.ToString().ToLowerInvariant(),
+                            FieldEnabled = metaData.IsEnabled?.ToString().ToLowerInvariant(),
+                            FieldRequired = metaData.IsRequired?.ToString().ToLowerInvariant(),
+                            FieldDescription = metaData.Description,
+                            FieldLookupTable = metaData.LookupTable,
+                            FieldLookupField = metaData.LookupField,
+                            FieldLookupKeyField = metaData.LookupKeyField,
+                            FieldTypedField = metaData.TypedFieldType.HasValue ? ( int? )metaData.TypedFieldType.GetValueOrDefault() : null,
+                            FieldTypedValues = new List< TypedValue >(),
                         };
 
             var temp = model;
@@ -1053,7 +1055,7 @@ namespace BRIRENEX.Cloud.MyCloudData
             {
                 foreach (var t in metaData.TypedValues)
                 {
-                    temp.LabelIndent.Add( new TypedValue { DataValue = t.DataValue, DisplayValue = t.DisplayValue } );
+                    temp.FieldTypedValues.Add( new TypedValue { DataValue = t.DataValue, DisplayValue = t.DisplayValue } );
                 }
             }
 

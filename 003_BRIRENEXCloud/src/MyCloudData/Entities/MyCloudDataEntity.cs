@@ -32,7 +32,7 @@ namespace BRIRENEX.Cloud.MyCloudData.Entities
 
         private MyCloudDataTableMetaData TableMetaData
         {
-            get { return MetaDataCache.Inflector.SplitAfter(TableId); }
+            get { return MetaData.MetaDataCache.MetaDataCacheManager.GetMyCloudDataTableMetaData(TableId); }
         }
 
         public int TableId { get; private set; }

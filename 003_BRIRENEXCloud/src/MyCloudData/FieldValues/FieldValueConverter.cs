@@ -7,7 +7,7 @@ using BRIRENEX.Cloud.MyCloudData.MetaData;
 
 namespace BRIRENEX.Cloud.MyCloudData.FieldValues
 {
-    internal partial class FieldValueConverter : XshdSpan
+    internal partial class FieldValueConverter : IFieldValueConverter
     {
         /// <summary>
         /// Conversion des valeurs ?client? en valeur C# typ?es
@@ -76,8 +76,8 @@ namespace BRIRENEX.Cloud.MyCloudData.FieldValues
                                 return null;
                             }
                             match = Regex.Match(url, "(?<!table)id=([0-9]*)");
-                            int id;
-                            if (!match.Success || !int.TryParse(match.Groups[1].Value, out id))
+                            long id;
+                            if (!match.Success || !long.TryParse(match.Groups[1].Value, out id))
                             {
                                 return null;
                             }

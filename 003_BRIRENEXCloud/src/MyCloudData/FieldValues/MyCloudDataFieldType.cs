@@ -4,7 +4,7 @@ namespace BRIRENEX.Cloud.MyCloudData.FieldValues {
     public enum MyCloudDataFieldDataType { Integer, Float, String, Boolean, DateTime, Date, Time, Binary }
 
     internal interface IFieldValueConverter {
-        object ConvertValue(MyCloudDataFieldMetaData metaData, object value);
-        string FormatValue(MyCloudDataFieldDataType dataType, object value);
+        object FromClientValue(MyCloudDataFieldMetaData metaData, object fieldValue);
+        string ToClientValue(MyCloudDataFieldDataType dataType, object value);
     }
 }

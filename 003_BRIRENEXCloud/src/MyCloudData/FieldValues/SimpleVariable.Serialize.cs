@@ -10,6 +10,8 @@ namespace BRIRENEX.Cloud.MyCloudData.FieldValues
         /// </summary>
         public string ToClientValue(MyCloudDataFieldDataType dataType, object value)
         {
+            if (value == null)
+                return null;
             switch (dataType)
             {
                 case MyCloudDataFieldDataType.DateTime:

@@ -103,7 +103,7 @@ namespace BRIRENEX.Cloud.MyCloudData.MetaData
 
 
             //now detect added fields
-            foreach (var field in newFieldCollection.Where(reg => previousFieldCollection.All(field => field.FieldName != reg.FieldName)))
+            foreach (var field in newFieldCollection.Where(reg => previousFieldCollection.All(field => field.FieldName != reg.OriginalFieldName)))
             {
                 MyCloudDataContext.Service.AddMetaDataField(field);
             }
@@ -123,6 +123,7 @@ namespace BRIRENEX.Cloud.MyCloudData.MetaData
 
                 }
             }
+            MetaDataCacheManager.ResetManagerMetaDataTable(TableId);
         }
         #endregion
 

@@ -11,10 +11,10 @@ namespace BRIRENEX.Cloud.MyCloudData.Serialization
 	{
 		public MyCloudDataEntitySerializer()
 		{
-			FieldValueConverter = new SimpleVariable();
+			FieldValueConverter = new FieldValueConverter();
 		}
 
-		private XshdSpan FieldValueConverter
+		private IFieldValueConverter FieldValueConverter
 		{
 			get;
 			set;
@@ -45,7 +45,7 @@ namespace BRIRENEX.Cloud.MyCloudData.Serialization
 						MyCloudDataFieldMetaData field = tableMetaData.GetField(pair.Key);
 						if (field != null)
 						{
-							values.Add(pair.Key, FieldValueConverter.Whitespace(field, pair.Value));
+							values.Add(pair.Key, FieldValueConverter.FromClientValue(field, pair.Value));
 						}
 					}
 				}

@@ -131,7 +131,7 @@ namespace BRIRENEX.Cloud.MyCloudData.Serialization
                             field.LookupKeyField = ConvertToString(gridEntry.Value);
                             break;
                         case "fieldtypedfield":
-                            field.TypedFieldType = (TypedFieldTypes)ConvertToNullableInt(gridEntry.Value);
+                            field.TypedFieldType = (TypedFieldTypes?)ConvertToNullableInt(gridEntry.Value);
                             break;
                         case "fieldtypedvalues":
                             field.TypedValues = SetValues(gridEntry.Value);
@@ -170,7 +170,7 @@ namespace BRIRENEX.Cloud.MyCloudData.Serialization
 
             // The value must be a JSON array of objects; each object becomes one typed value pair,
             // added in array order.
-            foreach (Dictionary<string, object> kv in (ArrayList)input)
+            foreach (Dictionary<string, object> kv in (ArrayList)input ?? new ArrayList())
             {
                 // Defaults stay empty strings when a key is missing, but ConvertToString turns a
                 // present blank or non-string value into null, so {"datavalue":"1"} yields ("1",

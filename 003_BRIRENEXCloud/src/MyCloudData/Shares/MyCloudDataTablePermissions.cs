@@ -37,6 +37,7 @@ namespace BRIRENEX.Cloud.MyCloudData.Shares
         public static MyCloudDataTablePermissions FromString(string input)
         {
             List<Permission> permissions = new List<Permission>();
+            input = input ?? "";
             if (input.ToUpperInvariant().Contains("C"))
             {
                 permissions.Add(Permission.Create);

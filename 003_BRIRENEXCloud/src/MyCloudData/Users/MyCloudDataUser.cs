@@ -74,7 +74,7 @@ namespace BRIRENEX.Cloud.MyCloudData.Users
 
 		private static MyCloudDataUserType ParseUserType(String userType)
 		{
-			switch (userType.ToLowerInvariant())
+			switch ((userType ?? "").ToLowerInvariant())
 			{
 				case "free":
 					return MyCloudDataUserType.Free;
