@@ -76,6 +76,7 @@ namespace StandIns
                 // Services, one file each.
                 Route("https://api.dropbox.com/1/", Dropbox.Handle);
                 Route("https://api-content.dropbox.com/1/", Dropbox.Handle);
+                Route("https://api.tabledata.example/v2/", MyCloudData.Handle);
             }
         }
 
@@ -88,6 +89,7 @@ namespace StandIns
             lock (Sync)
             {
                 Dropbox.Reset();
+                MyCloudData.Reset();
             }
         }
 
