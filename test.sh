@@ -19,7 +19,7 @@ trap cleanup EXIT
 # Servers the tests need start here (Radicale from the CalDAV/CardDAV issue on).
 
 log=$(mktemp)
-xvfb-run -a mono "$runner" tests/bin/Release/net48/BRIRENEX.Tests.dll -noshadow 2>&1 | tee "$log"
+timeout 1800 xvfb-run -a mono "$runner" tests/bin/Release/net48/BRIRENEX.Tests.dll -noshadow 2>&1 | tee "$log"
 status=${PIPESTATUS[0]}
 
 summary=$(grep -A1 '=== TEST EXECUTION SUMMARY ===' "$log" | grep -oE 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+')

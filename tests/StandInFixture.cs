@@ -4,6 +4,9 @@ using BRIRENEX.Cloud.Authentication;
 using StandIns;
 using Xunit;
 
+// Mono's WinForms keeps one driver for the process: tests that show forms must not run at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace BRIRENEX.Tests
 {
     /// <summary>
