@@ -76,6 +76,8 @@ namespace StandIns
                 // Services, one file each.
                 Route("https://api.dropbox.com/1/", Dropbox.Handle);
                 Route("https://api-content.dropbox.com/1/", Dropbox.Handle);
+                Route("https://www.googleapis.com/drive/v2/", Google.DriveApi);
+                Route("https://www.googleapis.com/upload/drive/v2/", Google.DriveApi);
             }
         }
 
@@ -88,6 +90,7 @@ namespace StandIns
             lock (Sync)
             {
                 Dropbox.Reset();
+                Google.Reset();
             }
         }
 

@@ -4,7 +4,7 @@ using BRIRENEX.Cloud.Base;
 
 namespace BRIRENEX.Cloud.GoogleDrive
 {
-    public abstract class GoogleCollectionBase<T> : CloudCollectionBase<T>, InternalLogger, ICloudComponent where T : GoogleItemBase
+    public abstract class GoogleCollectionBase<T> : CloudCollectionBase<T>, IGoogleDriveComponent, ICloudComponent where T : GoogleItemBase
     {
         private object _parent;
 
@@ -30,13 +30,13 @@ namespace BRIRENEX.Cloud.GoogleDrive
 
         #region CloudComponent Members
 
-        GoogleDrive InternalLogger.MainRuleSet
+        GoogleDrive IGoogleDriveComponent.GoogleDrive
         {
             get
             {
                 object checkingParent;
                 for (checkingParent = Parent; checkingParent != null;
-                    checkingParent = ((InternalLogger)checkingParent).Parent)
+                    checkingParent = ((IGoogleDriveComponent)checkingParent).Parent)
                 {
                     if (checkingParent is GoogleDrive)
                     {

@@ -285,7 +285,7 @@ namespace BRIRENEX.Cloud.GoogleDrive
         /// <param name="stream">The stream to write to</param>
         public override bool DownloadFrom(string path, Stream stream)
         {
-            DownloadFile(ExtractFileId(path), stream);
+            DownloadFile(GetMetaData(ExtractFileId(path)).DownloadUrl, stream);
             return true;
         }
 
@@ -308,7 +308,8 @@ namespace BRIRENEX.Cloud.GoogleDrive
         public override bool UploadTo(string path, Stream stream)
         {
             ResumableUploadRequest id = null;
-            return InsertFile(path, stream, UploadType.MultiPart, ref id) != null;
+            var name = ExtractFileName(path);
+            return InsertFile(name, stream, UploadType.MultiPart, ref id, ExtractFolderId(path), new FileMetaData { Title = name }) != null;
         }
 
         /// <summary>
@@ -329,7 +330,8 @@ namespace BRIRENEX.Cloud.GoogleDrive
         public override bool Edit(string path, Stream stream)
         {
             ResumableUploadRequest token = null;
-            return UpdateFile(path, stream, UploadType.MultiPart, ref token, folderId: ExtractFileId(path)) != null;
+            return UpdateFile(path, stream, UploadType.MultiPart, ref token, ExtractFileId(path),
+                metaData: new FileMetaData { Id = ExtractFileId(path) }) != null;
         }
 
         /// <summary>
@@ -355,7 +357,7 @@ namespace BRIRENEX.Cloud.GoogleDrive
         /// <param name="path">The path which is to be created</param>
         public override bool CreateDir(string path)
         {
-            return CreateFolder(ExtractFileId(path), ExtractFolderId(path)) != null;
+            return CreateFolder(ExtractFolderId(path), ExtractFileId(path)) != null;
         }
 
         /// <summary>
@@ -565,6 +567,32 @@ namespace BRIRENEX.Cloud.GoogleDrive
         }
 
         /// <summary>
+        ///     Copies the given file item into the folder with the given id
+        /// </summary>
+        /// <returns>A Google Drive item holding the copy</returns>
+        public override GoogleDriveItem Copy(GoogleDriveItem itemSource, string target)
+        {
+            if (itemSource == null)
+                throw new ArgumentNullException("itemSource");
+            var copy = new GoogleDriveItem(this);
+            copy.LoadFromMetaData(CopyFile(itemSource.MetaData.Id,
+                new FileMetaDataBase { FileParents = new FileParentCollection { new FileParent { Id = target } } }, null));
+            return copy;
+        }
+
+        /// <summary>
+        ///     Moves the given item into the folder with the given id
+        /// </summary>
+        public override GoogleDriveItem Move(GoogleDriveItem itemSource, string target)
+        {
+            if (itemSource == null)
+                throw new ArgumentNullException("itemSource");
+            itemSource.LoadFromMetaData(PatchFile(itemSource.MetaData.Id,
+                new FileMetaData { FileParents = new FileParentCollection { new FileParent { Id = target } } }));
+            return itemSource;
+        }
+
+        /// <summary>
         ///     Function that returns the Metadata of a file
         /// </summary>
         /// <param name="fileId">The file id</param>
@@ -639,7 +667,7 @@ namespace BRIRENEX.Cloud.GoogleDrive
             switch (uploadType)
             {
                 case UploadType.Media:
-                    Post(ApiUploadBase + (String.IsNullOrEmpty(folderId) ? "" : "/" + fileId) +
+                    Post(ApiUploadBase + (String.IsNullOrEmpty(fileId) ? "" : "/" + fileId) +
                          (!String.IsNullOrEmpty(folderId) ? "/" + folderId + "/children" : "") + "?" + parameters.Text,
                         stream, result);
                     break;
@@ -675,23 +703,24 @@ namespace BRIRENEX.Cloud.GoogleDrive
                     resumableUploadRequest = resumableUploadRequest ?? new ResumableUploadRequest();
                     if (String.IsNullOrEmpty(resumableUploadRequest.Location))
                     {
-                        info.Headers["X-Upload-Content-Type"] = contentTypeString;
-                        info.Headers["X-Upload-Content-Length"] = stream.Length.ToString();
-                        resumableUploadRequest.Location = Post(ApiUploadBase + (String.IsNullOrEmpty(folderId) ? "" : "/" + fileId) +
+                        var start = new HttpRequestInfo { ContentType = "application/json" };
+                        start.Headers["X-Upload-Content-Type"] = contentTypeString;
+                        start.Headers["X-Upload-Content-Length"] = stream.Length.ToString();
+                        resumableUploadRequest.Location = Post(ApiUploadBase + (String.IsNullOrEmpty(fileId) ? "" : "/" + fileId) +
                          (!String.IsNullOrEmpty(folderId) ? "/" + folderId + "/children" : "") + "?" + parameters.Text,
-                        stream, result).Headers["Location"];
+                        new CloudStringStream { StringData = JsonComponentUtil.GetJsonFrom((FileMetaData)metaData) }, result, start).Headers["Location"];
                     }
                     info.IgnoreErrors = true;
                     if (resumableUploadRequest.StartRange != null)
-                        info.Headers["Content-Range:"] = "bytes " + resumableUploadRequest.StartRange.ToString() + "/" +
-                                                         stream.Length;
+                        info.Headers["Content-Range"] = "bytes " + resumableUploadRequest.StartRange.ToString() + "-" +
+                                                         (stream.Length - 1) + "/" + stream.Length;
                     else
-                        info.Headers["Content-Range:"] = "bytes */" + stream.Length;
+                        info.Headers["Content-Range"] = "bytes 0-" + (stream.Length - 1) + "/" + stream.Length;
                     var response = Put(resumableUploadRequest.Location, stream, result, info);
                     if (response.StatusCode == (System.Net.HttpStatusCode)308 ||
                         ((int) response.StatusCode > 500 && (int) response.StatusCode < 600))
                     {
-                        var ranges = response.Headers["Range"].Split('-');
+                        var ranges = response.Headers["Range"].Replace("bytes=", "").Split('-');
                         resumableUploadRequest.StartRange = Convert.ToInt64(ranges[0].Trim());
                         resumableUploadRequest.EndRange = Convert.ToInt64(ranges[1].Trim());
                     }
@@ -812,7 +841,8 @@ namespace BRIRENEX.Cloud.GoogleDrive
                 parameters["updateViewedDate"] = updateViewedDate.ToString().ToLower();
             if (useContentAsIndexableText != null)
                 parameters["useContentAsIndexableText"] = useContentAsIndexableText.ToString().ToLower();
-            var result = Patch(ApiBase + "/" + fileId, JsonComponentUtil.GetJsonFrom(metaData));
+            var result = Patch(ApiBase + "/" + fileId + (parameters.Count > 0 ? "?" + parameters.Text : ""), JsonComponentUtil.GetJsonFrom(metaData),
+                new HttpRequestInfo { ContentType = "application/json" });
             return JsonComponentUtil.LoadFromJson<FileMetaData>(result, this);
         }
 
@@ -909,7 +939,7 @@ namespace BRIRENEX.Cloud.GoogleDrive
         public void DownloadFile(string url, string fileName)
         {
             using (var fs = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.None))
-                DownloadFrom(url, fs);
+                DownloadFile(url, fs);
         }
 
         /// <summary>
@@ -949,7 +979,8 @@ namespace BRIRENEX.Cloud.GoogleDrive
             //Copy file and Deserialize into a JSON
             return
                 JsonComponentUtil.LoadFromJson<FileMetaData>(
-                    Post(ApiBase + "/" + fileId + "/copy", JsonComponentUtil.GetJsonFrom(target)), this);
+                    Post(ApiBase + "/" + fileId + "/copy" + (parameters.Count > 0 ? "?" + parameters.Text : ""), JsonComponentUtil.GetJsonFrom(target),
+                    new HttpRequestInfo { ContentType = "application/json" }), this);
         }
 
         /// <summary>
@@ -1058,10 +1089,12 @@ namespace BRIRENEX.Cloud.GoogleDrive
             requestBody.Address = address;
             requestBody.Token = token;
             requestBody.Id = id;
+            requestBody.Type = type;
             requestBody.Params.Ttl = ttl;
             return
                 JsonComponentUtil.LoadFromJson<WatchRequestResponse>(
-                    Post(ApiBase + "/" + fileId + "/watch", JsonComponentUtil.GetJsonFrom(requestBody)), this);
+                    Post(ApiBase + "/" + fileId + "/watch", JsonComponentUtil.GetJsonFrom(requestBody),
+                    new HttpRequestInfo { ContentType = "application/json" }), this);
         }
 
         /// <summary>
@@ -1095,7 +1128,7 @@ namespace BRIRENEX.Cloud.GoogleDrive
         public ChangeCollection GetChangeList(string changeId)
         {
             RequiredActiveState();
-            return ReadResults<ChangeCollection>("https://www.googleapis.com/drive/v2/changes/" + changeId);
+            return ReadResults<ChangeCollection>("https://www.googleapis.com/drive/v2/changes?startChangeId=" + changeId);
         }
 
         /// <summary>
@@ -1167,7 +1200,7 @@ namespace BRIRENEX.Cloud.GoogleDrive
 
             return
                 JsonComponentUtil.LoadFromJson<UserPermission>(
-                    Post(ApiBase + "/" + fileId + "/permissions", JsonComponentUtil.GetJsonFrom(userPermission), 
+                    Post(ApiBase + "/" + fileId + "/permissions" + (parameters.Count > 0 ? "?" + parameters.Text : ""), JsonComponentUtil.GetJsonFrom(userPermission), 
                     new HttpRequestInfo { ContentType = "application/json"}), this);
         }
         /// <summary>
@@ -1258,8 +1291,8 @@ namespace BRIRENEX.Cloud.GoogleDrive
             return
                 JsonComponentUtil.LoadFromJson<UserPermission>(
                     Patch(
-                        ApiBase + "/" + fileId + "/permissions/" + permissionId,
-                        JsonComponentUtil.GetJsonFrom(permission)), this);
+                        ApiBase + "/" + fileId + "/permissions/" + permissionId + (parameters.Count > 0 ? "?" + parameters.Text : ""),
+                        JsonComponentUtil.GetJsonFrom(permission), new HttpRequestInfo { ContentType = "application/json" }), this);
         }
 
         /// <summary>
@@ -1285,8 +1318,8 @@ namespace BRIRENEX.Cloud.GoogleDrive
             return
                 JsonComponentUtil.LoadFromJson<UserPermission>(
                     Put(
-                        ApiBase + "/" + fileId + "/permissions/" + permissionId,
-                        JsonComponentUtil.GetJsonFrom(permission)), this);
+                        ApiBase + "/" + fileId + "/permissions/" + permissionId + (parameters.Count > 0 ? "?" + parameters.Text : ""),
+                        JsonComponentUtil.GetJsonFrom(permission), new HttpRequestInfo { ContentType = "application/json" }), this);
         }
 
         /// <summary>

@@ -21,14 +21,20 @@ namespace BRIRENEX.Cloud.GoogleDrive
             return item;
         }
 
+        // Makes the collection hold one folder only: the one with the given id.
         internal override void ContainsSingle(string FileBasename)
         {
-            throw new NotImplementedException();
+            Clear();
+            Add(FileBasename);
         }
 
+        // Puts new folders in place of the held ones, so each lists its items from the server again.
         public override void Refresh(bool synchronizing)
         {
-            throw new NotImplementedException();
+            var referers = ConvertAll(folder => folder.Referer);
+            Clear();
+            foreach (var referer in referers)
+                Add(referer);
         }
     }
 }

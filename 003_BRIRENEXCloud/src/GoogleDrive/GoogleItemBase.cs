@@ -6,7 +6,7 @@ namespace BRIRENEX.Cloud.GoogleDrive
 {
     [Serializable()]
     [DataContract()]
-    public abstract class GoogleItemBase : InternalLogger, BRIRENEX.Cloud.Base.ICloudComponent, ICloudInitSupport
+    public abstract class GoogleItemBase : IGoogleDriveComponent, BRIRENEX.Cloud.Base.ICloudComponent, ICloudInitSupport
     {
         private object _parent;
 
@@ -32,13 +32,13 @@ namespace BRIRENEX.Cloud.GoogleDrive
 
         #region CloudComponent Members
 
-        GoogleDrive InternalLogger.MainRuleSet
+        GoogleDrive IGoogleDriveComponent.GoogleDrive
         {
             get
             {
                 object checkingParent;
                 for (checkingParent = Parent; checkingParent != null;
-                    checkingParent = ((InternalLogger)checkingParent).Parent)
+                    checkingParent = ((IGoogleDriveComponent)checkingParent).Parent)
                 {
                     if (checkingParent is GoogleDrive)
                     {

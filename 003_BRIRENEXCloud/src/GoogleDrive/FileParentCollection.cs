@@ -1,0 +1,9 @@
+/*
+ * The parent folders of a Drive file ("parents").
+ */
+namespace BRIRENEX.Cloud.GoogleDrive
+{
+    public class FileParentCollection : GoogleCollectionBase<FileParent>
+    {
+    }
+}
