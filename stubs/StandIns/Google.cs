@@ -2,14 +2,20 @@
  * Stands in for Google's APIs as the BRIRENEX Google components call them; this file holds what
  * the services share: the token check (401 without an access token issued by SignIn.cs), Google's
  * JSON error body {"error": {"errors": [{"domain", "reason", "message"}], "code", "message"}},
- * and the readers for JSON and multipart request bodies. Each service is a part of this class in
- * its own file: GoogleDrive.cs (Drive v2).
+ * the readers for JSON, multipart and Atom request bodies, and the GData JSON (alt=json) that the
+ * GData services answer with: each element an object named prefix$name, its attributes and its
+ * text ("$t") as members, elements that may repeat as arrays. Each service is a part of this class
+ * in its own file: GoogleDrive.cs (Drive v2), GoogleCalendar.cs (Calendar v3), GoogleContacts.cs
+ * (Contacts GData v3) and Picasa.cs (Picasa Web Albums GData v2).
  */
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Linq;
 using System.Web.Script.Serialization;
+using System.Xml;
+using System.Xml.Linq;
 
 namespace StandIns
 {
@@ -21,6 +27,9 @@ namespace StandIns
         {
             drives.Clear();
             uploads.Clear();
+            calendars.Clear();
+            contacts.Clear();
+            albums.Clear();
         }
 
         // Runs the service's handler for the account whose token the request carries, and answers
@@ -42,6 +51,94 @@ namespace StandIns
                 request.SendJson(error.Status, Json.Object("error", new Json.Raw(Json.Object(
                     "errors", Json.Array(new[] { item }), "code", error.Status, "message", error.Message))));
             }
+        }
+
+        private static readonly XNamespace Atom = "http://www.w3.org/2005/Atom";
+        private static readonly XNamespace Gd = "http://schemas.google.com/g/2005";
+
+        private static readonly Dictionary<string, string> prefixes = new Dictionary<string, string>
+        {
+            { "http://www.w3.org/2005/Atom", "" }, { "http://schemas.google.com/g/2005", "gd" },
+            { "http://schemas.google.com/contact/2008", "gContact" }, { "http://schemas.google.com/contact/2008#group", "gContact" },
+            { "http://schemas.google.com/photos/2007", "gphoto" }, { "http://search.yahoo.com/mrss/", "media" },
+            { "http://www.georss.org/georss", "georss" }, { "http://www.opengis.net/gml", "gml" }
+        };
+
+        private static readonly HashSet<string> repeated = new HashSet<string>
+        {
+            "entry", "link", "category", "author", "gd$email", "gd$phoneNumber", "gd$im", "gd$structuredPostalAddress",
+            "gd$organization", "gContact$website", "gContact$relation", "gContact$userDefinedField",
+            "gContact$groupMembershipInfo", "media$content", "media$thumbnail"
+        };
+
+        // An Atom entry sent as application/atom+xml.
+        private static XElement ReadAtom(byte[] body, string contentType)
+        {
+            if (contentType == null || !contentType.StartsWith("application/atom+xml", StringComparison.OrdinalIgnoreCase))
+            {
+                throw new ApiError(400, "badContent", "Content-Type " + contentType + " is not a valid input type.");
+            }
+            try
+            {
+                return XElement.Parse(Encoding.UTF8.GetString(body).Trim());
+            }
+            catch (XmlException e)
+            {
+                throw new ApiError(400, "parseError", "Parse error: " + e.Message);
+            }
+        }
+
+        // The GData JSON of an element; with authorObject an entry's author is one object.
+        private static Dictionary<string, object> GData(XElement element, bool authorObject = false)
+        {
+            var json = new Dictionary<string, object>();
+            foreach (XAttribute attribute in element.Attributes().Where(a => !a.IsNamespaceDeclaration))
+            {
+                json[GDataName(attribute.Name)] = attribute.Value;
+            }
+            foreach (IGrouping<string, XElement> children in element.Elements().GroupBy(e => GDataName(e.Name)))
+            {
+                json[children.Key] = repeated.Contains(children.Key) && !(authorObject && children.Key == "author")
+                    ? (object)children.Select(e => GData(e, authorObject)).ToArray()
+                    : GData(children.First(), authorObject);
+            }
+            if (!element.HasElements && (element.Value.Length > 0 || !element.HasAttributes))
+            {
+                json["$t"] = element.Value;
+            }
+            return json;
+        }
+
+        private static string GDataName(XName name)
+        {
+            string prefix;
+            prefixes.TryGetValue(name.NamespaceName, out prefix);
+            return string.IsNullOrEmpty(prefix) ? name.LocalName : prefix + "$" + name.LocalName;
+        }
+
+        private static void SendJson(StandInRequest request, object json)
+        {
+            request.SendJson(200, new JavaScriptSerializer().Serialize(json));
+        }
+
+        private static void SendFeed(StandInRequest request, string id, IEnumerable<Dictionary<string, object>> entries)
+        {
+            SendJson(request, new Dictionary<string, object>
+            {
+                { "version", "1.0" }, { "encoding", "UTF-8" },
+                { "feed", new Dictionary<string, object> { { "id", new Dictionary<string, object> { { "$t", id } } }, { "entry", entries.ToArray() } } }
+            });
+        }
+
+        // Puts the server's id, updated time and self link on a stored entry, in place of any sent.
+        private static XElement Stamp(XElement entry, string id, string self)
+        {
+            entry.Elements(Atom + "id").Remove();
+            entry.Elements(Atom + "updated").Remove();
+            entry.Elements(Atom + "link").Remove();
+            entry.AddFirst(new XElement(Atom + "id", id), new XElement(Atom + "updated", Rfc3339(DateTime.UtcNow)));
+            entry.Add(new XElement(Atom + "link", new XAttribute("rel", "self"), new XAttribute("href", self)));
+            return entry;
         }
 
         private static string NewId(string prefix)

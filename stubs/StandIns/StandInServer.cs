@@ -78,6 +78,10 @@ namespace StandIns
                 Route("https://api-content.dropbox.com/1/", Dropbox.Handle);
                 Route("https://www.googleapis.com/drive/v2/", Google.DriveApi);
                 Route("https://www.googleapis.com/upload/drive/v2/", Google.DriveApi);
+                Route("https://www.googleapis.com/calendar/v3/", Google.CalendarApi);
+                Route("https://www.google.com/m8/feeds/", Google.ContactsApi);
+                Route("https://picasaweb.google.com/data/", Google.PicasaApi);
+                Route("https://lh3.googleusercontent.com/", Google.PicasaImage);
             }
         }
 

@@ -99,11 +99,26 @@ namespace BRIRENEX.Cloud.GoogleCalendar
             }
         }
 
-        [DataMember(Name = "recurrence")]
+        /// <summary>
+        /// The recurrence rules (RRULE, EXDATE, ...), one a line.
+        /// </summary>
         public string Recurrence
         {
             get;
             set;
+        }
+
+        [DataMember(Name = "recurrence")]
+        private string[] RecurrenceLines
+        {
+            get
+            {
+                return string.IsNullOrEmpty(Recurrence) ? null : Recurrence.Split('\n');
+            }
+            set
+            {
+                Recurrence = value == null ? null : string.Join("\n", value);
+            }
         }
 
         [DataMember(Name = "recurringEventId")]

@@ -306,14 +306,14 @@ namespace BRIRENEX.Cloud.GoogleCalendar
 
             if (!string.IsNullOrEmpty(anEvent.Recurrence))
             {
-                recur = "    , \"recurrence\": [\"" + anEvent.Recurrence + "\"]";
+                recur = "    , \"recurrence\": [\"" + string.Join("\", \"", Array.ConvertAll(anEvent.Recurrence.Split('\n'), JsonEscape)) + "\"]";
                 timeZone = ", \"timeZone\": \"" + anEvent.TimeZone + "\"";
             }
 
             if (anEvent.IsAllDayEvent)
             {
                 aDate = "\"date\": \"" + start.ToString("yyyy-MM-dd") + "\"";
-                anEndDate = "\"date\": \"" + start.ToString("yyyy-MM-dd") + "\"";
+                anEndDate = "\"date\": \"" + end.ToString("yyyy-MM-dd") + "\"";
             }
             else
             {

@@ -2,12 +2,6 @@ using BRIRENEX.Cloud.Base;
 
 namespace BRIRENEX.Cloud.GoogleCalendar
 {
-    public interface IGoogleCalendarComponent 
-    {
-        object Parent { get; set; }
-        GoogleCalendar GoogleCalendar { get; }
-    }
-
     public enum ResponseStatus
     {
         NeedsAction,

@@ -59,6 +59,13 @@ namespace BRIRENEX.Cloud.GoogleCalendar
             }
             set
             {
+                // Keeps the date (or the time) held, written the other way.
+                if (value != IsAllDay)
+                {
+                    DateTime current = DateTime;
+                    _date = value ? BRIRENEXBase.DateToWL(current) : null;
+                    _dateTime = value ? null : BRIRENEXBase.DateTimeToWL(current);
+                }
             }
         }
     }

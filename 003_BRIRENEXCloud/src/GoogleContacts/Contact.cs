@@ -194,7 +194,7 @@ namespace BRIRENEX.Cloud.GoogleContacts
         }
 
         private List<Link> _links;
-        [DataMember(Name = "Link")]
+        [DataMember(Name = "link")]
         public List<Link> Link
         {
             get

@@ -214,7 +214,7 @@ namespace BRIRENEX.Cloud.GoogleContacts
             return new HttpRequestInfo()
             {
                 Headers = { { "Authorization", this.Authenticator.GetValues("access_token") } },
-                ContentType = "application/json"
+                ContentType = "application/atom+xml"
             };
         }
 
@@ -373,16 +373,19 @@ namespace BRIRENEX.Cloud.GoogleContacts
 
         protected string GetContactData(Contact item)
         {
-            string s = String.Format(@"<?xml version=""1.0"" encoding=""UTF-8""?><entry xmlns=""http://www.w3.org/2005/Atom"" xmlns:gContact=""http://schemas.google.com/contact/2008"" xmlns:batch=""http://schemas.google.com/gdata/batch"" xmlns:gd=""http://schemas.google.com/g/2005""><id>http://www.google.com/m8/feeds/contacts/default/base/{0}</id>", EscapeXml(item.Id));
+            string s = String.Format(@"<?xml version=""1.0"" encoding=""UTF-8""?><entry xmlns=""http://www.w3.org/2005/Atom"" xmlns:gContact=""http://schemas.google.com/contact/2008"" xmlns:batch=""http://schemas.google.com/gdata/batch"" xmlns:gd=""http://schemas.google.com/g/2005""><id>http://www.google.com/m8/feeds/contacts/default/base/{0}</id>", EscapeXml(item.Id == null ? "" : item.Id.Value.Substring(item.Id.Value.LastIndexOf('/') + 1)));
 
             if (item.Notes.Value != "")
                 s += @"<content>" + EscapeXml(item.Notes.Value) + @"</content>";
 
             if (item.Name.GivenName.Value != "" || item.Name.NamePrefix.Value != "" ||
-                item.Name.GivenName.Value != "" || item.Name.MiddleName.Value != "" ||
+                item.Name.FullName.Value != "" || item.Name.MiddleName.Value != "" ||
                 item.Name.FamilyName.Value != "" || item.Name.NameSuffix.Value != "")
             {
                 s += @"<gd:name>";
+                if (item.Name.FullName.Value != "")
+                    s += @"<gd:fullName>" + EscapeXml(item.Name.FullName.Value) + @"</gd:fullName>";
+
                 if (item.Name.NamePrefix != null && item.Name.NamePrefix.Value != "")
                     s += @"<gd:namePrefix>" + EscapeXml(item.Name.NamePrefix.Value) + @"</gd:namePrefix>";
 
@@ -717,7 +720,7 @@ namespace BRIRENEX.Cloud.GoogleContacts
     [DataContract]
     public class InstantMessenger
     {
-       [DataMember(Name = "rel", IsRequired = false)]
+       [DataMember(Name = "protocol", IsRequired = false)]
        public string TypeString
        {
             get
@@ -745,6 +748,7 @@ namespace BRIRENEX.Cloud.GoogleContacts
 
             set
             {
+                _rel = value.ToString();
             }
         }
 

@@ -40,7 +40,7 @@ namespace BRIRENEX.Cloud.GoogleContacts
             }
         }
 
-        [DataMember(Name = "gd$middleName")]
+        [DataMember(Name = "gd$additionalName")]
         public PropertyValue MiddleName
         {
             get

@@ -96,7 +96,7 @@ namespace BRIRENEX.Cloud.GoogleContacts
             }
         }
 
-        [DataMember(Name = "gd$neigborhood")]
+        [DataMember(Name = "gd$neighborhood")]
         public PropertyValue Neighborhood
         {
             get
@@ -109,7 +109,7 @@ namespace BRIRENEX.Cloud.GoogleContacts
             }
         }
 
-        [DataMember(Name = "gd$pbox")]
+        [DataMember(Name = "gd$pobox")]
         public PropertyValue POBox
         {
             get

@@ -9,7 +9,7 @@ namespace BRIRENEX.Cloud.GoogleContacts
     {
         private string typeString;
 
-        [DataMember(Name = "name")]
+        [DataMember(Name = "$t")]
         public string Name
         {
             get;

@@ -38,7 +38,7 @@ namespace BRIRENEX.Cloud.GoogleContacts
                     return GWebsiteType.Custom;
                 }
                 GWebsiteType result;
-                Enum.TryParse<GWebsiteType>(TypeString, true, out result);
+                Enum.TryParse<GWebsiteType>(TypeString.Replace("-", ""), true, out result);
                 return result;
             }
             set

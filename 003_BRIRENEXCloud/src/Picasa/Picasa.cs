@@ -426,7 +426,7 @@ namespace BRIRENEX.Cloud.Picasa
         {
             if (page <= 0) page = 1;
             if (pageSize <= 0) pageSize = 10;
-            var query = PicasaBaseUrl + "/data/feed/api/all?alt=json&kind=photo&q=" + keywords;
+            var query = PicasaBaseUrl + "/data/feed/api/all?alt=json&kind=photo&q=" + Tools.UrlEncode(keywords);
             query += "&max-results=" + pageSize;
             query += "&start-index=" + ((page - 1) * pageSize + 1);
             var data = Get(query);
@@ -502,8 +502,8 @@ namespace BRIRENEX.Cloud.Picasa
             var request = new RequestParameters();
             var requestInformation = new CloudStringStream();
             requestInformation.StringData = GetPhotoEntryData(title, summary, tags, latitude, longitude)+ "\n\r";
-            request.AddStream("1", "", requestInformation, string.Empty, "Media multipart posting\r\n", "Content-Type: application/atom+xml");
-            request.AddStream("2", string.Empty, stream, string.Empty, null, "Content-Type: " + MimeType.GetMimeType(Path.GetExtension(fileName)));
+            request.AddStream("1", "", requestInformation, string.Empty, "Media multipart posting\r\n", "Content-Type: application/atom+xml", false);
+            request.AddStream("2", string.Empty, stream, string.Empty, null, "Content-Type: " + MimeType.GetMimeType(Path.GetExtension(fileName)), false);
             var upstream = request.Stream;
             var requestInfo = GetMyUploadRequestInfo();
             requestInfo.ContentType = "multipart/related; boundary=\"" + request.Boundary + "\"";
@@ -515,8 +515,8 @@ namespace BRIRENEX.Cloud.Picasa
         /// </summary>
         private string GetPhotoEntryData(string title, string summary, string tags, double latitude, double longitude)
         {
-            var entry = @"<entry xmlns=""http://www.w3.org/2005/Atom"" xmlns:media=""http://search.yahoo.com/mrss/"" xmlns:gml=""http://www.opengis.net/gml"" xmlns:georss=""http://www.georss.org/georss""><title>" + title + "</title><summary>" + summary + "</summary><media:group>" +
-            "  <media:keywords>" + tags + "</media:keywords></media:group>";
+            var entry = @"<entry xmlns=""http://www.w3.org/2005/Atom"" xmlns:media=""http://search.yahoo.com/mrss/"" xmlns:gml=""http://www.opengis.net/gml"" xmlns:georss=""http://www.georss.org/georss""><title>" + System.Security.SecurityElement.Escape(title) + "</title><summary>" + System.Security.SecurityElement.Escape(summary) + "</summary><media:group>" +
+            "  <media:keywords>" + System.Security.SecurityElement.Escape(tags) + "</media:keywords></media:group>";
 
             if (latitude != -1 && longitude != -1)
             {
@@ -665,7 +665,7 @@ namespace BRIRENEX.Cloud.Picasa
         protected string GetAlbumData(string title, string description)
         {
             return "<entry xmlns=\"http://www.w3.org/2005/Atom\" xmlns:media=\"http://search.yahoo.com/mrss/\" xmlns:gphoto=\"http://schemas.google.com/photos/2007\">" +
-                "<title type=\"text\">" + title + "</title><summary type=\"text\">" + description + "</summary>" +
+                "<title type=\"text\">" + System.Security.SecurityElement.Escape(title) + "</title><summary type=\"text\">" + System.Security.SecurityElement.Escape(description) + "</summary>" +
                 "<category scheme=\"http://schemas.google.com/g/2005#kind\" term=\"http://schemas.google.com/photos/2007#album\"></category></entry>";
         }
 
