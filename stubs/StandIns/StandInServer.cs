@@ -77,6 +77,12 @@ namespace StandIns
                 Route("https://api.dropbox.com/1/", Dropbox.Handle);
                 Route("https://api-content.dropbox.com/1/", Dropbox.Handle);
                 Route("https://api.tabledata.example/v2/", MyCloudData.Handle);
+                Route("https://www.googleapis.com/drive/v2/", Google.DriveApi);
+                Route("https://www.googleapis.com/upload/drive/v2/", Google.DriveApi);
+                Route("https://www.googleapis.com/calendar/v3/", Google.CalendarApi);
+                Route("https://www.google.com/m8/feeds/", Google.ContactsApi);
+                Route("https://picasaweb.google.com/data/", Google.PicasaApi);
+                Route("https://lh3.googleusercontent.com/", Google.PicasaImage);
             }
         }
 
@@ -90,6 +96,7 @@ namespace StandIns
             {
                 Dropbox.Reset();
                 MyCloudData.Reset();
+                Google.Reset();
             }
         }
 
