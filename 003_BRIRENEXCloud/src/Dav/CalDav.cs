@@ -20,7 +20,7 @@ namespace BRIRENEX.Cloud.Dav
 
         public CalDav()
         {
-            SupportedHttpMethods = HttpRequestMethods.Get | HttpRequestMethods.Put | HttpRequestMethods.MkCol |
+            SupportedHttpMethods = HttpRequestMethods.Get | HttpRequestMethods.Put | HttpRequestMethods.Delete | HttpRequestMethods.MkCol |
                                    HttpRequestMethods.PropFind | HttpRequestMethods.Report;
             _calendars = new CalendarCollection(this);
             _info = new CalDavInfo(this);
@@ -325,9 +325,7 @@ namespace BRIRENEX.Cloud.Dav
 
             for (int i = 0; i < Items.Count; i++)
             {
-                if ((Items[i].ItemState & ItemState.DeletedInServer) > 0 &&
-                    (Items[i].ItemState & ItemState.UpToDate) > 0 &&
-                    (Items[i].ItemState & ItemState.Updated) > 0)
+                if (Items[i].ItemState == ItemState.InsertedInServer || Items[i].ItemState == ItemState.UpdatedInServer)
                 {
                     sb.Append("<D:href xmlns:D=\"DAV:\">" + Items[i].Referer +
                               "</D:href>");
@@ -341,7 +339,7 @@ namespace BRIRENEX.Cloud.Dav
 
         private string BuildSyncRequest(bool synchronizing)
         {
-            if (!synchronizing)
+            if (!SupportSync)
             {
                 return
                     "<?xml version=\"1.0\" encoding=\"utf-8\"?><D:propfind xmlns:D=\"DAV:\"><D:prop><D:getetag /><D:getcontenttype /></D:prop></D:propfind>";
@@ -349,7 +347,7 @@ namespace BRIRENEX.Cloud.Dav
             }
             StringBuilder sb = new StringBuilder();
             sb.Append("<?xml version=\"1.0\" encoding=\"utf-8\"?><D:sync-collection xmlns:D=\"DAV:\">");
-            if (!string.IsNullOrEmpty(SyncToken))
+            if (!string.IsNullOrEmpty(SyncToken) && synchronizing)
             {
                 sb.Append("<D:sync-token>" + SyncToken + "</D:sync-token>");
             }

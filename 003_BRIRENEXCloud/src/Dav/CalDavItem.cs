@@ -117,6 +117,8 @@ namespace BRIRENEX.Cloud.Dav
 
         protected internal override void DispatchList(string xmlData, bool synchronizing)
         {
+            if (!synchronizing)
+                Clear();
             if (string.IsNullOrEmpty(xmlData))
                 return;
             var xmlitem = new XmlDocument();
@@ -126,7 +128,7 @@ namespace BRIRENEX.Cloud.Dav
                 switch (xmlitem.DocumentElement.ChildNodes[j].LocalName)
                 {
                     case "sync-token":
-                        ((CardDavCard) (Parent)).SyncToken = xmlitem.DocumentElement.ChildNodes[j].Value;
+                        ((CalDavCalendar) (Parent)).SyncToken = xmlitem.DocumentElement.ChildNodes[j].InnerText;
                         break;
                     case "response":
                         CalDavItem item = null ;
@@ -139,7 +141,7 @@ namespace BRIRENEX.Cloud.Dav
                                 if (synchronizing)
                                 {
 
-                                    item = this[xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].InnerText];
+                                    item = (CalDavItem)FindItemByReferer(xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].InnerText);
                                     if (item != null)
                                     {
                                         item.ItemState = ItemState.UpdatedInServer;
@@ -175,7 +177,7 @@ namespace BRIRENEX.Cloud.Dav
                                             {
                                                 case "status":
                                                 {
-                                                    item.Status = xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].Value;
+                                                    item.Status = xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].ChildNodes[o].InnerText;
                                                 }
                                                     break;
                                                 case "prop":
@@ -226,7 +228,7 @@ namespace BRIRENEX.Cloud.Dav
                                                                     break;
                                                                 case "displayname":
                                                                     {
-                                                                        item.DisplayText = xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].ChildNodes[o].ChildNodes[p].Value;
+                                                                        item.DisplayText = xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].ChildNodes[o].ChildNodes[p].InnerText;
                                                                     }
                                                                     break;
 

@@ -17,7 +17,7 @@ namespace BRIRENEX.Cloud.Dav
 
         public CardDav()
         {
-            SupportedHttpMethods = HttpRequestMethods.Get | HttpRequestMethods.Put | HttpRequestMethods.MkCol |
+            SupportedHttpMethods = HttpRequestMethods.Get | HttpRequestMethods.Put | HttpRequestMethods.Delete | HttpRequestMethods.MkCol |
                                    HttpRequestMethods.PropFind | HttpRequestMethods.Report;
             _cards = new CardCollection(this);
             _items = new List<CardDavItem>();
@@ -92,7 +92,7 @@ namespace BRIRENEX.Cloud.Dav
         protected void LoadHomeSet()
         {
             DispatchHomeSet(PropFind(PrincipalAddress,
-                "<?xml version=\"1.0\" encoding=\"utf-8\"?><D:propfind xmlns:D=\"DAV:\">\"<D:prop><D:displayname /><addressbook-home-set xmlns=\"urn:ietf:params:xml:ns:carddav\" /></D:prop></D:propfind>",
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?><D:propfind xmlns:D=\"DAV:\"><D:prop><D:displayname /><addressbook-home-set xmlns=\"urn:ietf:params:xml:ns:carddav\" /></D:prop></D:propfind>",
                 0));
         }
 
@@ -168,10 +168,7 @@ namespace BRIRENEX.Cloud.Dav
 
         public override void Refresh()
         {
-            foreach (CardDavCard item in Cards)
-            {
-                Cards.Refresh(Synchronizing);
-            }
+            Cards.Refresh(Synchronizing);
             FillItems();
         }
 

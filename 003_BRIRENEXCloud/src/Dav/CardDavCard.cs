@@ -36,6 +36,7 @@ namespace BRIRENEX.Cloud.Dav
                 {
                     list.Append("<D:sync-token />");
                 }
+                list.Append("<D:prop><D:getetag /></D:prop></D:sync-collection>");
 
                 return list.ToString();
             }
@@ -52,7 +53,7 @@ namespace BRIRENEX.Cloud.Dav
             for (var i = 0; i < Items.Count; i++)
             {
                 
-                if (((Items[i].ItemState & ItemState.UpdatedInServer) > 0 && ((Items[i].ItemState & ItemState.UpdatedInClient) > 0) && ((Items[i].ItemState & ItemState.InsertedInServer) > 0)))
+                if (Items[i].ItemState == ItemState.UpdatedInServer || Items[i].ItemState == ItemState.InsertedInServer)
                 {
                     list.Append("<D:href xmlns:D=\"DAV:\">" + Items[i].Referer + "</D:href>");
                 }
@@ -138,7 +139,7 @@ namespace BRIRENEX.Cloud.Dav
                                             {
                                                 case "status":
                                                 {
-                                                    book.Status = xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].InnerText;
+                                                    book.Status = xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].ChildNodes[o].InnerText;
                                                 }
                                                     break;
                                                 case "prop":

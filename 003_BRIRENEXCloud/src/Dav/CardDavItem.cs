@@ -91,7 +91,8 @@ namespace BRIRENEX.Cloud.Dav
         protected internal override void DispatchList(string xmlData, bool synchronizing)
         {
 
-            Clear();
+            if (!synchronizing)
+                Clear();
             if (string.IsNullOrEmpty(xmlData))
                 return;
             var xmlitem = new XmlDocument();
@@ -101,7 +102,7 @@ namespace BRIRENEX.Cloud.Dav
                 switch (xmlitem.DocumentElement.ChildNodes[j].LocalName)
                 {
                     case "sync-token":
-                        ((CardDavCard) (Parent)).SyncToken = xmlitem.DocumentElement.ChildNodes[j].Value;
+                        ((CardDavCard) (Parent)).SyncToken = xmlitem.DocumentElement.ChildNodes[j].InnerText;
                         break;
                     case "response":
                         CardDavItem item = null ;
@@ -114,7 +115,7 @@ namespace BRIRENEX.Cloud.Dav
                                 if (synchronizing)
                                 {
                                     
-                                    item = this[xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].InnerText];
+                                    item = (CardDavItem)FindItemByReferer(xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].InnerText);
                                     if (item != null)
                                     {
                                         item.ItemState = ItemState.UpdatedInServer;
@@ -144,7 +145,7 @@ namespace BRIRENEX.Cloud.Dav
                                 break;
                                 case "status":
                                 {
-                                    item.Status = xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].Value;
+                                    item.Status = xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].InnerText;
                                 }
                                 break;
                                 case "propstat":
@@ -214,7 +215,7 @@ namespace BRIRENEX.Cloud.Dav
                                                         {
                                                             item.DisplayText =
                                                                 xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l]
-                                                                    .ChildNodes[o].ChildNodes[p].Value;
+                                                                    .ChildNodes[o].ChildNodes[p].InnerText;
                                                         }
                                                             break;
 

@@ -604,7 +604,7 @@ namespace BRIRENEX.Cloud.Dav
         /// <returns></returns>
         public virtual CloudResponse Lock(string serverPath, Stream requestStream, Stream responseStream, HttpRequestInfo requestInfo)
         {
-            CheckCanExecute(HttpRequestMethods.PropPatch, true);
+            CheckCanExecute(HttpRequestMethods.Lock, true);
 
             return DoRequest("LOCK", serverPath, requestStream, responseStream, requestInfo);
         }
@@ -696,7 +696,7 @@ namespace BRIRENEX.Cloud.Dav
         /// <returns></returns>
         public virtual CloudResponse Acl(string serverPath, Stream requestStream, Stream responseStream, HttpRequestInfo requestInfo)
         {
-            CheckCanExecute(HttpRequestMethods.VersionControl, true);
+            CheckCanExecute(HttpRequestMethods.Acl, true);
 
             return DoRequest("ACL", serverPath, requestStream, responseStream, requestInfo);
         }
@@ -743,7 +743,7 @@ namespace BRIRENEX.Cloud.Dav
         {
             CheckCanExecute(HttpRequestMethods.VersionControl, true);
 
-            return DoRequest("VERSIONCONTROL", serverPath, requestStream, responseStream, requestInfo);
+            return DoRequest("VERSION-CONTROL", serverPath, requestStream, responseStream, requestInfo);
         }
 
         public virtual CloudResponse VersionControl(string serverPath, Stream requestStream, Stream responseStream)
@@ -923,7 +923,7 @@ namespace BRIRENEX.Cloud.Dav
         {
             CheckCanExecute(HttpRequestMethods.MkWorkSpace, true);
 
-            return DoRequest("MKWORKPLACE", serverPath, requestStream, responseStream, requestInfo);
+            return DoRequest("MKWORKSPACE", serverPath, requestStream, responseStream, requestInfo);
         }
 
         public virtual CloudResponse MkWorkPlace(string serverPath, Stream requestStream, Stream responseStream)
@@ -1011,7 +1011,7 @@ namespace BRIRENEX.Cloud.Dav
         /// <returns></returns>
         public virtual CloudResponse Merge(string serverPath, Stream requestStream, Stream responseStream, HttpRequestInfo requestInfo)
         {
-            CheckCanExecute(HttpRequestMethods.Label, true);
+            CheckCanExecute(HttpRequestMethods.Merge, true);
 
             return DoRequest("MERGE", serverPath, requestStream, responseStream, requestInfo);
         }
@@ -1059,7 +1059,7 @@ namespace BRIRENEX.Cloud.Dav
         {
             CheckCanExecute(HttpRequestMethods.BaseLineControl, true);
 
-            return DoRequest("BASELINECONTROL", serverPath, requestStream, responseStream, requestInfo);
+            return DoRequest("BASELINE-CONTROL", serverPath, requestStream, responseStream, requestInfo);
         }
 
         /// <summary>
@@ -1181,7 +1181,7 @@ namespace BRIRENEX.Cloud.Dav
         {
             CheckCanExecute(HttpRequestMethods.DraftDusseaultHttpPatch, true);
 
-            return DoRequest("DRAFTDESEAULTHTTPPATCH", serverPath, requestStream, responseStream, requestInfo);
+            return DoRequest("PATCH", serverPath, requestStream, responseStream, requestInfo);
         }
 
         public virtual CloudResponse DraftDusseaultHttpPatch(string serverPath, Stream requestStream, Stream responseStream)
@@ -1241,7 +1241,7 @@ namespace BRIRENEX.Cloud.Dav
         {
             CheckCanExecute(HttpRequestMethods.DraftReschkeWebdavSearch, true);
 
-            return DoRequest("DRAFTREASCHKEWEBDAVSEARCH", serverPath, requestStream, responseStream, requestInfo);
+            return DoRequest("SEARCH", serverPath, requestStream, responseStream, requestInfo);
         }
 
         public virtual CloudResponse DraftReschkeWebdavSearch(string serverPath, Stream requestStream, Stream responseStream)

@@ -109,7 +109,7 @@ namespace BRIRENEX.Cloud.Dav
                 ContentStream.SetLength(0);
                 this.SaveToStream();
                 ContentStream.CopyTo(tempStream);
-                return base.StringData;
+                return tempStream.StringData;
             }
             set
             {
@@ -206,9 +206,8 @@ namespace BRIRENEX.Cloud.Dav
 
         public override Stream Download(Stream stream)
         {
-            CloudStringStream responseStream = new CloudStringStream();
-            ((DavBase<TItemType>)(object)this.CloudObject).DownloadFrom(this.FullPath, stream, responseStream);
-            return responseStream;
+            ((DavBase<TItemType>)(object)this.CloudObject).DownloadFrom(this.FullPath, null, stream);
+            return stream;
         }
         public override Stream Download(string fileName)
         {
