@@ -77,7 +77,7 @@ namespace BRIRENEX.Cloud.LinkedIn
         {
             get
             {
-                return ((LinkedInPost)Parent.Parent).Id;
+                return ((LinkedInPost)((ICloudComponent)Parent).Parent).Id;
             }
         }
         /// <summary>

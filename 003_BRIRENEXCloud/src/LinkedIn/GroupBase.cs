@@ -44,7 +44,6 @@ namespace BRIRENEX.Cloud.LinkedIn
         /// A list assigned through the setter is still read again on the first get unless it is
         /// marked LoadedFromServer.
         /// </summary>
-        [DataMember(Name = "posts", IsRequired = false)]
         public PostCollection Posts
         {
             get
@@ -60,6 +59,16 @@ namespace BRIRENEX.Cloud.LinkedIn
             }
         }
         
+        /// <summary>
+        /// The posts as read from or written to JSON, without loading them from the service.
+        /// </summary>
+        [DataMember(Name = "posts", IsRequired = false)]
+        private PostCollection __posts
+        {
+            get { return _Posts; }
+            set { _Posts = value; }
+        }
+
         public PostCollection ReadPosts()
         {
             _Posts = _Posts ?? new PostCollection();

@@ -12,6 +12,12 @@ namespace BRIRENEX.Cloud.LinkedIn
     [Serializable]
     public class GroupMembership : LinkedinItemBase
     {
+        public GroupMembership()
+        {
+            _Group = new GroupBase();
+            MembershipState = new StateHolder();
+        }
+
         [DataMember(Name = "person", IsRequired = false)]
         public PersonBase MemberPerson { get; set; }
 

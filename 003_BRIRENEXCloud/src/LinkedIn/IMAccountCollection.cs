@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using BRIRENEX.Cloud.Base.JSONObjects;
 
 namespace BRIRENEX.Cloud.LinkedIn
 {

@@ -1,6 +1,5 @@
 using System;
 using BRIRENEX.Cloud.Base;
-using BRIRENEX.Cloud.Base.JSONObjects;
 using System.Runtime.Serialization;
 
 namespace BRIRENEX.Cloud.LinkedIn
@@ -18,7 +17,7 @@ namespace BRIRENEX.Cloud.LinkedIn
     }
 
     [CollectionDataContract]
-    public class InventorCollection : LinkedinCollectionBase<IdBase>
+    public class InventorCollection : LinkedinCollectionBase<Inventor>
     {
     }
 }

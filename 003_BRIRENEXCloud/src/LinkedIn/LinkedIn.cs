@@ -153,7 +153,7 @@ namespace BRIRENEX.Cloud.LinkedIn
         #region Properties
 
         /// <summary>
-        /// Null until GetAccountInfo has run, which OpenInit and Open do after a successful
+        /// Null until GetAccountInfo has run, which OpenInit does after a successful
         /// authentication, and null again after Close.
         /// </summary>
         public Person UserProfile
@@ -301,8 +301,8 @@ namespace BRIRENEX.Cloud.LinkedIn
 
            // The cached GroupBaseCollection selector is appended after "groups:" before
            // string.Format fills in ApiBase and memberId. The reply is unwrapped from its values
-           // envelope with no parent component.
-           return JsonComponentUtil.LoadFromJson<LinkedinValues<GroupBaseCollection>>(Get(string.Format("{0}/people/{1}/suggestions/groups:" + GetFieldSelector(typeof(GroupBaseCollection)), ApiBase, memberId)), null).Values;
+           // envelope with this component as parent.
+           return JsonComponentUtil.LoadFromJson<LinkedinValues<GroupBaseCollection>>(Get(string.Format("{0}/people/{1}/suggestions/groups:" + GetFieldSelector(typeof(GroupBaseCollection)), ApiBase, memberId)), this).Values;
         }
 
         public static string SupportedLanguageToHeaderValue(SupportedLanguage value)
@@ -540,6 +540,8 @@ namespace BRIRENEX.Cloud.LinkedIn
                 requestParameters["company-name"] = companyName;
             if (currentCompany != null)
                 requestParameters["current-company"] = currentCompany.ToString().ToLower();
+            if (!string.IsNullOrEmpty(schoolName))
+                requestParameters["school-name"] = schoolName;
             if (currentSchool != null)
                 requestParameters["current-school"] = currentSchool.ToString().ToLower();
             if (!string.IsNullOrEmpty(countryCode))
@@ -710,7 +712,7 @@ namespace BRIRENEX.Cloud.LinkedIn
                 + "allow-member-invites,"
                 + "site-group-url,"
                 + "small-logo-url,"
-                + "large-logo-url))"), this);
+                + "large-logo-url)"), this);
         }
 
         /// <summary>
@@ -740,11 +742,15 @@ namespace BRIRENEX.Cloud.LinkedIn
                 requestParameters["company-name"] = companyName;
             if (!string.IsNullOrEmpty(countryCode))
                 requestParameters["country-code"] = countryCode;
+            if (start != null)
+                requestParameters["start"] = start.ToString();
+            if (count != null)
+                requestParameters["count"] = count.ToString();
             // Job fields are written with underscores, unlike the hyphenated selectors elsewhere.
             // The string is placed inside jobs:(...) in the request URL.
             string fields = "id,customer_job_code,active,posting_date,expiration_date,posting_timestamp,expiration_timestamp,company,position,skills_and_experience,description_snippet,description,salary,job_poster,referral_bonus,site_job_url,location_description";
             JobSearchResult jobResult = JsonComponentUtil.LoadFromJson<JobSearchResult>(Get(ApiBase + "/job-search:(jobs:("+fields+"))?" + requestParameters.Text), this);
-            jobResult.CursorObjects["url"] = ApiBase + "/job-search:(jobs:"+fields+")?" + requestParameters.Text;
+            jobResult.CursorObjects["url"] = ApiBase + "/job-search:(jobs:("+fields+"))?" + requestParameters.Text;
             // ResultStart records start, or 0 when it is null.
             jobResult.ResultStart = start ?? 0;
             return jobResult;
@@ -847,9 +853,9 @@ namespace BRIRENEX.Cloud.LinkedIn
         public GroupMembership ShowMyGroupSettings(string groupId)
         {
             RequiredActiveState();
-            // Reads the caller's group memberships with an inline selector naming the group's id
-            // and name, the membership state and each email and message setting.
-            return JsonComponentUtil.LoadFromJson<GroupMembership>(Get(ApiBase + "/people/~/group-memberships:(group:(id,name),membership-state,show-group-logo-in-profile,allow-messages-from-members,email-digest-frequency,email-announcements-from-managers,email-for-every-new-post)"), this);
+            // Reads the caller's membership in the group with an inline selector naming the group's
+            // id and name, the membership state and each email and message setting.
+            return JsonComponentUtil.LoadFromJson<GroupMembership>(Get(ApiBase + "/people/~/group-memberships/" + groupId + ":(group:(id,name),membership-state,show-group-logo-in-profile,allow-messages-from-members,email-digest-frequency,email-announcements-from-managers,email-for-every-new-post)"), this);
         }
 
       
@@ -910,11 +916,11 @@ namespace BRIRENEX.Cloud.LinkedIn
 
             GroupMembershipSimpleRequest requestCls = new GroupMembershipSimpleRequest();
              
-            // The request's membership state code is set to true. The request is then serialized
-            // as JSON and sent by PUT to the caller's membership for the group.
-            requestCls.MembershipState.Code = true;
+            // The request's membership state code is set to member. The request is then serialized
+            // as JSON and sent by PUT to the member's membership for the group.
+            requestCls.MembershipState.Code = "member";
 
-            Put(ApiBase + "/people/~/group-memberships/" + groupId, JsonComponentUtil.GetJsonFrom<GroupMembershipSimpleRequest>(requestCls, true));
+            Put(ApiBase + "/people/" + memberId + "/group-memberships/" + groupId, JsonComponentUtil.GetJsonFrom<GroupMembershipSimpleRequest>(requestCls, true));
             return true;
         }
 
@@ -1082,12 +1088,12 @@ namespace BRIRENEX.Cloud.LinkedIn
             if (!string.IsNullOrEmpty(modifiedSince))
                 requestParameters["modifiedSince"] = modifiedSince;
 
-            // The reply is unwrapped with no parent component. AppendPaging then stores the
+            // The reply is unwrapped with this component as parent. AppendPaging then stores the
             // request URL and the envelope's start, count and total on the collection.
             LinkedinValues<PostCollection> linkedinValues =
                 JsonComponentUtil.LoadFromJson<LinkedinValues<PostCollection>>(
                     Get(url + "?" +
-                        requestParameters.Text),null);
+                        requestParameters.Text),this);
             AppendPaging(linkedinValues.Values, url + "?" + requestParameters.Text, linkedinValues.ResultStart, linkedinValues.ResultCount, linkedinValues.Total);
             return linkedinValues.Values;
         }
@@ -1205,7 +1211,7 @@ namespace BRIRENEX.Cloud.LinkedIn
         public bool FlagAPost(string postId, PostFlagType postFlagType)
         {
             RequiredActiveState();
-            Post(ApiBase + "/posts/" + postId + "/category/code", "{\"code\":" + postFlagType.ToString().ToLower() + "}");
+            Post(ApiBase + "/posts/" + postId + "/category/code", "{\"code\":\"" + postFlagType.ToString().ToLower() + "\"}");
             return true;
         }
 
@@ -1226,9 +1232,12 @@ namespace BRIRENEX.Cloud.LinkedIn
         public CommentCollection ReadComments(string postId, uint? start = null, uint? count = null, string modifiedSince = "")
         {                      
             RequestParameters requestParameters = new RequestParameters();
-            requestParameters["start"] = start.ToString();
-            requestParameters["count"] = count.ToString();
-            requestParameters["modifiedSince"] = modifiedSince;
+            if (start != null)
+                requestParameters["start"] = start.ToString();
+            if (count != null)
+                requestParameters["count"] = count.ToString();
+            if (!string.IsNullOrEmpty(modifiedSince))
+                requestParameters["modifiedSince"] = modifiedSince;
             // Comments are read with an inline selector for the creator's name and picture, the
             // timestamp, the text, the relation to the viewer and the id. The same URL is then
             // stored by AppendPaging for later pages.
@@ -1243,9 +1252,9 @@ namespace BRIRENEX.Cloud.LinkedIn
         public GroupBaseCollection ReadGroupSuggestions(string memberId = "~")
         {
             RequiredActiveState();
-            // Uses a fixed selector of id, name and is-open-to-non-members for the caller's group
-            // suggestions, and parses the reply without unwrapping an envelope.
-            return JsonComponentUtil.LoadFromJson<GroupBaseCollection>(Get(ApiBase + "/people/~/suggestions/groups:(id,name,is-open-to-non-members)"), this);
+            // Uses a fixed selector of id, name and is-open-to-non-members for the member's group
+            // suggestions, and unwraps the reply's values envelope.
+            return JsonComponentUtil.LoadFromJson<LinkedinValues<GroupBaseCollection>>(Get(ApiBase + "/people/" + memberId + "/suggestions/groups:(id,name,is-open-to-non-members)"), this).Values;
         }        
         
         /// <summary>
@@ -1321,12 +1330,11 @@ namespace BRIRENEX.Cloud.LinkedIn
                 BeginOpen();
                 if (Active)
                     return;
-                // When OpenInit succeeds, the component is marked active and the signed-in profile
-                // is loaded into UserProfile.
+                // When OpenInit succeeds, the component is marked active; OpenInit has loaded the
+                // signed-in profile into UserProfile.
                 if (OpenInit())
                 {
                     _active = true;
-                    GetAccountInfo();
                 }
             }
             finally
@@ -1489,6 +1497,7 @@ namespace BRIRENEX.Cloud.LinkedIn
             request.Content.Title = title;
             request.Content.SubmittedImageUrl = submittedImageUrl;
             request.Content.SubmittedUrl = submittedUrl;
+            request.Content.Description = description;
             // Any visibility other than Anyone is sent as connections-only.
             request.Visibility.Code = visibility == ShareVisibility.Anyone ? "anyone" : "connections-only";
 

@@ -28,6 +28,12 @@ namespace BRIRENEX.Cloud.LinkedIn
 
         public CursorLoadType CursorLoadType { get; set; }
 
+        public uint? ResultStart { get; set; }
+
+        public uint? ResultCount { get; set; }
+
+        public uint? Total { get; set; }
+
         public Boolean More()
         {
             if (HaveNext())

@@ -59,7 +59,7 @@ namespace BRIRENEX.Cloud.LinkedIn
 
 
         [DataMember(Name = "likes")]
-        PersonBaseCollection __likes { get; set; }
+        LinkedinValues<PersonBaseCollection> __likes { get; set; }
         PersonBaseCollection likesHolder;
         public PersonBaseCollection Likes
         {
@@ -116,16 +116,19 @@ namespace BRIRENEX.Cloud.LinkedIn
         {
             comments = comments ?? new CommentCollection();
            var all = LinkedIn.ReadComments(this.Id);
+            comments.Clear();
             comments.AddRange(all);
 
-            all.Parent = this;
-            all.LoadedFromServer = true;
+            comments.Parent = this;
+            comments.LoadedFromServer = true;
             return comments;
         }
 
         public PersonBaseCollection ReadLikes()
         {
-            return null;
+            likesHolder = likesHolder ?? new PersonBaseCollection();
+            likesHolder.LoadedFromServer = true;
+            return likesHolder;
         }
 
         protected override void Init()

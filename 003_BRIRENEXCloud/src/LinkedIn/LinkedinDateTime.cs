@@ -4,6 +4,7 @@ using System.Runtime.Serialization;
 
 namespace BRIRENEX.Cloud.LinkedIn
 {
+    [DataContract]
     public class LinkedInDateTime : LinkedinItemBase
     {
         [DataMember(Name="year")]

@@ -1,6 +1,5 @@
 using System;
 using BRIRENEX.Cloud.Base;
-using BRIRENEX.Cloud.Base.JSONObjects;
 using System.Runtime.Serialization;
 
 namespace BRIRENEX.Cloud.LinkedIn

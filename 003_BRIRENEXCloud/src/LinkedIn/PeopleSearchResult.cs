@@ -94,7 +94,6 @@ namespace BRIRENEX.Cloud.LinkedIn
         {
             people = people == null ? new PersonBaseCollection() : people;
             facets = facets == null ? new FacetCollection() : facets;
-            ResultStart = value.ResultCount;
             ResultCount = value.ResultCount;
             Total = value.Total;
             _Facets = value._Facets;

@@ -97,8 +97,7 @@ namespace BRIRENEX.Cloud.LinkedIn
         {
             if (HaveNext())
             {
-                T res = JsonComponentUtil.LoadFromJson<T>(this.LinkedIn.Get(this.LinkedIn.GetPagingUrl((string)this.CursorObjects["url"], (uint)PageSize, ResultStart - (uint)PageSize, Total)), this.Parent);
-                this.Clear();
+                T res = JsonComponentUtil.LoadFromJson<T>(this.LinkedIn.Get(this.LinkedIn.GetPagingUrl((string)this.CursorObjects["url"], (uint)PageSize, ResultStart + (uint)PageSize, Total)), this.Parent);
                 this.Append(res);
                 Total = res.Total;
                 ResultCount = (uint)PageSize;
@@ -129,12 +128,12 @@ namespace BRIRENEX.Cloud.LinkedIn
         {
             if (HavePrior())
             {
-                T res = JsonComponentUtil.LoadFromJson<T>(this.LinkedIn.Get(this.LinkedIn.GetPagingUrl((string)this.CursorObjects["url"], (uint)PageSize, ResultStart - (uint)PageSize < (uint)0 ? (uint)0 : ResultStart - (uint)PageSize, Total)), this.Parent);
+                T res = JsonComponentUtil.LoadFromJson<T>(this.LinkedIn.Get(this.LinkedIn.GetPagingUrl((string)this.CursorObjects["url"], (uint)PageSize, ResultStart < (uint)PageSize ? (uint)0 : ResultStart - (uint)PageSize, Total)), this.Parent);
                 this.Clear();
                 this.Append(res);
                 Total = res.Total;
                 ResultCount = (uint)PageSize;
-                ResultStart = ResultStart - (uint)PageSize < (uint)0 ? (uint)0 : ResultStart - (uint)PageSize;
+                ResultStart = ResultStart < (uint)PageSize ? (uint)0 : ResultStart - (uint)PageSize;
                 CurrentPage--;
             }
             return this.HavePrior();

@@ -56,7 +56,7 @@ namespace BRIRENEX.Cloud.LinkedIn
             set;
         }
 
-        [DataMember(Name="Title")]
+        [DataMember(Name="title")]
         public String Title
         {
             get;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
-using BRIRENEX.Cloud.Foundation;
 using BRIRENEX.Cloud.Base;
 
 
@@ -42,13 +41,17 @@ namespace BRIRENEX.Cloud.LinkedIn
             if (!string.IsNullOrEmpty(contentTitle) || !string.IsNullOrEmpty(contentDescription) || !string.IsNullOrEmpty(contentSubmittedUrl) || !string.IsNullOrEmpty(submittedImageUrl))
             {
                 if (string.IsNullOrEmpty(contentTitle))
-                    throw new ArgumentNullException("title");
+                    throw new ArgumentNullException("contentTitle");
                 if (string.IsNullOrEmpty(contentDescription))
-                    throw new ArgumentNullException("summary");
+                    throw new ArgumentNullException("contentDescription");
                 if (string.IsNullOrEmpty(contentSubmittedUrl))
-                    throw new ArgumentNullException("summary");
+                    throw new ArgumentNullException("contentSubmittedUrl");
                 if (string.IsNullOrEmpty(contentDescription))
-                    throw new ArgumentNullException("summary");
+                    throw new ArgumentNullException("contentDescription");
+                inserted.Attachment.Title = contentTitle;
+                inserted.Attachment.Description = contentDescription;
+                inserted.Attachment.ContentUrl = contentSubmittedUrl;
+                inserted.Attachment.ImageUrl = submittedImageUrl;
             }
             inserted.Parent = this;
             inserted.ItemState = ItemState.InsertedInClient;
@@ -71,6 +74,7 @@ namespace BRIRENEX.Cloud.LinkedIn
     #endregion
 
     #region Proficiency
+    [DataContract]
     public class Proficiency : LinkedinItemBase
     {
         #region Properties

@@ -1,0 +1,19 @@
+/*
+ * A certification on a member's profile.
+ */
+using System;
+using System.Runtime.Serialization;
+
+namespace BRIRENEX.Cloud.LinkedIn
+{
+    [Serializable]
+    [DataContract]
+    public class Certification : LinkedinItemBase
+    {
+        [DataMember(Name = "id")]
+        public string Id { get; set; }
+
+        [DataMember(Name = "name")]
+        public string Name { get; set; }
+    }
+}

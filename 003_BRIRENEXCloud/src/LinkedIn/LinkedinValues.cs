@@ -1,0 +1,38 @@
+/*
+ * The envelope the service wraps its lists in: {"_total", "_start", "_count", "values"}. Its
+ * Parent is handed on to the values.
+ */
+using System.Runtime.Serialization;
+using BRIRENEX.Cloud.Base;
+
+namespace BRIRENEX.Cloud.LinkedIn
+{
+    [DataContract]
+    public class LinkedinValues<T> : ICloudComponent where T : class
+    {
+        private object _parent;
+
+        [DataMember(Name = "_total")]
+        public uint? Total { get; set; }
+
+        [DataMember(Name = "_start")]
+        public uint? ResultStart { get; set; }
+
+        [DataMember(Name = "_count")]
+        public uint? ResultCount { get; set; }
+
+        [DataMember(Name = "values")]
+        public T Values { get; set; }
+
+        public object Parent
+        {
+            get { return _parent; }
+            set
+            {
+                _parent = value;
+                if (Values is ICloudComponent)
+                    ((ICloudComponent)Values).Parent = value;
+            }
+        }
+    }
+}
