@@ -76,6 +76,8 @@ namespace StandIns
                 // Services, one file each.
                 Route("https://api.dropbox.com/1/", Dropbox.Handle);
                 Route("https://api-content.dropbox.com/1/", Dropbox.Handle);
+                Route("https://api.linkedin.com/v1/", LinkedIn.Handle);
+                Route("http://api.linkedin.com/v1/", LinkedIn.Handle);
             }
         }
 
@@ -88,6 +90,7 @@ namespace StandIns
             lock (Sync)
             {
                 Dropbox.Reset();
+                LinkedIn.Reset();
             }
         }
 
