@@ -83,6 +83,8 @@ namespace StandIns
                 Route("https://www.google.com/m8/feeds/", Google.ContactsApi);
                 Route("https://picasaweb.google.com/data/", Google.PicasaApi);
                 Route("https://lh3.googleusercontent.com/", Google.PicasaImage);
+                Route("https://api.linkedin.com/v1/", LinkedIn.Handle);
+                Route("http://api.linkedin.com/v1/", LinkedIn.Handle);
             }
         }
 
@@ -97,6 +99,7 @@ namespace StandIns
                 Dropbox.Reset();
                 MyCloudData.Reset();
                 Google.Reset();
+                LinkedIn.Reset();
             }
         }
 
