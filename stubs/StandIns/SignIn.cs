@@ -5,6 +5,10 @@
  * refresh token for a new access token). The account signed in is named by the client_id given to
  * the authorization page, so one application key always reaches the same stored data. The services'
  * stand-ins ask AccountOf whether a request carries a token issued here.
+ * Also the OAuth 1.0a sign-in (Flickr): the request-token address (signed; a request token and its
+ * secret for the oauth_consumer_key's account), the authorization page (back to the callback with
+ * the token and a verifier) and the access-token address (signed; exchanges the authorized request
+ * token and its verifier for an access token and secret), answering in form encoding.
  */
 using System;
 using System.Collections.Generic;
@@ -18,6 +22,8 @@ namespace StandIns
         private static readonly Dictionary<string, string> codes = new Dictionary<string, string>();
         private static readonly Dictionary<string, string> accessTokens = new Dictionary<string, string>();
         private static readonly Dictionary<string, string> refreshTokens = new Dictionary<string, string>();
+        // OAuth 1 request token -> [account, callback, verifier once authorized]
+        private static readonly Dictionary<string, string[]> requestTokens = new Dictionary<string, string[]>();
 
         /// <summary>
         /// An access token for the account, as a sign-in with that client id would give; for a test
@@ -32,13 +38,13 @@ namespace StandIns
         }
 
         /// <summary>
-        /// The account whose access token the request carries (access_token in the query or form body,
-        /// or the Authorization header, with or without "Bearer "), or null when it carries none
-        /// issued here.
+        /// The account whose access token the request carries (access_token or oauth_token in the query
+        /// or form body, or the Authorization header, with or without "Bearer "), or null when it
+        /// carries none issued here.
         /// </summary>
         internal static string AccountOf(StandInRequest request)
         {
-            string token = request.Param("access_token");
+            string token = request.Param("access_token") ?? request.Param("oauth_token");
             string header = request.Headers["Authorization"];
             if (token == null && header != null)
             {
@@ -99,6 +105,74 @@ namespace StandIns
                 return;
             }
             request.Send(200, "text/plain", Encoding.UTF8.GetBytes("access_token=" + NewToken(accessTokens, account) + "&expires=3600"));
+        }
+
+        /// <summary>
+        /// OAuth 1 request-token address: oauth_token, oauth_token_secret and oauth_callback_confirmed.
+        /// </summary>
+        internal static void RequestToken(StandInRequest request)
+        {
+            if (Unsigned(request))
+            {
+                return;
+            }
+            string token = Guid.NewGuid().ToString("N");
+            requestTokens[token] = new[] { request.Param("oauth_consumer_key"), request.Param("oauth_callback"), null };
+            SendForm(request, "oauth_callback_confirmed=true&oauth_token=" + token + "&oauth_token_secret=" + Guid.NewGuid().ToString("N"));
+        }
+
+        /// <summary>
+        /// OAuth 1 authorization page: a 302 to the callback given with the request token, carrying
+        /// the token and a new verifier.
+        /// </summary>
+        internal static void AuthorizeToken(StandInRequest request)
+        {
+            string[] pending;
+            string token = request.Param("oauth_token") ?? "";
+            if (!requestTokens.TryGetValue(token, out pending))
+            {
+                SendForm(request, "oauth_problem=token_rejected", 401);
+                return;
+            }
+            pending[2] = Guid.NewGuid().ToString("N");
+            string callback = pending[1] ?? request.Param("oauth_callback");
+            request.Redirect(callback + (callback.Contains("?") ? "&" : "?") + "oauth_token=" + token + "&oauth_verifier=" + pending[2]);
+        }
+
+        /// <summary>
+        /// OAuth 1 access-token address: oauth_token and oauth_token_secret.
+        /// </summary>
+        internal static void AccessToken(StandInRequest request)
+        {
+            string[] pending;
+            string token = request.Param("oauth_token") ?? "";
+            if (Unsigned(request))
+            {
+                return;
+            }
+            if (!requestTokens.TryGetValue(token, out pending) || pending[2] == null || pending[2] != request.Param("oauth_verifier"))
+            {
+                SendForm(request, "oauth_problem=token_rejected", 401);
+                return;
+            }
+            requestTokens.Remove(token);
+            SendForm(request, "oauth_token=" + NewToken(accessTokens, pending[0]) + "&oauth_token_secret=" + Guid.NewGuid().ToString("N"));
+        }
+
+        // Refuses (401) an OAuth 1 request without a consumer key or a signature.
+        private static bool Unsigned(StandInRequest request)
+        {
+            if (string.IsNullOrEmpty(request.Param("oauth_consumer_key")) || string.IsNullOrEmpty(request.Param("oauth_signature")))
+            {
+                SendForm(request, "oauth_problem=signature_invalid", 401);
+                return true;
+            }
+            return false;
+        }
+
+        private static void SendForm(StandInRequest request, string form, int status = 200)
+        {
+            request.Send(status, "text/plain", Encoding.UTF8.GetBytes(form));
         }
 
         // The account that the request's code (used up here) or refresh token stands for, or null.

@@ -70,12 +70,19 @@ namespace StandIns
                 Route("https://api.instagram.com/oauth/access_token", SignIn.Token);
                 Route("https://foursquare.com/oauth2/authorize", SignIn.Authorize("http://127.0.0.1/"));
                 Route("https://foursquare.com/oauth2/access_token", SignIn.Token);
+                Route("https://www.flickr.com/services/oauth/request_token", SignIn.RequestToken);
+                Route("https://www.flickr.com/services/oauth/authorize", SignIn.AuthorizeToken);
+                Route("https://www.flickr.com/services/oauth/access_token", SignIn.AccessToken);
                 Route("https://api.tabledata.example/login.html", SignIn.Authorize("http://127.0.0.1/"));
                 Route("https://api.tabledata.example/v2/oauth/token", SignIn.Token);
 
                 // Services, one file each.
                 Route("https://api.dropbox.com/1/", Dropbox.Handle);
                 Route("https://api-content.dropbox.com/1/", Dropbox.Handle);
+                Route("https://api.flickr.com/services/", Flickr.Handle);
+                Route("https://up.flickr.com/services/", Flickr.Handle);
+                Route("https://live.staticflickr.com/", Flickr.Handle);
+                Route("https://api.foursquare.com/v2/", FourSquare.Handle);
             }
         }
 
@@ -88,6 +95,8 @@ namespace StandIns
             lock (Sync)
             {
                 Dropbox.Reset();
+                Flickr.Reset();
+                FourSquare.Reset();
             }
         }
 

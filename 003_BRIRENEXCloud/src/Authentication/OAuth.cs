@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.IO;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
@@ -64,6 +66,9 @@ namespace BRIRENEX.Cloud.Authentication
         private readonly ScopeCollection _scopes;
         private readonly StringDictionary _values = new StringDictionary();
         private readonly OAuthApplication _oAuthApplication = new OAuthApplication();
+        private string _nonce;
+        private string _timeStamp;
+        private string _requestTokenSecret;
 
         public OAuth(CloudBase owner, OAuthVersion version, OAuthInitParamCollection initParams)
             : this(owner, version, initParams, null)
@@ -105,7 +110,40 @@ namespace BRIRENEX.Cloud.Authentication
 
         public bool SignedIn
         {
-            get { return !string.IsNullOrEmpty(GetValues("access_token")); }
+            get
+            {
+                if (Version == OAuthVersion.V1)
+                    return !string.IsNullOrEmpty(GetValues("oauth_token")) && !string.IsNullOrEmpty(GetValues("oauth_token_secret"));
+                return !string.IsNullOrEmpty(GetValues("access_token"));
+            }
+        }
+
+        /// <summary>
+        /// OAuth 1: the nonce of the next signed request; it stays the same until that request is
+        /// signed, so parameters read for it beforehand agree.
+        /// </summary>
+        public string Nonce
+        {
+            get { return _nonce ?? (_nonce = Guid.NewGuid().ToString("N")); }
+        }
+
+        /// <summary>
+        /// OAuth 1: the time stamp (seconds since 1970 UTC) of the next signed request, kept like Nonce.
+        /// </summary>
+        public string OAuthTimeStamp
+        {
+            get
+            {
+                return _timeStamp ?? (_timeStamp = ((long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds).ToString(CultureInfo.InvariantCulture));
+            }
+        }
+
+        /// <summary>
+        /// OAuth 1: the token held (the request token during the sign-in, then the access token).
+        /// </summary>
+        public string OAuthToken
+        {
+            get { return GetValues("oauth_token"); }
         }
 
         public override bool UsingTokens
@@ -127,6 +165,8 @@ namespace BRIRENEX.Cloud.Authentication
             Opening = true;
             try
             {
+                if (Version == OAuthVersion.V1)
+                    GetRequestToken();
                 OAuthPanel.RequestForPanel(RenderParameters(OAuthRequestSteps.Authentication).SignUrl(AuthorizationUrl), this);
             }
             finally
@@ -147,6 +187,15 @@ namespace BRIRENEX.Cloud.Authentication
 
         public void GetAuthTokens()
         {
+            if (Version == OAuthVersion.V1)
+            {
+                // OAuth 1: the access-token request is signed with the request token's secret; a
+                // handler of BeforeGetAuthTokens may send it itself.
+                string url = SignedUrl(AccessTokenUrl, OAuthRequestSteps.GetAuthTokens, _requestTokenSecret);
+                if (!OnBeforeGetAuthTokens(url))
+                    ReadResultQuery(UrlUtility.ParseQueryString(Owner.Get(url, new HttpRequestInfo { DontSendAuthorization = true })));
+                return;
+            }
             OnBeforeGetAuthTokens(AccessTokenUrl + "?" + RenderParameters(OAuthRequestSteps.GetAuthTokens).Text);
         }
 
@@ -159,13 +208,27 @@ namespace BRIRENEX.Cloud.Authentication
         {
             var query = new RequestParameters();
             var content = requestInfo.ContentRequestParameters;
+            NameValueCollection signed = null;
+            if (Version == OAuthVersion.V1)
+            {
+                // OAuth 1 signs what the request sends: its query, AuthenticationRequestParameters (e.g.
+                // the text fields of a multipart body, which is not read) and a form body.
+                int start = url.IndexOf('?');
+                signed = new NameValueCollection(StringComparer.Ordinal);
+                signed.Add(UrlUtility.ParseQueryString(start < 0 ? "" : url.Substring(start + 1)));
+                AddNew(signed, requestInfo.AuthenticationRequestParameters);
+                if (!requestInfo.ContainsMultipartRequest)
+                    AddNew(signed, content);
+            }
             foreach (var param in _initParams)
             {
-                if (!IsInStep(param, OAuthRequestSteps.AuthenticationHeaderRequest))
+                if (!IsInStep(param, OAuthRequestSteps.AuthenticationHeaderRequest) || (signed != null && signed[param.Key] != null))
                     continue;
                 string value = RenderValue(param.Value);
                 if (string.IsNullOrEmpty(value))
                     continue;
+                if (signed != null)
+                    signed[param.Key] = value;
                 if ((param.Location & OAuthRenderLocation.Header) != 0)
                     requestInfo.Headers[param.Key] = value;
                 else if ((param.Location & OAuthRenderLocation.QueryString) != 0 || content == null)
@@ -176,6 +239,8 @@ namespace BRIRENEX.Cloud.Authentication
                 else if (!content.ContainsKey(param.Key))
                     content.AddString(param.Key, value, param.Encoding);
             }
+            if (signed != null)
+                query.AddString("oauth_signature", Signature(method, requestInfo.SignatureUrl ?? url, signed, GetValues("oauth_token_secret")));
             if (query.Count > 0)
                 url = query.SignUrl(url);
             if (content != null)
@@ -222,6 +287,64 @@ namespace BRIRENEX.Cloud.Authentication
             }
         }
 
+        // OAuth 1: gets the request token whose authorization the panel asks for.
+        private void GetRequestToken()
+        {
+            _values.Remove("oauth_token");
+            _values.Remove("oauth_token_secret");
+            NameValueCollection reply = UrlUtility.ParseQueryString(Owner.Get(SignedUrl(RequestTokensUrl, OAuthRequestSteps.GetTokens, null), new HttpRequestInfo { DontSendAuthorization = true }));
+            _values["oauth_token"] = reply["oauth_token"];
+            _requestTokenSecret = reply["oauth_token_secret"];
+        }
+
+        // OAuth 1: url with the step's parameters and their signature for a GET.
+        private string SignedUrl(string url, OAuthRequestSteps step, string tokenSecret)
+        {
+            RequestParameters parameters = RenderParameters(step);
+            var signed = new NameValueCollection(StringComparer.Ordinal);
+            AddNew(signed, parameters);
+            parameters.AddString("oauth_signature", Signature("GET", url, signed, tokenSecret));
+            return parameters.SignUrl(url);
+        }
+
+        private static void AddNew(NameValueCollection to, RequestParameters from)
+        {
+            if (from == null)
+                return;
+            foreach (var parameter in from)
+            {
+                if (to[parameter.Key] == null)
+                    to[parameter.Key] = parameter.Value.Text;
+            }
+        }
+
+        /// <summary>
+        /// OAuth 1 HMAC-SHA1 signature: the key is the encoded consumer secret and token secret
+        /// joined by '&amp;'; the base string is the method, the encoded URL without its query and the
+        /// encoded parameters (each name and value RFC 3986-encoded, sorted, joined by '&amp;'),
+        /// joined by '&amp;'. The nonce and time stamp are used up.
+        /// </summary>
+        private string Signature(string method, string url, NameValueCollection parameters, string tokenSecret)
+        {
+            var pairs = new List<KeyValuePair<string, string>>();
+            foreach (string key in parameters)
+            {
+                if (key == null || key == "oauth_signature")
+                    continue;
+                foreach (string value in parameters.GetValues(key))
+                    pairs.Add(new KeyValuePair<string, string>(Tools.UrlEncode(key), Tools.UrlEncode(value ?? "")));
+            }
+            pairs.Sort((x, y) => x.Key == y.Key ? string.CompareOrdinal(x.Value, y.Value) : string.CompareOrdinal(x.Key, y.Key));
+            var normalized = new StringBuilder();
+            foreach (var pair in pairs)
+                normalized.Append(normalized.Length == 0 ? "" : "&").Append(pair.Key).Append('=').Append(pair.Value);
+            string baseString = method.ToUpperInvariant() + "&" + Tools.UrlEncode(new Uri(url).GetLeftPart(UriPartial.Path)) + "&" + Tools.UrlEncode(normalized.ToString());
+            _nonce = null;
+            _timeStamp = null;
+            using (var hmac = new HMACSHA1(Encoding.ASCII.GetBytes(Tools.UrlEncode(OAuthApplication.Secret ?? "") + "&" + Tools.UrlEncode(tokenSecret ?? ""))))
+                return Convert.ToBase64String(hmac.ComputeHash(Encoding.ASCII.GetBytes(baseString)));
+        }
+
         private static bool IsInStep(OAuthInitParam param, OAuthRequestSteps step)
         {
             return param.Step == OAuthRequestSteps.All || (param.Step & step) != 0;
@@ -257,7 +380,19 @@ namespace BRIRENEX.Cloud.Authentication
                         return CallBackUrl;
                     case "SCOPETEXT":
                         return _scopes.ScopeText;
+                    case "OAUTH_NONCE":
+                        return Nonce;
+                    case "OAUTH_TIMESTAMP":
+                        return OAuthTimeStamp;
+                    case "OAUTH_SIGNATURE_METHOD":
+                        return "HMAC-SHA1";
+                    case "OAUTH_VERSION":
+                        return "1.0";
+                    case "OAUTH_SIGNATURE":
+                        // Added once the other parameters are rendered (SignedUrl, RequestAuthentication).
+                        return null;
                     default:
+                        // Also {OAUTH_TOKEN}, {OAUTH_VERIFIER} and {ACCESS_TOKEN}: the held value (keys ignore case).
                         return GetValues(match.Groups[2].Value);
                 }
             });

@@ -119,11 +119,13 @@ using System;
 	if (!string.IsNullOrEmpty(title))
 	{
 	  rp.AddString("title", title);
+	  a["title"] = title;
 	}
 
 	if (!string.IsNullOrEmpty(description))
 	{
 	  rp.AddString("description", description);
+	  a["description"] = description;
 	}
 
 	if (privacy.HasValue)
@@ -754,6 +756,7 @@ using System;
 	if (base.OpenInit())
 	{
 	  // The profile is loaded before OnAfterOpen, so that handler can read Profile.
+	  _active = true;
 	  GetProfile();
 
 	  OnAfterOpen();

@@ -27,8 +27,8 @@ namespace BRIRENEX.Cloud.Flickr
     [Flags()]
     public enum Privacy
     {
-        IsPublic = 0x1,
-        IsFamily = 0x2,
-        IsFriend = 0x4
+        Public = 0x1,
+        Family = 0x2,
+        Friends = 0x4
     }
 }

@@ -233,6 +233,8 @@ namespace BRIRENEX.Cloud.FourSquare
                     RequestUrl += "&sort=recent";
                     break;
             }
+            // Without a limit, the first parameter (offset or sort) still needs the '?'.
+            RequestUrl = RequestUrl.Replace("/tips&", "/tips?");
 
             string res = Get(RequestUrl);
             RequiredActiveState();

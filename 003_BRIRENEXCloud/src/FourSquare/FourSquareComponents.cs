@@ -281,6 +281,7 @@ namespace BRIRENEX.Cloud.FourSquare
 
     /* GEO */
 
+    [DataContract]
     public class Geocode
     {
         
@@ -288,6 +289,7 @@ namespace BRIRENEX.Cloud.FourSquare
         public GeoLocation Location { get; set; }
     }
 
+    [DataContract]
     public class GeoLocation
     {
         
@@ -302,6 +304,7 @@ namespace BRIRENEX.Cloud.FourSquare
 
     }
 
+    [DataContract]
     public class Geometry
     {
         
@@ -312,6 +315,7 @@ namespace BRIRENEX.Cloud.FourSquare
         public Bounds Bounds { get; set; }
     }
 
+    [DataContract]
     public class Bounds
     {
 
@@ -323,6 +327,7 @@ namespace BRIRENEX.Cloud.FourSquare
         public Coordinates Southwest { get; set; }
     }
 
+    [DataContract]
     public class Coordinates
     {
 
