@@ -70,6 +70,9 @@ namespace StandIns
                 Route("https://api.instagram.com/oauth/access_token", SignIn.Token);
                 Route("https://foursquare.com/oauth2/authorize", SignIn.Authorize("http://127.0.0.1/"));
                 Route("https://foursquare.com/oauth2/access_token", SignIn.Token);
+                Route("https://www.flickr.com/services/oauth/request_token", SignIn.RequestToken);
+                Route("https://www.flickr.com/services/oauth/authorize", SignIn.AuthorizeToken);
+                Route("https://www.flickr.com/services/oauth/access_token", SignIn.AccessToken);
                 Route("https://api.tabledata.example/login.html", SignIn.Authorize("http://127.0.0.1/"));
                 Route("https://api.tabledata.example/v2/oauth/token", SignIn.Token);
 
@@ -85,6 +88,10 @@ namespace StandIns
                 Route("https://lh3.googleusercontent.com/", Google.PicasaImage);
                 Route("https://api.linkedin.com/v1/", LinkedIn.Handle);
                 Route("http://api.linkedin.com/v1/", LinkedIn.Handle);
+                Route("https://api.flickr.com/services/", Flickr.Handle);
+                Route("https://up.flickr.com/services/", Flickr.Handle);
+                Route("https://live.staticflickr.com/", Flickr.Handle);
+                Route("https://api.foursquare.com/v2/", FourSquare.Handle);
             }
         }
 
@@ -100,6 +107,8 @@ namespace StandIns
                 MyCloudData.Reset();
                 Google.Reset();
                 LinkedIn.Reset();
+                Flickr.Reset();
+                FourSquare.Reset();
             }
         }
 
