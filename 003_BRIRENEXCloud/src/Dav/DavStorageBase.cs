@@ -5,17 +5,6 @@ using BRIRENEX.Cloud.Base;
 
 namespace BRIRENEX.Cloud.Dav
 {
-    public abstract class OAuthCloudStorage<TDavItemType, TFolderType> : CloudStorageFolderBase
-        where TDavItemType : CloudStorageItemBase
-        where TFolderType : CloudStorageFolderBase
-    {
-        protected OAuthCloudStorage(CloudStorageFolderCollection<TFolderType> parent)
-        {
-            Collection = parent;
-        }
-        public CloudStorageItemCollectionBase<TDavItemType> Items { get; set; }
-    }
-
     public class DavStorageBase<TItemType> : CloudBase
         where TItemType : CloudStorageItemBase
     {

@@ -94,22 +94,6 @@ namespace BRIRENEX.Cloud.Dav
         AddressBookMultiGet = 0x400
     }
 
-    [Flags()]
-    public enum ReportType
-    {
-        AclPrincipalProptSet = 0x1,
-        PrincipalMatrch = 0x2,
-        PrincipalPropertySearch = 0x4,
-        ExpandProperty = 0x8,
-        AddressbookQuery = 0x10,
-        PricipalSearchPropertySet = 0x20,
-        SyncCollection = 0x40,
-        CalendarQuery = 0x80,
-        Multiget = 0x100,
-        FreeBusyQuery = 0x200,
-        AddressBookMultiGet = 0x400
-    }
-
     public interface ISynchronizable
     {
         void SyncToServer();

@@ -1,0 +1,6 @@
+namespace BRIRENEX.Cloud.Instagram{
+	public interface IInstagramComponent {
+		Instagram Instagram { get; }
+		object Parent { get; set;}
+	}
+}
