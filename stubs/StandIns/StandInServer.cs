@@ -76,6 +76,9 @@ namespace StandIns
                 // Services, one file each.
                 Route("https://api.dropbox.com/1/", Dropbox.Handle);
                 Route("https://api-content.dropbox.com/1/", Dropbox.Handle);
+                Route("https://apis.live.net/v5.0/", Live.Handle);
+                Route("https://api.instagram.com/v1/", Instagram.Handle);
+                Route("https://scontent.cdninstagram.com/", Instagram.Image);
             }
         }
 
@@ -88,6 +91,8 @@ namespace StandIns
             lock (Sync)
             {
                 Dropbox.Reset();
+                Live.Reset();
+                Instagram.Reset();
             }
         }
 

@@ -259,13 +259,13 @@ namespace BRIRENEX.Cloud.Instagram
 			get;
 			set;
 		}
-		[DataMember(Name="low_resultion")]
+		[DataMember(Name="low_resolution")]
 		public Image LowRes
 		{
 			get;
 			set;
 		}
-		[DataMember(Name="standard_resultion")]
+		[DataMember(Name="standard_resolution")]
 		public Image StandardRes
 		{
 			get;
@@ -784,7 +784,7 @@ namespace BRIRENEX.Cloud.Instagram
 			InstagramMedia res = JsonComponentUtil.LoadFromJson<InstagramMedia>(jsonStr, null);
 			SetParent(res, this);
 			_media = res.Media;
-			if(res.Pagination.NextMaxId != "")
+			if(!string.IsNullOrEmpty(res.Pagination.NextMaxId))
 				return true;
 			return false;
 		}
@@ -882,7 +882,7 @@ namespace BRIRENEX.Cloud.Instagram
 		public void PostComment(string mediaId, string text)
 		{
 			string url = _baseUrl + "media/" + mediaId + "/comments/";
-			Post(url, "text=" + text, GetMyRequestInfo());
+			Post(url, "text=" + Uri.EscapeDataString(text), GetMyRequestInfo());
 		}
 		public void DeleteComment(string mediaId, string commentId)
 		{
@@ -893,7 +893,7 @@ namespace BRIRENEX.Cloud.Instagram
 		{
 			HttpRequestInfo requestInfo = new HttpRequestInfo();
 			requestInfo.Headers["Authorization"] = Authenticator.GetValues("access_token");
-			requestInfo.ContentType = "application/json";
+			requestInfo.ContentType = "application/x-www-form-urlencoded";
 			return requestInfo;
 		}
 		public override void Close()

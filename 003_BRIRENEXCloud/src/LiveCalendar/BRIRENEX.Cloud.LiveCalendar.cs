@@ -114,13 +114,13 @@ namespace BRIRENEX.Cloud.LiveCalendar
     /// <summary>
     /// Get calendars of the user.
     /// </summary>
-    /// <param name="userId">User id; the calendars of the authenticated user are retrieved.</param>
+    /// <param name="userId">User id, or "me" for the authenticated user.</param>
     /// <returns>The calendars and their properties.</returns>
     public List<Calendar> GetCalendars(string userId)
 		{
 			RequestInfo = new HttpRequestInfo();
             RequestInfo.AcceptEncoding = "";
-        string RawData = this.Get(BaseURL + "me/calendars/", RequestInfo);
+        string RawData = this.Get(BaseURL + userId + "/calendars/", RequestInfo);
 			
 			this.RequiredActiveState();
 			LiveCalendars calendars = JsonComponentUtil.LoadFromJson<LiveCalendars>(RawData, null);
@@ -232,11 +232,11 @@ namespace BRIRENEX.Cloud.LiveCalendar
       string description = EscapeJson(Event.Description);
       string location = EscapeJson(Event.Location);
       string allDay = Event.IsAllDay.ToString().ToLower();
-      string availability = Event.Availability.ToString().ToLower();
-      string visibility = Event.Visibility.ToString().ToLower();
+      string availability = Event.AvailabilityText;
+      string visibility = Event.VisibilityText;
 
       string fulldata = @"{
-    ""name"": """ + name + @" "",
+    ""name"": """ + name + @""",
     ""description"": """ + description + @""",
     ""start_time"": """ + BRIRENEXBase.DateTimeToWL(startTime) + @""",
     ""end_time"": """ + BRIRENEXBase.DateTimeToWL(endTime) + @""",
