@@ -92,6 +92,9 @@ namespace StandIns
                 Route("https://up.flickr.com/services/", Flickr.Handle);
                 Route("https://live.staticflickr.com/", Flickr.Handle);
                 Route("https://api.foursquare.com/v2/", FourSquare.Handle);
+                Route("https://apis.live.net/v5.0/", Live.Handle);
+                Route("https://api.instagram.com/v1/", Instagram.Handle);
+                Route("https://scontent.cdninstagram.com/", Instagram.Image);
             }
         }
 
@@ -109,6 +112,8 @@ namespace StandIns
                 LinkedIn.Reset();
                 Flickr.Reset();
                 FourSquare.Reset();
+                Live.Reset();
+                Instagram.Reset();
             }
         }
 
