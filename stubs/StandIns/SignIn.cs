@@ -38,20 +38,13 @@ namespace StandIns
         }
 
         /// <summary>
-        /// The account whose access token the request carries (access_token, or LinkedIn's
-        /// oauth2_access_token, in the query or form body, or the Authorization header, with or
-        /// without "Bearer "), or null when it carries none issued here.
+        /// The account whose access token the request carries (access_token, LinkedIn's
+        /// oauth2_access_token or oauth_token, in the query or form body, or the Authorization header,
+        /// with or without "Bearer "), or null when it carries none issued here.
         /// </summary>
         internal static string AccountOf(StandInRequest request)
         {
-            string token = request.Param("access_token") ?? request.Param("oauth2_access_token");
-        /// The account whose access token the request carries (access_token or oauth_token in the query
-        /// or form body, or the Authorization header, with or without "Bearer "), or null when it
-        /// carries none issued here.
-        /// </summary>
-        internal static string AccountOf(StandInRequest request)
-        {
-            string token = request.Param("access_token") ?? request.Param("oauth_token");
+            string token = request.Param("access_token") ?? request.Param("oauth2_access_token") ?? request.Param("oauth_token");
             string header = request.Headers["Authorization"];
             if (token == null && header != null)
             {
