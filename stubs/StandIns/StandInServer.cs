@@ -76,6 +76,7 @@ namespace StandIns
                 // Services, one file each.
                 Route("https://api.dropbox.com/1/", Dropbox.Handle);
                 Route("https://api-content.dropbox.com/1/", Dropbox.Handle);
+                Route("https://graph.facebook.com/v2.8/", Facebook.Handle);
             }
         }
 
@@ -88,6 +89,7 @@ namespace StandIns
             lock (Sync)
             {
                 Dropbox.Reset();
+                Facebook.Reset();
             }
         }
 

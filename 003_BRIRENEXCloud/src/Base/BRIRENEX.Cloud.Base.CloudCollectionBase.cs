@@ -8,7 +8,7 @@ namespace BRIRENEX.Cloud.Base
         protected readonly CloudActivator<T> _cloudActivator = new CloudActivator<T>();
 
         bool ICloudLoadInfo.LoadedFromServer { get { return this.LoadedFromServer; } set { this.LoadedFromServer = value; } }
-        protected virtual bool LoadedFromServer { set; get; }
+        public virtual bool LoadedFromServer { set; get; }
         #region Add and Insert are now hidden inorder to work with ICloudCollection<T>
 
         public T Add()

@@ -18,7 +18,7 @@
       {
 	int i = IndexOf(item);
 
-	item.Id = this.Facebook.CreateAlbum(item.ParentId, item.Name, item.Description, null);
+	item.Id = this.Facebook.CreateAlbum(item.ParentId, item.Name, item.Description, item.Privacy);
 
 	if (i == -1) { Insert(0, item); } 
 
@@ -38,6 +38,9 @@
       {
 	Album a = Insert(0);
 	a.Name = name;
+	a.Description = message;
+	a.Privacy = privacy;
+	a.ItemState = ItemState.InsertedInClient;
 	return a;
       }
 

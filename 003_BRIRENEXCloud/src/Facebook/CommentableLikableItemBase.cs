@@ -109,7 +109,7 @@ namespace BRIRENEX.Cloud.Facebook
             CommentCollection comments = Facebook.ReadComments(Id, null);
             commentCollection.AddRange(comments);
             ((ICloudComponent)commentCollection).Parent = this;
-            return comments;
+            return commentCollection;
         }
 
     }

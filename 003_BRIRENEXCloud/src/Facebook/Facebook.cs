@@ -289,7 +289,7 @@ namespace BRIRENEX.Cloud.Facebook
                 requestParameters["privacy"] = JsonComponentUtil.GetJsonFrom<PrivacyParameters>(privacy, true);
             }
 
-            return Post(Facebook.ApiBase + "/" + profileId + @"/albums", requestParameters.Text);
+            return JsonComponentUtil.LoadFromJson<VariableSlot>(Post(Facebook.ApiBase + "/" + profileId + @"/albums", requestParameters.Text)).ExternalHttpIp;
         }
 
 
@@ -373,6 +373,14 @@ namespace BRIRENEX.Cloud.Facebook
         protected virtual bool CreateRequest(string url, RequestParameters requestParamters)
         {
             return JsonComponentUtil.LoadFromJson<bool>(Post(url, "", new HttpRequestInfo() { ContentRequestParameters = requestParamters }));
+        }
+
+        /// <summary>
+        /// Posts the parameters to a call that answers {"success":true}; returns that flag.
+        /// </summary>
+        protected virtual bool CreateRequestWithSuccess(string url, RequestParameters requestParameters)
+        {
+            return JsonComponentUtil.LoadFromJson<SucccessObject>(Post(url, "", new HttpRequestInfo() { ContentRequestParameters = requestParameters })).Success == "true";
         }
 
         /// <summary>
@@ -709,14 +717,14 @@ namespace BRIRENEX.Cloud.Facebook
             }
             if (actions != null)
             {
-                requestParameters["actions"] = JsonComponentUtil.GetJsonFrom<ResultObjectCollection>(actions, true);
+                requestParameters["actions"] = JsonComponentUtil.GetJsonFrom<LinkBaseCollection>(actions, true);
             }
 
             if (tags != null)
             {
                 requestParameters["tags"] = JsonComponentUtil.GetJsonFrom<NameTagCollection>(tags, true);
             }
-            if (tvalue != null)
+            if (!string.IsNullOrEmpty(tvalue))
             {
                 requestParameters.AddString("privacy", tvalue, UrlEncodingType.NoEncode);
             }
@@ -1073,6 +1081,7 @@ namespace BRIRENEX.Cloud.Facebook
         protected override void ProcessErrors(CloudResponse response, Stream content, Exception originalException)
         {
             CloudStringStream c = new CloudStringStream();
+            content.Position = 0;
             content.CopyTo(c);
             OAuthError error;
             try
@@ -1086,8 +1095,8 @@ namespace BRIRENEX.Cloud.Facebook
                 
                 throw new Exception(response.StatusCode + " : " + c.StringData);
             }
-            throw new OAuthException(error.Error.Message + "\n" + error.Error.Type, "Code:" + error.Error.Code
-                + "\nSubcode:" + error.Error.ErrorSubCode, "", "", "");
+            throw new OAuthException("Code:" + error.Error.Code + "\nSubcode:" + error.Error.ErrorSubCode,
+                error.Error.Message + "\n" + error.Error.Type, "", "", "") { StatusCode = response.StatusCode };
         }
 
         #endregion

@@ -50,11 +50,12 @@ namespace BRIRENEX.Cloud.Facebook
                 throw new NotSupportedException("Continues load not supported when CursorLoadtype is not set to Continues");
             }
             var result = Facebook.GetDataObject<FacebookCollectionBase<T>>((string)CursorObjects["next"], null);
+            CursorObjects = result.CursorObjects;
             if (result.Count > 0)
             {
                 _currentPage++;
                 AddRange(result);
-                Parent = Parent;
+                ((ICloudComponent)this).Parent = Parent;
             }
             return (!CursorObjects.ContainsKey("next") || string.IsNullOrEmpty((string)CursorObjects["next"]));
         }
@@ -68,14 +69,15 @@ namespace BRIRENEX.Cloud.Facebook
                 throw new NotSupportedException("Tracable load not supported when CursorLoadtype is not set to Tracable");
             }
             var result = Facebook.GetDataObject<FacebookCollectionBase<T>>((string)CursorObjects["next"], null);
+            CursorObjects = result.CursorObjects;
             if (result.Count > 0)
             {
                 Clear();
                 _currentPage++;
                 AddRange(result);
-                Parent = Parent;
+                ((ICloudComponent)this).Parent = Parent;
             }
-            return (!CursorObjects.ContainsKey("next") && !string.IsNullOrEmpty((string)CursorObjects["next"]));
+            return (CursorObjects.ContainsKey("next") && !string.IsNullOrEmpty((string)CursorObjects["next"]));
         }
 
         public virtual bool Prior()
@@ -87,12 +89,13 @@ namespace BRIRENEX.Cloud.Facebook
                 throw new NotSupportedException("Tracable load not supported when CursorLoadtype is not set to Tracable");
             }
             var result = Facebook.GetDataObject<FacebookCollectionBase<T>>((string)CursorObjects["prior"], null);
+            CursorObjects = result.CursorObjects;
             if (result.Count > 0)
             {
                 Clear();
-                _currentPage++;
+                _currentPage--;
                 AddRange(result);
-                Parent = Parent;
+                ((ICloudComponent)this).Parent = Parent;
             }
             return (CursorObjects.ContainsKey("prior") && !string.IsNullOrEmpty((string)CursorObjects["prior"]));
         }
@@ -110,13 +113,13 @@ namespace BRIRENEX.Cloud.Facebook
             set { _currentPage = value; }
         }
 
-        public TC SetResults<TC>(FacebookCollectionBase<T> results, object parent) where TC: FacebookCollectionBase<T>
+        public TC SetResults<TC>(TC results, object parent) where TC: FacebookCollectionBase<T>
         {
             Clear();
             CursorObjects = results.CursorObjects;
             LoadedFromServer = true;
             AddRange(results);
-            Parent = Parent;
+            ((ICloudComponent)this).Parent = parent;
             return (TC)(object)this;
         }
     }

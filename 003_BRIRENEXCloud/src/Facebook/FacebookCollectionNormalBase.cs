@@ -5,7 +5,7 @@ namespace BRIRENEX.Cloud.Facebook
 {
     public abstract class FacebookCollectionNormalBase<T> : CloudCollectionBase<T>,IFacebookComponent, ICloudComponent where T :class 
     {
-        protected object Parent
+        protected internal object Parent
         {
             get;
             set;

@@ -16,15 +16,19 @@ namespace BRIRENEX.Cloud.Facebook
         public Paging Paging { get; set; }
     }
 
+    [DataContract]
     public class FacebookError
     {
         [DataMember(Name = "message")]
-        public string message { get; set; }
+        public string Message { get; set; }
 
         [DataMember(Name = "type")]
         public string Type { get; set; }
 
         [DataMember(Name = "code")]
         public string Code { get; set; }
+
+        [DataMember(Name = "error_subcode")]
+        public string ErrorSubCode { get; set; }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 
 using BRIRENEX.Cloud.Base;
-using BRIRENEX.Cloud.ProtocolProvider;
 
 namespace BRIRENEX.Cloud.Facebook
 {

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 
 using BRIRENEX.Cloud.Base;
-using BRIRENEX.Cloud.ProtocolProvider;
 using BRIRENEX.Common;
 
 namespace BRIRENEX.Cloud.Facebook
@@ -16,7 +15,7 @@ namespace BRIRENEX.Cloud.Facebook
 		[DataMember(Name="icon")]
 		public string Icon { get; set; }
 		[DataMember(Name="cover")]
-		public CoverCollection Cover { get; set; }
+		public UserCoverCollection Cover { get; set; }
 		[DataMember(Name="owner")]
 		public ProfileBase Owner { get; set; }
 		[DataMember(Name="description")]

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 
-using BRIRENEX.Cloud.ProtocolProvider;
 
 namespace BRIRENEX.Cloud.Facebook
 {

@@ -5,6 +5,7 @@ using BRIRENEX.Cloud.Base;
 
 namespace BRIRENEX.Cloud.Facebook
 {
+	[DataContract]
 	public class Link: BRIRENEX.Cloud.Facebook.LinkBase,ISynchronizableItem
 	{
 		[DataMember(Name="id")]

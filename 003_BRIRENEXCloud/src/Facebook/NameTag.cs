@@ -51,6 +51,24 @@ namespace BRIRENEX.Cloud.Facebook
 
     public class NameTagCollection : FacebookSynchronizableCollectionBase<NameTag>
     {
+        /// <summary>
+        /// Name tags have no call of their own: the tag is kept in the list.
+        /// </summary>
+        public NameTag InsertItem(NameTag item)
+        {
+            if (IndexOf(item) == -1)
+            {
+                Insert(0, item);
+            }
+            return item;
+        }
+
+        public NameTag DeleteItem(NameTag item)
+        {
+            Remove(item);
+            return item;
+        }
+
         public NameTag DeleteItem(int index)
         {
             this[index].Delete();

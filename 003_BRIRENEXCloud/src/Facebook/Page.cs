@@ -88,10 +88,10 @@ namespace BRIRENEX.Cloud.Facebook
         public long CheckinsCount { get; set; }
 
         [DataMember(Name = "picture")]
-        public PagePicture Picture { get; set; }
+        public UserPicture Picture { get; set; }
 
         [DataMember(Name = "cover")]
-        public Cover Cover { get; set; }
+        public UserCover Cover { get; set; }
 
         [DataMember(Name = "website")]
         public string Website { get; set; }

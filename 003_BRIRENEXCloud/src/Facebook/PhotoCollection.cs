@@ -13,9 +13,9 @@ namespace BRIRENEX.Cloud.Facebook
         public Photo InsertItem(Photo item)
         {
             var index = IndexOf(item);
-            Facebook.CreatePhoto(item.ParentId, item.SourcePicture.FileName, item.SourcePicture.Stream, item.Message, item.Place, item.NoStory);
-            if (index != -1)
-                RemoveAt(index);
+            item.Id = Facebook.CreatePhoto(item.ParentId, item.SourcePicture.FileName, item.SourcePicture.Stream, item.Message, item.Place, item.NoStory);
+            if (index == -1)
+                Insert(0, item);
             return item;
         }
 

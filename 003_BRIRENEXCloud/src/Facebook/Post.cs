@@ -1270,7 +1270,7 @@ namespace BRIRENEX.Cloud.Facebook
                 throw new ArgumentNullException(nameof(item));
             }
 
-            item.Id = Facebook.UserCreateVideo(((UserProfile)Parent).Id, item.Media.FileName, item.Media.Stream, item.Title, item.Description);
+            item.Id = Facebook.UserCreateVideo(item.ParentId, item.Media.FileName, item.Media.Stream, item.Title, item.Description);
             if (IndexOf(item) == -1)
             {
                 Insert(0, item);

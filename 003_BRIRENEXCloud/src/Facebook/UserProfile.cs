@@ -213,7 +213,7 @@ namespace BRIRENEX.Cloud.Facebook
 		{
 			get
 			{
-				achievements = achievements ?? ReadAchievements();
+				achievements = ((ICloudLoadInfo)achievements).LoadedFromServer ? achievements : ReadAchievements();
 				return achievements;
 			}
 			set
@@ -225,7 +225,7 @@ namespace BRIRENEX.Cloud.Facebook
 		{
 			get
 			{
-				activities = activities ?? ReadActivities();
+				activities = ((ICloudLoadInfo)activities).LoadedFromServer ? activities : ReadActivities();
 				return activities;
 			}
 			set
@@ -237,7 +237,7 @@ namespace BRIRENEX.Cloud.Facebook
 		{
 			get
 			{
-				books = books ?? ReadBooks();
+				books = ((ICloudLoadInfo)books).LoadedFromServer ? books : ReadBooks();
 				return books;
 			}
 			set
@@ -377,7 +377,7 @@ namespace BRIRENEX.Cloud.Facebook
 		{
 			get
 			{
-				status = status ?? ReadStatuses();
+				status = ((ICloudLoadInfo)status).LoadedFromServer ? status : ReadStatuses();
 				return status;
 			}
 			set

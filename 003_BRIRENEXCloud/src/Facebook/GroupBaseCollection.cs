@@ -1,0 +1,6 @@
+namespace BRIRENEX.Cloud.Facebook
+{
+	public class GroupBaseCollection : FacebookCollectionBase<GroupBase>
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace BRIRENEX.Cloud.Facebook
+{
+	public class InsightCollection : FacebookCollectionBase<ResultObject>
+	{
+	}
+}
