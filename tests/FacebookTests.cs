@@ -21,7 +21,7 @@ namespace BRIRENEX.Tests
             return facebook;
         }
 
-        static MemoryStream Png(int width, int height)
+        internal static MemoryStream Png(int width, int height)
         {
             var stream = new MemoryStream();
             using (var image = new Bitmap(width, height))

@@ -2,16 +2,22 @@
  * Stands in for Facebook's Graph API v2.8 (graph.facebook.com/v2.8) as BRIRENEX.Cloud.Facebook.Facebook
  * calls it. One graph of objects is kept in memory: each object has an id, its fields (JSON text by
  * name) and its edges (lists of the objects shown at /{id}/{edge}, newest first). Each account that
- * signs in (SignIn.cs) is a user ("me") with a page of its own, listed in its "accounts".
- *   GET    /{id}                the object         POST /{id}               updates its fields: true
+ * signs in (SignIn.cs) is a user ("me") with a page and a group of its own, and a friend of every
+ * other user.
+ *   GET    /{id}                the object
+ *   POST   /{id}                updates its fields (with setting=: one of its "settings"): true
  *   GET    /{id}/{edge}         {"data":[...],"paging":{...}}, 25 a page (offset/limit)
- *   POST   /{id}/{edge}         creates an object there: {"id"} (likes: true, the caller liking it)
+ *   POST   /{id}/{edge}         creates an object there: {"id"} (notifications: {"success"},
+ *                               apprequests: {"request","to"}; likes, blocked, tabs, scores: true)
  *   GET    /{id}/{edge}/{item}  the item if listed there (blocked/{user}: the item alone in "data")
  *   POST   /{id}/{edge}/{item}  updates the item listed there (tags/{user} adds it): true
  *   DELETE /{id}, /{id}/{edge}/{item}  removes the object; DELETE /{id}/{edge} takes the caller
  *                                      (or ?uid=) off that edge
- * A post goes on the feed and on "links" or "statuses", and on "tagged" of those in its tags; an
- * upload is on the album's or user's "photos"/"videos" and the uploader's "photos/uploaded". Errors
+ * A post goes on the feed (also shown as "posts", "home", "promotable_posts") and on "links" or
+ * "statuses", and on "tagged" of those in its tags; "subscribers", "subscribedto" show the friends
+ * ("mutualfriends" those shared with the caller); an upload is on the album's or user's
+ * "photos"/"videos" and the uploader's "photos/uploaded"; a page's "photo" becomes its picture; a
+ * store location is updated by its store number. Errors
  * come as {"error":{"message","type","code"}}: 401 without a token issued by SignIn, 400 for an
  * unknown object or a missing parameter.
  */
@@ -36,8 +42,8 @@ namespace StandIns
         private static readonly Dictionary<string, Node> users = new Dictionary<string, Node>();
         private static long lastId = 100000;
 
-        // Form fields whose value is JSON text (kept as it is, not quoted).
-        private static readonly string[] jsonFields = { "actions", "tags", "privacy" };
+        // Form fields that may carry a JSON object or array (kept as it is, not quoted).
+        private static readonly string[] jsonFields = { "actions", "tags", "privacy", "place_topics", "hours" };
 
         internal static void Reset()
         {
@@ -73,7 +79,7 @@ namespace StandIns
                         request.SendJson(200, Render(node));
                         break;
                     case "GET 2":
-                        List(request, node, path[1]);
+                        List(request, me, node, path[1]);
                         break;
                     case "GET 3":
                         Node item = Listed(node, path[1], path[2]);
@@ -82,6 +88,11 @@ namespace StandIns
                             : Json.Object("data", Json.Array(item == null ? new string[0] : new[] { Render(item) })));
                         break;
                     case "POST 1":
+                        if (form["setting"] != null)
+                        {
+                            node = Edge(node, "settings").FirstOrDefault(n => n.Fields["setting"] == Json.Quote(form["setting"]))
+                                   ?? Add(node, "settings", New("setting", node, null));
+                        }
                         Update(node, form);
                         request.SendJson(200, "true");
                         break;
@@ -137,7 +148,8 @@ namespace StandIns
             }
         }
 
-        // The user an account signs in as, made on its first request, with a page it manages.
+        // The user an account signs in as, made on its first request, with a page and a group it
+        // runs; every user is a friend (and so a subscriber) of every other.
         private static Node User(string account)
         {
             Node user;
@@ -145,19 +157,33 @@ namespace StandIns
             {
                 user = New("user", null, null);
                 user.Fields["name"] = Json.Quote(account);
-                Node page = New("page", user, null);
+                user.Fields["third_party_id"] = Json.Quote("tp-" + user.Id);
+                Node page = Add(user, "accounts", New("page", user, null));
                 page.Fields["name"] = Json.Quote(account + " page");
                 page.Fields["category"] = Json.Quote("Community");
                 page.Fields["access_token"] = Json.Quote(SignIn.IssueToken(account));
-                Add(user, "accounts", page);
+                Add(page, "admins", user);
+                Node group = Add(user, "groups", New("group", user, null));
+                group.Fields["name"] = Json.Quote(account + " group");
+                group.Fields["administrator"] = "true";
+                foreach (Node other in users.Values)
+                {
+                    Add(other, "friends", user);
+                    Add(user, "friends", other);
+                }
                 users[account] = user;
             }
             return user;
         }
 
-        private static void List(StandInRequest request, Node node, string edge)
+        private static void List(StandInRequest request, Node me, Node node, string edge)
         {
-            IEnumerable<Node> items = Edge(node, edge == "posts" || edge == "home" || edge == "promotable_posts" ? "feed" : edge);
+            IEnumerable<Node> items = Edge(node, edge == "posts" || edge == "home" || edge == "promotable_posts" ? "feed"
+                : edge == "subscribers" || edge == "subscribedto" || edge == "mutualfriends" ? "friends" : edge);
+            if (edge == "mutualfriends")
+            {
+                items = items.Intersect(Edge(me, "friends"));
+            }
             if (edge == "feed" && request.Param("include_hidden") != "true")
             {
                 items = items.Where(n => !n.Fields.ContainsKey("is_hidden") || n.Fields["is_hidden"] != "\"true\"");
@@ -182,6 +208,41 @@ namespace StandIns
                     Add(me, "likes", node);
                     request.SendJson(200, "true");
                     return;
+                case "blocked":
+                    foreach (string uid in Required(form, "uid").Split(','))
+                    {
+                        Add(node, "blocked", Find(uid));
+                    }
+                    request.SendJson(200, "true");
+                    return;
+                case "tabs":
+                    string app = Required(form, "app_id");
+                    if (Listed(node, "tabs", app) == null)
+                    {
+                        Add(node, "tabs", New("tab", node, null)).Fields["id"] = Json.Quote(app);
+                    }
+                    request.SendJson(200, "true");
+                    return;
+                case "scores":
+                    // One score a user; a new one replaces it.
+                    Node score = Edge(node, "scores").FirstOrDefault() ?? Add(node, "scores", New("score", node, null));
+                    score.Fields["user"] = Json.Object("id", node.Id, "name", JsonString(node.Fields["name"]));
+                    Required(form, "score");
+                    Update(score, form);
+                    request.SendJson(200, "true");
+                    return;
+                case "locations":
+                    // A store number already listed is updated (old_store_number when it changes).
+                    string number = form["old_store_number"] ?? Required(form, "store_number");
+                    Node store = Edge(node, "locations").FirstOrDefault(n => n.Fields["store_number"] == number);
+                    if (store != null)
+                    {
+                        form.Remove("old_store_number");
+                        Update(store, form);
+                        request.SendJson(200, Json.Object("id", store.Id));
+                        return;
+                    }
+                    break;
             }
             Node created = New(edge == "feed" ? "post" : edge.TrimEnd('s'), node, edge == "feed" ? node.Id + "_" : null);
             if (edge == "feed")
@@ -189,11 +250,20 @@ namespace StandIns
                 Add(node, form["link"] != null ? "links" : "statuses", created);
                 foreach (Match tag in Regex.Matches(form["tags"] ?? "", "\"id\":\"([^\"]+)\""))
                 {
-                    if (nodes.ContainsKey(tag.Groups[1].Value) && !Edge(nodes[tag.Groups[1].Value], "tagged").Contains(created))
+                    if (nodes.ContainsKey(tag.Groups[1].Value))
                     {
                         Add(nodes[tag.Groups[1].Value], "tagged", created);
                     }
                 }
+            }
+            else if (edge == "photo")
+            {
+                // The page's picture: an image sent with it, or one at the address given.
+                if (form.File == null && form["url"] == null)
+                {
+                    throw new GraphError(400, "OAuthException", 324, "Requires upload file");
+                }
+                node.Fields["picture"] = Json.Object("url", form["url"] ?? Api + "/" + created.Id, "is_silhouette", false);
             }
             else if (edge == "albums")
             {
@@ -205,7 +275,6 @@ namespace StandIns
                 {
                     throw new GraphError(400, "OAuthException", 324, "Requires upload file");
                 }
-                created.Data = form.File;
                 if (edge == "photos")
                 {
                     form.Rename("message", "name");
@@ -223,7 +292,9 @@ namespace StandIns
             }
             Update(created, form);
             Add(node, edge, created);
-            request.SendJson(200, Json.Object("id", created.Id));
+            request.SendJson(200, edge == "notifications" ? Json.Object("success", true)
+                : edge == "apprequests" ? Json.Object("request", created.Id, "to", Json.Array(new[] { Json.Quote(node.Id) }))
+                : Json.Object("id", created.Id));
         }
 
         private static void Update(Node node, Fields form)
@@ -232,7 +303,8 @@ namespace StandIns
             {
                 if (field.Key != "id")
                 {
-                    node.Fields[field.Key] = jsonFields.Contains(field.Key) || Regex.IsMatch(field.Value, "^-?(0|[1-9][0-9]{0,14})(\\.[0-9]+)?$")
+                    node.Fields[field.Key] = (jsonFields.Contains(field.Key) && Regex.IsMatch(field.Value, "^[[{]"))
+                                             || Regex.IsMatch(field.Value, "^-?(0|[1-9][0-9]{0,14})(\\.[0-9]+)?$")
                         ? field.Value
                         : Json.Quote(field.Value);
                 }
@@ -325,6 +397,11 @@ namespace StandIns
             return json.Trim('"');
         }
 
+        private static string Required(Fields form, string name)
+        {
+            return form[name] ?? throw new GraphError(400, "OAuthException", 100, "The parameter " + name + " is required");
+        }
+
         private static int Number(StandInRequest request, string name, int fallback)
         {
             int value;
@@ -407,8 +484,6 @@ namespace StandIns
 
             // The object it was made under; removing that removes it too.
             public Node Owner { get; set; }
-
-            public byte[] Data { get; set; }
         }
 
         private sealed class GraphError : Exception

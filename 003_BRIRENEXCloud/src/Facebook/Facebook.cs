@@ -1274,7 +1274,7 @@ namespace BRIRENEX.Cloud.Facebook
 
             CloudStringStream response = new CloudStringStream();
 
-            Post(Facebook.ApiBase + "/" + pageId + "/photo", requestParameters.Stream, response);
+            Post(Facebook.ApiBase + "/" + pageId + "/photo", requestParameters.Stream, response, new HttpRequestInfo() { ContentType = requestParameters.ContentType });
 
         }
 
@@ -1368,7 +1368,7 @@ namespace BRIRENEX.Cloud.Facebook
                 {
 
                     case CouponType.InStoryOnly:
-                        val = "in_story_only";
+                        val = "in_store_only";
                         break;
                     case CouponType.InStoryAndOnline:
                         val = "in_store_and_online";
@@ -1403,7 +1403,7 @@ namespace BRIRENEX.Cloud.Facebook
             }
             if (scheduledPublishTime != null)
             {
-                parameters["scheduled_publish_time"] = scheduledPublishTime.ToString().ToLower();
+                parameters["scheduled_publish_time"] = ((long)scheduledPublishTime.Value.TotalSeconds).ToString();
             }
             if (reminderTime != null)
             {
@@ -1482,7 +1482,7 @@ namespace BRIRENEX.Cloud.Facebook
 
             if (nonConnectionLandingTab != null)
             {
-                requestParameters["need_connection_landing_tab"] = nonConnectionLandingTab.ToString().ToLower();
+                requestParameters["is_non_connection_landing_tab"] = nonConnectionLandingTab.ToString().ToLower();
             }
 
             if (customImageUrl != null)
@@ -1550,7 +1550,7 @@ namespace BRIRENEX.Cloud.Facebook
 
         public bool PageDeleteBlocked(string pageId, string userId)
         {
-            return DeleteRequest(Facebook.ApiBase + "/" + pageId + @"/blocked");
+            return DeleteRequest(Facebook.ApiBase + "/" + pageId + @"/blocked?uid=" + userId);
         }
 
 
@@ -1589,7 +1589,7 @@ namespace BRIRENEX.Cloud.Facebook
                     {
                         str.Append(",");
                     }
-                    str.Append("\"" + kvp.Key + "\"=\"" + kvp.Value + "\"");
+                    str.Append("\"" + kvp.Key + "\":\"" + kvp.Value + "\"");
                 }
                 requestParameters["location"] = "{" + str + "}";
 
@@ -1606,7 +1606,7 @@ namespace BRIRENEX.Cloud.Facebook
                     }
                     str.Append(val.ToString());
                 }
-                requestParameters["location"] = "{" + str + "}";
+                requestParameters["place_topics"] = "[" + str + "]";
 
             }
             requestParameters["phone"] = phone;
@@ -1619,9 +1619,9 @@ namespace BRIRENEX.Cloud.Facebook
                     {
                         str.Append(",");
                     }
-                    str.Append("\"" + kvp.Key + "\"=\"" + kvp.Value + "\"");
+                    str.Append("\"" + kvp.Key + "\":\"" + kvp.Value + "\"");
                 }
-                requestParameters["location"] = "{" + str + "}";
+                requestParameters["hours"] = "{" + str + "}";
             }
             requestParameters["page_username"] = pageUserName;
 
@@ -1635,7 +1635,7 @@ namespace BRIRENEX.Cloud.Facebook
                 requestParameters["is_franchise"] = isFranchise.ToString().ToLower();
             }
 
-            Post(Facebook.ApiBase, null, new HttpRequestInfo() { ContentRequestParameters = requestParameters });
+            Post(Facebook.ApiBase + "/" + pageId + "/locations", null, new HttpRequestInfo() { ContentRequestParameters = requestParameters });
         }
 
         protected internal void LoadCollectionData<T>(FacebookDataObject<T> source, T target, object parent) where T : class

@@ -9,6 +9,8 @@ namespace BRIRENEX.Cloud.Facebook
 	[Serializable, DataContract]
 	public class Location : FacebookItemBase
 	{
+		[DataMember(Name = "store_number")]
+		public long StoreNumber { get; set; }
 	}
 
 	public class LocationCollection : FacebookCollectionBase<Location>

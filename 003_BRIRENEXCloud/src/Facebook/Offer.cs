@@ -23,7 +23,7 @@ namespace BRIRENEX.Cloud.Facebook
         /// The title of the offer.
         /// </summary>
         [DataMember(Name = "title")]
-        public ProfileBase Title { get; set; }
+        public string Title { get; set; }
 
         /// <summary>
         /// The time the offer was created. Format is ISO-8601.

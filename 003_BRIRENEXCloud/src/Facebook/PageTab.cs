@@ -23,7 +23,7 @@ namespace BRIRENEX.Cloud.Facebook
         [DataMember(Name = "is_permanent")]
         public string IsPermanent { get; set; }
 
-        [DataMember(Name = "Position")]
+        [DataMember(Name = "position")]
         public string Position { get; set; }
 
         [DataMember(Name = "is_non_connection_landing_tab")]

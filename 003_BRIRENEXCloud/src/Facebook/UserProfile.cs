@@ -71,7 +71,7 @@ namespace BRIRENEX.Cloud.Facebook
 		[DataMember(Name = "age_range")]
 		public AgeRange AgeRange { get; set; }
 		[DataMember(Name = "third_party_id")]
-		public AgeRange ThirdPartyId { get; set; }
+		public string ThirdPartyId { get; set; }
 		[DataMember(Name = "installed")]
 		public UserApplicationInstallation Installed { get; set; }
 		[DataMember(Name = "timezone")]
