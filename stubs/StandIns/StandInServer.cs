@@ -95,6 +95,7 @@ namespace StandIns
                 Route("https://apis.live.net/v5.0/", Live.Handle);
                 Route("https://api.instagram.com/v1/", Instagram.Handle);
                 Route("https://scontent.cdninstagram.com/", Instagram.Image);
+                Route("https://graph.facebook.com/v2.8/", Facebook.Handle);
             }
         }
 
@@ -114,6 +115,7 @@ namespace StandIns
                 FourSquare.Reset();
                 Live.Reset();
                 Instagram.Reset();
+                Facebook.Reset();
             }
         }
 

@@ -289,7 +289,7 @@ namespace BRIRENEX.Cloud.Facebook
                 requestParameters["privacy"] = JsonComponentUtil.GetJsonFrom<PrivacyParameters>(privacy, true);
             }
 
-            return Post(Facebook.ApiBase + "/" + profileId + @"/albums", requestParameters.Text);
+            return JsonComponentUtil.LoadFromJson<VariableSlot>(Post(Facebook.ApiBase + "/" + profileId + @"/albums", requestParameters.Text)).ExternalHttpIp;
         }
 
 
@@ -321,7 +321,7 @@ namespace BRIRENEX.Cloud.Facebook
         }
         protected virtual bool DeleteRequest(string url)
         {
-            Delete(url, null);
+            Delete(url, (string)null);
             return true;
         }
 
@@ -373,6 +373,14 @@ namespace BRIRENEX.Cloud.Facebook
         protected virtual bool CreateRequest(string url, RequestParameters requestParamters)
         {
             return JsonComponentUtil.LoadFromJson<bool>(Post(url, "", new HttpRequestInfo() { ContentRequestParameters = requestParamters }));
+        }
+
+        /// <summary>
+        /// Posts the parameters to a call that answers {"success":true}; returns that flag.
+        /// </summary>
+        protected virtual bool CreateRequestWithSuccess(string url, RequestParameters requestParameters)
+        {
+            return JsonComponentUtil.LoadFromJson<SucccessObject>(Post(url, "", new HttpRequestInfo() { ContentRequestParameters = requestParameters })).Success == "true";
         }
 
         /// <summary>
@@ -709,14 +717,14 @@ namespace BRIRENEX.Cloud.Facebook
             }
             if (actions != null)
             {
-                requestParameters["actions"] = JsonComponentUtil.GetJsonFrom<ResultObjectCollection>(actions, true);
+                requestParameters["actions"] = JsonComponentUtil.GetJsonFrom<LinkBaseCollection>(actions, true);
             }
 
             if (tags != null)
             {
                 requestParameters["tags"] = JsonComponentUtil.GetJsonFrom<NameTagCollection>(tags, true);
             }
-            if (tvalue != null)
+            if (!string.IsNullOrEmpty(tvalue))
             {
                 requestParameters.AddString("privacy", tvalue, UrlEncodingType.NoEncode);
             }
@@ -1073,6 +1081,7 @@ namespace BRIRENEX.Cloud.Facebook
         protected override void ProcessErrors(CloudResponse response, Stream content, Exception originalException)
         {
             CloudStringStream c = new CloudStringStream();
+            content.Position = 0;
             content.CopyTo(c);
             OAuthError error;
             try
@@ -1086,8 +1095,8 @@ namespace BRIRENEX.Cloud.Facebook
                 
                 throw new Exception(response.StatusCode + " : " + c.StringData);
             }
-            throw new OAuthException(error.Error.Message + "\n" + error.Error.Type, "Code:" + error.Error.Code
-                + "\nSubcode:" + error.Error.ErrorSubCode, "", "", "");
+            throw new OAuthException("Code:" + error.Error.Code + "\nSubcode:" + error.Error.ErrorSubCode,
+                error.Error.Message + "\n" + error.Error.Type, "", "", "") { StatusCode = response.StatusCode };
         }
 
         #endregion
@@ -1265,7 +1274,7 @@ namespace BRIRENEX.Cloud.Facebook
 
             CloudStringStream response = new CloudStringStream();
 
-            Post(Facebook.ApiBase + "/" + pageId + "/photo", requestParameters.Stream, response);
+            Post(Facebook.ApiBase + "/" + pageId + "/photo", requestParameters.Stream, response, new HttpRequestInfo() { ContentType = requestParameters.ContentType });
 
         }
 
@@ -1359,7 +1368,7 @@ namespace BRIRENEX.Cloud.Facebook
                 {
 
                     case CouponType.InStoryOnly:
-                        val = "in_story_only";
+                        val = "in_store_only";
                         break;
                     case CouponType.InStoryAndOnline:
                         val = "in_store_and_online";
@@ -1394,7 +1403,7 @@ namespace BRIRENEX.Cloud.Facebook
             }
             if (scheduledPublishTime != null)
             {
-                parameters["scheduled_publish_time"] = scheduledPublishTime.ToString().ToLower();
+                parameters["scheduled_publish_time"] = ((long)scheduledPublishTime.Value.TotalSeconds).ToString();
             }
             if (reminderTime != null)
             {
@@ -1473,7 +1482,7 @@ namespace BRIRENEX.Cloud.Facebook
 
             if (nonConnectionLandingTab != null)
             {
-                requestParameters["need_connection_landing_tab"] = nonConnectionLandingTab.ToString().ToLower();
+                requestParameters["is_non_connection_landing_tab"] = nonConnectionLandingTab.ToString().ToLower();
             }
 
             if (customImageUrl != null)
@@ -1541,7 +1550,7 @@ namespace BRIRENEX.Cloud.Facebook
 
         public bool PageDeleteBlocked(string pageId, string userId)
         {
-            return DeleteRequest(Facebook.ApiBase + "/" + pageId + @"/blocked");
+            return DeleteRequest(Facebook.ApiBase + "/" + pageId + @"/blocked?uid=" + userId);
         }
 
 
@@ -1580,7 +1589,7 @@ namespace BRIRENEX.Cloud.Facebook
                     {
                         str.Append(",");
                     }
-                    str.Append("\"" + kvp.Key + "\"=\"" + kvp.Value + "\"");
+                    str.Append("\"" + kvp.Key + "\":\"" + kvp.Value + "\"");
                 }
                 requestParameters["location"] = "{" + str + "}";
 
@@ -1597,7 +1606,7 @@ namespace BRIRENEX.Cloud.Facebook
                     }
                     str.Append(val.ToString());
                 }
-                requestParameters["location"] = "{" + str + "}";
+                requestParameters["place_topics"] = "[" + str + "]";
 
             }
             requestParameters["phone"] = phone;
@@ -1610,9 +1619,9 @@ namespace BRIRENEX.Cloud.Facebook
                     {
                         str.Append(",");
                     }
-                    str.Append("\"" + kvp.Key + "\"=\"" + kvp.Value + "\"");
+                    str.Append("\"" + kvp.Key + "\":\"" + kvp.Value + "\"");
                 }
-                requestParameters["location"] = "{" + str + "}";
+                requestParameters["hours"] = "{" + str + "}";
             }
             requestParameters["page_username"] = pageUserName;
 
@@ -1626,7 +1635,7 @@ namespace BRIRENEX.Cloud.Facebook
                 requestParameters["is_franchise"] = isFranchise.ToString().ToLower();
             }
 
-            Post(Facebook.ApiBase, null, new HttpRequestInfo() { ContentRequestParameters = requestParameters });
+            Post(Facebook.ApiBase + "/" + pageId + "/locations", null, new HttpRequestInfo() { ContentRequestParameters = requestParameters });
         }
 
         protected internal void LoadCollectionData<T>(FacebookDataObject<T> source, T target, object parent) where T : class
