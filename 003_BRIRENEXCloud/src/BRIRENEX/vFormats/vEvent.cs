@@ -5,7 +5,7 @@ namespace BRIRENEX.vFormats
     /// <summary>
     /// An event (VEVENT). Properties other than those below (and its alarms) are kept as read.
     /// </summary>
-    public class vEvent : vComponent
+    public class vEvent : vCalendarComponent
     {
         public vEvent() : base("VEVENT")
         {
@@ -21,31 +21,10 @@ namespace BRIRENEX.vFormats
             Id = Guid.NewGuid().ToString();
         }
 
-        /// <summary>
-        /// Gets or sets the UID.
-        /// </summary>
-        public string Id
-        {
-            get { return GetValue<vTextString>("UID").Value; }
-            set { GetValue<vTextString>("UID").Value = value; }
-        }
-
-        public string Summary
-        {
-            get { return GetValue<vTextMemo>("SUMMARY").Value; }
-            set { GetValue<vTextMemo>("SUMMARY").Value = value; }
-        }
-
         public string Location
         {
             get { return GetValue<vTextMemo>("LOCATION").Value; }
             set { GetValue<vTextMemo>("LOCATION").Value = value; }
-        }
-
-        public string Description
-        {
-            get { return GetValue<vTextMemo>("DESCRIPTION").Value; }
-            set { GetValue<vTextMemo>("DESCRIPTION").Value = value; }
         }
 
         public vDateTimeExtended DtStart

@@ -5,7 +5,7 @@ namespace BRIRENEX.vFormats
     /// <summary>
     /// A to-do (VTODO). Properties other than those below (and its alarms) are kept as read.
     /// </summary>
-    public class vTodo : vComponent
+    public class vTodo : vCalendarComponent
     {
         public vTodo() : base("VTODO")
         {
@@ -16,27 +16,6 @@ namespace BRIRENEX.vFormats
             Declare("DESCRIPTION", vValueType.TextMemo, false, 5);
             DeclareComponents("VALARM", () => new vComponent("VALARM"), 1000);
             Id = Guid.NewGuid().ToString();
-        }
-
-        /// <summary>
-        /// Gets or sets the UID.
-        /// </summary>
-        public string Id
-        {
-            get { return GetValue<vTextString>("UID").Value; }
-            set { GetValue<vTextString>("UID").Value = value; }
-        }
-
-        public string Summary
-        {
-            get { return GetValue<vTextMemo>("SUMMARY").Value; }
-            set { GetValue<vTextMemo>("SUMMARY").Value = value; }
-        }
-
-        public string Description
-        {
-            get { return GetValue<vTextMemo>("DESCRIPTION").Value; }
-            set { GetValue<vTextMemo>("DESCRIPTION").Value = value; }
         }
 
         public vDateTimeExtended DtStart
