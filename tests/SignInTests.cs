@@ -1,5 +1,6 @@
 using System.Net;
 using System.Windows.Forms;
+using BRIRENEX.Cloud.Authentication;
 using BRIRENEX.Cloud.Base;
 using BRIRENEX.Cloud.Dropbox;
 using BRIRENEX.Cloud.Winforms.Registry;
@@ -34,6 +35,17 @@ namespace BRIRENEX.Tests
                 dropbox.Close();
                 Assert.False(dropbox.Active);
                 Assert.False(dropbox.Authenticator.SignedIn);
+
+                // One panel with the program's own form and browser signs in again, and for a second component.
+                var form = new OAuthDefaultForm();
+                var panel = new OAuthWinformsPanel { Form = form, Browser = form.WebBrowser };
+                dropbox.Authenticator.OAuthPanel = panel;
+                dropbox.Active = true;
+                var second = new Dropbox();
+                Ui.WithLoginPanel(second, second.Authenticator, "second-user").Authenticator.OAuthPanel = panel;
+                second.Active = true;
+                Assert.Equal("second-user", second.UserProfile.DisplayName);
+                Assert.Equal("panel-user", JsonComponentUtil.LoadFromJson<Account>(dropbox.Get(Dropbox.ApiBase + "/account/info")).DisplayName);
             });
         }
 
@@ -67,11 +79,18 @@ namespace BRIRENEX.Tests
             var dropbox = new Dropbox();
             dropbox.Authenticator.SetTokens("access_token=" + SignIn.IssueToken("own-request"));
             dropbox.Open();
+            // A handler sees each request's URL before it is sent and after its answer is read; one that handles a request stops it.
+            var answered = new System.Collections.Generic.List<string>();
+            dropbox.BeforeHttpRequest += (object sender, HttpRequestContext context, ref bool handled) => handled = context.Url.Contains("/skipped.txt");
+            dropbox.AfterHttpRequest += (sender, context) => answered.Add(context.Method + " " + context.Url);
 
             Assert.Equal("own-request", JsonComponentUtil.LoadFromJson<Account>(dropbox.Get(Dropbox.ApiBase + "/account/info")).DisplayName);
             Assert.True(JsonComponentUtil.LoadFromJson<MetaData>(dropbox.Post(Dropbox.ApiBase + "/fileops/create_folder?root=dropbox&path=own", "")).IsDir);
             Assert.Equal("/own/a.txt", JsonComponentUtil.LoadFromJson<MetaData>(dropbox.Put(Dropbox.ApiContentBase + "/files_put/dropbox/own/a.txt", "text")).Path);
             Assert.Equal("text", dropbox.Get(Dropbox.ApiContentBase + "/files/dropbox/own/a.txt"));
+            dropbox.Put(Dropbox.ApiContentBase + "/files_put/dropbox/own/skipped.txt", "text");
+            Assert.Equal(4, answered.Count);
+            Assert.StartsWith("PUT " + Dropbox.ApiContentBase + "/files_put/dropbox/own/a.txt?", answered[2]);
 
             // An error status raises Error; unhandled, the component's exception follows.
             int errors = 0;

@@ -13,14 +13,15 @@ namespace BRIRENEX.Tests
         private const string Cards =
             "BEGIN:VCARD\r\n" +
             "VERSION:3.0\r\n" +
-            "N:Doe;John;Quincy;Dr.;Jr.\r\n" +
+            "N:Doe\\, Sr.;John;Quincy;Dr.;Jr.\r\n" +
             "FN:Dr. John Q. Doe\\, Jr.\r\n" +
             "UID:contact-1\r\n" +
             "TEL;TYPE=CELL,PREF:+1 555 0100\r\n" +
             "TEL;type=home;type=voice:+1 555 0101\r\n" +
             "EMAIL;TYPE=INTERNET,PREF:john@example.com\r\n" +
             "EMAIL;TYPE=INTERNET:jd@example.org\r\n" +
-            "ADR;TYPE=HOME,PREF:;Apt 4;1 Main Street;Springfield;IL;62701;USA\r\n" +
+            "ADR;TYPE=HOME,PREF:;Apt 4;1 Main St\\, Flat 3\\; B;Springfield;IL;62701;USA\r\n" +
+            "PHOTO;VALUE=uri:http://example.com/john.jpg\r\n" +
             "ADR;TYPE=WORK:;;2 A Road With A Name Long Enough To Be Folded When Writte\r\n" +
             " n;Shelbyville;IL;62565;USA\r\n" +
             "X-CUSTOM;X-P=\"a:b\":raw,value;kept\r\n" +
@@ -33,6 +34,7 @@ namespace BRIRENEX.Tests
             "TEL;CELL:+1 555 0201\r\n" +
             "EMAIL;INTERNET;PREF:jane@example.com\r\n" +
             "ADR;WORK;PREF:;;3 Side St;Capital City;;12345;Freedonia\r\n" +
+            "PHOTO;VALUE=URL:http://example.com/jane.jpg\r\n" +
             "END:VCARD\r\n";
 
         // LF line ends, as CalDAV servers such as Radicale send them.
@@ -89,7 +91,7 @@ namespace BRIRENEX.Tests
             Assert.Equal(vCardVersion.v30, john.Version);
             Assert.Equal("contact-1", john.Id);
             Assert.Equal("Dr. John Q. Doe, Jr.", john.FullName);
-            Assert.Equal(new[] { "Doe", "John", "Quincy", "Dr.", "Jr." },
+            Assert.Equal(new[] { "Doe, Sr.", "John", "Quincy", "Dr.", "Jr." },
                 new[] { john.LastName, john.FirstName, john.Name.MiddleName, john.Name.NamePrefix, john.Name.NameSuffix });
             Assert.Equal(vPhoneTypes.Cell | vPhoneTypes.Pref, john.Phones[0].PhoneType);
             Assert.Equal("+1 555 0100", john.Phones[0].PhoneNumber);
@@ -98,7 +100,9 @@ namespace BRIRENEX.Tests
             Assert.Equal("john@example.com", john.Emails[0].EmailAddress);
             Assert.False(john.Emails[1].Preferred);
             Assert.Equal(vAddressType.Home | vAddressType.Pref, john.Addresses[0].AddressType);
-            Assert.Equal("1 Main Street", john.Addresses[0].Street);
+            Assert.Equal("1 Main St, Flat 3; B", john.Addresses[0].Street);
+            Assert.Equal("Springfield", john.Addresses[0].City);
+            Assert.Equal("http://example.com/john.jpg", john.Photo.Url);
             Assert.Equal("2 A Road With A Name Long Enough To Be Folded When Written", john.Addresses[1].Street);
             Assert.Equal("62565", john.Addresses[1].PostCode);
 
@@ -118,7 +122,10 @@ namespace BRIRENEX.Tests
             Assert.Contains("\r\nX-CUSTOM;X-P=\"a:b\":raw,value;kept\r\n", written);
             Assert.Contains("\r\nTEL;WORK;VOICE;PREF:+1 555 0200\r\n", written);
             Assert.Contains("\r\nEMAIL;INTERNET;PREF:jane@example.com\r\n", written);
-            Assert.Contains("\r\nN:Doe;John;Quincy;Dr.;Jr.\r\n", written);
+            Assert.Contains("\r\nN:Doe\\, Sr.;John;Quincy;Dr.;Jr.\r\n", written);
+            Assert.Contains("\r\nADR;TYPE=HOME,PREF:;Apt 4;1 Main St\\, Flat 3\\; B;Springfield;IL;62701;USA\r\n", written);
+            Assert.Contains("\r\nPHOTO;VALUE=uri:http://example.com/john.jpg\r\n", written);
+            Assert.Contains("\r\nPHOTO;VALUE=URL:http://example.com/jane.jpg\r\n", written);
 
             var reread = Load<vCard>(written);
             Assert.Equal(Describe(card), Describe(reread));
@@ -201,6 +208,7 @@ namespace BRIRENEX.Tests
             contact.FirstName = "Ann";
             contact.LastName = "Lee";
             contact.Emails.Add().EmailAddress = "ann@example.com";
+            contact.Photo.Url = "http://example.com/ann.jpg";
 
             string ics = Save(calendar);
             string vcf = Save(card);
@@ -213,6 +221,7 @@ namespace BRIRENEX.Tests
             Assert.Contains("\r\nUID:" + contact.Id + "\r\n", vcf);
             Assert.Contains("\r\nN:Lee;Ann;;;\r\n", vcf);
             Assert.Contains("\r\nEMAIL;TYPE=INTERNET:ann@example.com\r\n", vcf);
+            Assert.Contains("\r\nPHOTO;VALUE=uri:http://example.com/ann.jpg\r\n", vcf);
         }
 
         [Fact]

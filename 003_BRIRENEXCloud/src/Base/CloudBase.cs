@@ -1170,6 +1170,9 @@ namespace BRIRENEX.Cloud.Base
                             ((IAuthenticator)Authenticator).RequestAuthentication(method, ref url, ref requestStream, responseStream, requestInfo );
                     }    
 
+                    HttpRequestContext requestContext = new HttpRequestContext { Method = method, RequestInfo = requestInfo, RequestStream = requestStream, ResponseStream = responseStream, Url = url };
+                    if (OnBeforeHttpRequest(requestContext))
+                        return null;
                     httpWebRequest = WebRequest.Create(url) as HttpWebRequest;
                     if (_ignoreCertificates)
                         httpWebRequest.ServerCertificateValidationCallback = IgnoreCertificates;
@@ -1218,6 +1221,7 @@ namespace BRIRENEX.Cloud.Base
                                           RequestStream= requestStream,
                                           Url= url
                                       });
+                    OnAfterHttpRequest(requestContext);
                     return new CloudResponse((HttpWebResponse) webResponse, responseStream);
                     
                 } 
@@ -1246,6 +1250,7 @@ namespace BRIRENEX.Cloud.Base
                                               RequestStream = requestStream,
                                               Url = url
                                           });
+							OnAfterHttpRequest(new HttpRequestContext { Method = method, RequestInfo = requestInfo, RequestStream = requestStream, ResponseStream = responseStream, Url = url });
 							CloudResponse r = new CloudResponse(response, responseStream);
 						if (requestInfo == null || requestInfo.IgnoreErrors == false)
 							if (!OnError(r, responseStream))

@@ -240,7 +240,12 @@ namespace BRIRENEX.Cloud.Authentication
 
         private void InternalFormClose(object sender, EventArgs e)
         {
-
+            // A child panel lets go of the shared form and browser, so it takes no later sign-in's callback.
+            if (!IsPrimaryPanel)
+            {
+                Form = null;
+                Browser = null;
+            }
         }
 
         public override void RequestForPanel(string url, OAuth oAuth)

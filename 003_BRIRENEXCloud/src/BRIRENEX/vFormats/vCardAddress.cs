@@ -61,16 +61,14 @@ namespace BRIRENEX.vFormats
             sl.Add(PostCode);
             sl.Add(Country);
 
-            Value = sl.CommaText;
+            Value = vUtility.JoinStructured(sl, version);
         }
 
         public override void Decode(vCardVersion version)
         {
             AddressType = vUtility.IsSymbolFont(Params, version);
 
-            StringList sl = new StringList();
-            sl.Delimiter = ';';
-            sl.CommaText = Value;
+            StringList sl = vUtility.SplitStructured(Value, version);
             
             for (var i = 0; i < sl.Count; i++)
             {

@@ -36,14 +36,12 @@ namespace BRIRENEX.vFormats
             slEncoding.Add(MiddleName);
             slEncoding.Add(NamePrefix);
             slEncoding.Add(NameSuffix);
-            Value = slEncoding.CommaText;
+            Value = vUtility.JoinStructured(slEncoding, version);
         }
 
         public override void Decode(vCardVersion version)
         {
-            StringList sl = new StringList();
-            sl.Delimiter = ';';
-            sl.CommaText = Value;
+            StringList sl = vUtility.SplitStructured(Value, version);
             if (sl.Count > 0) { LastName = sl[0]; }
             if (sl.Count > 1) { FirstName = sl[1]; }
             if (sl.Count > 2) { MiddleName = sl[2]; }

@@ -80,7 +80,8 @@ namespace BRIRENEX.vFormats
             else
             {
                 Params["ENCODING"].Value = "";
-                Params["VALUE"].Value = "";
+                Params["VALUE"].Value = string.IsNullOrEmpty(Url) ? "" : version == vCalenderVersion.v1 ? "URL" : "uri";
+                Value = Url;
             }
         }
 
@@ -102,7 +103,7 @@ namespace BRIRENEX.vFormats
 
         public override void Encode(vCardVersion version)
         {
-            Encode(vCalenderVersion.v2);
+            Encode(version == vCardVersion.v21 ? vCalenderVersion.v1 : vCalenderVersion.v2);
         }
 
         public override void Decode(vCardVersion version)

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
 using BRIRENEX.Common;
 namespace BRIRENEX.vFormats
 {
@@ -176,6 +178,25 @@ namespace BRIRENEX.vFormats
                     sb.AppendLine(x.Substring(j, x.Length - j < i? x.Length - j : i));
                 }
             }
+        }
+
+        /// <summary>
+        /// Splits a structured value (N, ADR) at its unescaped semicolons and unescapes each part (vCard 2.1 escapes only the semicolon).
+        /// </summary>
+        internal static StringList SplitStructured(string value, vCardVersion version)
+        {
+            var parts = new StringList();
+            if (!string.IsNullOrEmpty(value))
+                parts.AddRange(Regex.Split(value, @"(?<=(?<!\\)(?:\\\\)*);").Select(p => Regex.Replace(p, version == vCardVersion.v21 ? @"\\(;)" : @"\\([\\;,nN])", m => m.Groups[1].Value.ToLowerInvariant() == "n" ? "\n" : m.Groups[1].Value)));
+            return parts;
+        }
+
+        /// <summary>
+        /// Joins the parts of a structured value with semicolons, each part escaped as SplitStructured reads it.
+        /// </summary>
+        internal static string JoinStructured(StringList parts, vCardVersion version)
+        {
+            return string.Join(";", parts.Select(p => p == null ? null : version == vCardVersion.v21 ? p.Replace(";", "\\;") : p.Replace("\\", "\\\\").Replace(";", "\\;").Replace(",", "\\,").Replace("\r\n", "\\n").Replace("\n", "\\n")));
         }
 
         internal static vPhoneTypes StartReceive(vParamCollection vParamCollection, vCardVersion versionAttr)
