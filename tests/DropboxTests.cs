@@ -60,7 +60,7 @@ namespace BRIRENEX.Tests
         [Fact]
         public void DownloadFile()
         {
-            var dropbox = Open("download", "docs/a.txt");
+            var dropbox = Open("download", "docs/a.txt", "docs/deep/b.txt");
             Assert.Equal("docs/a.txt", Download(dropbox, "dropbox/docs/a.txt"));
 
             string file = Path.GetTempFileName();
@@ -69,6 +69,10 @@ namespace BRIRENEX.Tests
             File.Delete(file);
 
             Assert.Equal("docs/a.txt", dropbox.Folders["Dropbox"].Items["/docs"].Items["/docs/a.txt"].DownloadString());
+
+            DropboxItem listed = dropbox.GetList("dropbox/docs/deep")["/docs/deep/b.txt"];
+            Assert.Equal("dropbox/docs/deep/b.txt", listed.FullPath);
+            Assert.Equal("docs/deep/b.txt", listed.DownloadString());
         }
 
         [Fact]

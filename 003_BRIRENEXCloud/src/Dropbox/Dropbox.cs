@@ -197,12 +197,17 @@ namespace BRIRENEX.Cloud.Dropbox {
 		/// <summary>
 		/// Lists only the direct children of a folder. GetMetaData's default list=true asks for the
 		/// folder contents with a limit of 10000 entries, and md.Contents then fills a new
-		/// DropboxItemCollection.
+		/// DropboxItemCollection, joined to this component under one folder item per path segment so
+		/// that its items' FullPath is their server path and their own calls reach this component.
 		/// </summary>
 		public override CloudStorageItemCollectionBase<DropboxItem> GetList(string path) {
 			MetaData md = GetMetaData(ExtractRoot(path), ExtractPath(path), 10000);
 			var result = new DropboxItemCollection();
 			result.LoadFromMetaData(md.Contents);
+			object parent = this;
+			foreach (string name in ExtractPath(path).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+				parent = new DropboxItem(parent) { Name = name, ItemType = ItemType.Folder, Root = md.Root };
+			result.Parent = parent;
 			return result;
 		}
 
