@@ -76,6 +76,20 @@ namespace BRIRENEX.Tests
         }
 
         [Fact]
+        public void RefreshFolders()
+        {
+            var dropbox = Open("refresh", "a.txt");
+            DropboxFolder root = dropbox.Folders["Dropbox"];
+            Assert.Equal(new[] { "a.txt" }, Names(root.Items));
+            dropbox.UploadTo("dropbox/b.txt", Text("b"));
+            root.Items.Refresh();
+            Assert.Equal(new[] { "a.txt", "b.txt" }, Names(root.Items));
+            dropbox.UploadTo("dropbox/c.txt", Text("c"));
+            dropbox.Folders.Refresh(true);
+            Assert.Equal(new[] { "a.txt", "b.txt", "c.txt" }, Names(dropbox.Folders["Dropbox"].Items));
+        }
+
+        [Fact]
         public void UploadFile()
         {
             var dropbox = Open("upload");

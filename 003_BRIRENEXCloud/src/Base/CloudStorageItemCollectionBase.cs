@@ -346,7 +346,13 @@ namespace BRIRENEX.Cloud.Base
 
         public virtual void Refresh(bool synchronizing)
         {
-            ((CloudStorageItemBase)Parent).Cleanup();
+            if (Parent is CloudStorageItemBase item)
+                item.Cleanup();
+            else
+            {
+                Clear();
+                LoadedFromServer = false;
+            }
         }
 
         public virtual void Refresh()

@@ -52,6 +52,11 @@ namespace BRIRENEX.Cloud.Dropbox
             InternalItems = _items;
         }
 
+        public override void Refresh(bool synchronizing)
+        {
+            _items.Refresh(synchronizing);
+        }
+
         #endregion Methods
     }
 }

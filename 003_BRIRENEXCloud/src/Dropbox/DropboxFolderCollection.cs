@@ -27,7 +27,8 @@ namespace BRIRENEX.Cloud.Dropbox
 
         public override void Refresh(bool synchronizing)
         {
-            throw new System.NotImplementedException();
+            foreach (var folder in this)
+                folder.Refresh(synchronizing);
         }
     }
 }
