@@ -222,6 +222,8 @@ namespace BRIRENEX.Tests
             MyCloudDataEntity entity = Add(table, "a");
             table.SaveEntities();
             Assert.False(table.Query().Single().GetBlobField("photo").HasData);
+            Assert.Equal($"Field photo of record {entity.Id} holds no data.",
+                         Assert.Throws<MyCloudDataException>(() => db.GetBlob(table.TableId, entity.Id, "photo")).Message);
 
             var bytes = new byte[] { 0, 1, 2, 13, 10, 255 };
             db.SaveBlob(table.TableId, entity.Id, "photo", new MemoryStream(bytes));

@@ -421,7 +421,7 @@ namespace BRIRENEX.Cloud.MyCloudData
             var url = $"{ApiUrl}/data/files?" + ( string )parameters.Text;
             try
             {
-                var stream = new MemoryStream();
+                var stream = new CloudStringStream();
 
                 Get(url, stream, ShouldHandle());
                 stream.Position = 0;
