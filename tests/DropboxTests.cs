@@ -60,7 +60,7 @@ namespace BRIRENEX.Tests
         [Fact]
         public void DownloadFile()
         {
-            var dropbox = Open("download", "docs/a.txt");
+            var dropbox = Open("download", "docs/a.txt", "docs/deep/b.txt");
             Assert.Equal("docs/a.txt", Download(dropbox, "dropbox/docs/a.txt"));
 
             string file = Path.GetTempFileName();
@@ -69,6 +69,24 @@ namespace BRIRENEX.Tests
             File.Delete(file);
 
             Assert.Equal("docs/a.txt", dropbox.Folders["Dropbox"].Items["/docs"].Items["/docs/a.txt"].DownloadString());
+
+            DropboxItem listed = dropbox.GetList("dropbox/docs/deep")["/docs/deep/b.txt"];
+            Assert.Equal("dropbox/docs/deep/b.txt", listed.FullPath);
+            Assert.Equal("docs/deep/b.txt", listed.DownloadString());
+        }
+
+        [Fact]
+        public void RefreshFolders()
+        {
+            var dropbox = Open("refresh", "a.txt");
+            DropboxFolder root = dropbox.Folders["Dropbox"];
+            Assert.Equal(new[] { "a.txt" }, Names(root.Items));
+            dropbox.UploadTo("dropbox/b.txt", Text("b"));
+            root.Items.Refresh();
+            Assert.Equal(new[] { "a.txt", "b.txt" }, Names(root.Items));
+            dropbox.UploadTo("dropbox/c.txt", Text("c"));
+            dropbox.Folders.Refresh(true);
+            Assert.Equal(new[] { "a.txt", "b.txt", "c.txt" }, Names(dropbox.Folders["Dropbox"].Items));
         }
 
         [Fact]
