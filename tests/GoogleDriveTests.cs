@@ -127,6 +127,21 @@ namespace BRIRENEX.Tests
         }
 
         [Fact]
+        public void MediaAndResumableUploadsIntoFolderAndUpdates()
+        {
+            var drive = Open("drive-upload-folder");
+            string folder = drive.CreateFolder(drive.UserProfile.RootFolderId, "in").Id;
+            ResumableUploadRequest upload = null;
+            FileMetaData media = drive.InsertFile("m.txt", Text("media"), UploadType.Media, ref upload, folder, contentTypeString: "text/plain");
+            FileMetaData resumed = drive.InsertFile("r.txt", Text("resumable"), UploadType.Resumable, ref upload, folder, new FileMetaData { Title = "r.txt" });
+            Assert.Equal(new[] { "m.txt", "r.txt" }, Names(drive.GetList(folder)));
+            Assert.Equal("text/plain", media.MimeType);
+            drive.UpdateFile("m.txt", Text("media 2"), UploadType.Media, ref upload, media.Id, contentTypeString: "text/plain");
+            drive.UpdateFile("r.txt", Text("resumable 2"), UploadType.Resumable, ref upload, resumed.Id, metaData: new FileMetaData { Title = "r.txt" });
+            Assert.Equal(new[] { "media 2", "resumable 2" }, new[] { Read(drive, media.DownloadUrl), Read(drive, resumed.DownloadUrl) });
+        }
+
+        [Fact]
         public void ReplaceContentAndPatchMetadata()
         {
             var drive = Open("drive-edit");
@@ -147,10 +162,12 @@ namespace BRIRENEX.Tests
             string root = drive.UserProfile.RootFolderId;
             Assert.True(drive.CreateDir("/#" + root + "/sub"));
             GoogleDriveItem top = drive.CreateRootDir("top");
-            string sub = drive.GetList(root).Single(i => i.Name == "sub").MetaData.Id;
+            GoogleDriveItem subItem = drive.GetList(root).Single(i => i.Name == "sub");
+            string sub = subItem.MetaData.Id;
+            subItem.CreateDir("deeper");
             FileMetaData inner = Put(drive, "in.txt", "x", sub);
             Assert.True(drive.DeleteFile("/#" + sub + "/" + inner.Id));
-            Assert.Empty(drive.GetList(sub));
+            Assert.Equal(new[] { "deeper" }, Names(drive.GetList(sub)));
             Assert.True(drive.RemoveDir("/#" + root + "/" + sub));
             Assert.True(drive.DeleteFileOrFolder(top.MetaData.Id));
             Assert.Empty(drive.GetList(root));

@@ -74,10 +74,12 @@ namespace BRIRENEX.Tests
             meeting.Location = "Room 1";
             meeting.Visibility = Visibility.Private;
             meeting.Recurrence = "RRULE:FREQ=DAILY;COUNT=2";
+            meeting.TimeZone = "Europe/Berlin";
             meeting.Attendees.Add(new Attendee { Email = "ann@example.com", Name = "Ann" });
             Event added = calendar.Add(meeting);
-            Assert.Equal(new object[] { "Meeting \"A\"", "Room 1", Visibility.Private, meeting.Recurrence, Day, Day.AddHours(1), ResponseStatus.NeedsAction },
-                new object[] { added.Summary, added.Location, added.Visibility, added.Recurrence, added.StartTime, added.EndTime, added.Attendees.Single().ResponseStatus });
+            Assert.Equal(new object[] { "Meeting \"A\"", "Room 1", Visibility.Private, meeting.Recurrence, Day, Day.AddHours(1), ResponseStatus.NeedsAction, "Europe/Berlin" },
+                new object[] { added.Summary, added.Location, added.Visibility, added.Recurrence, added.StartTime, added.EndTime, added.Attendees.Single().ResponseStatus, added.TimeZone });
+            Assert.Equal("Europe/Berlin", calendar.Update(calendar.GetCalendar("primary", 10).Events.Single()).TimeZone);
 
             var holiday = new Event { CalendarID = "primary", Summary = "Holiday", IsAllDayEvent = true, StartTime = Day.Date, EndTime = Day.Date.AddDays(2) };
             Event allDay = calendar.Add(holiday);

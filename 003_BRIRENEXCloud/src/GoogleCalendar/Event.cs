@@ -198,11 +198,19 @@ namespace BRIRENEX.Cloud.GoogleCalendar
             }
         }
 
-        [DataMember(Name = "timeZone")]
+        /// <summary>
+        /// The time zone of a recurring event, held in its start (start.timeZone).
+        /// </summary>
         public string TimeZone
         {
-            get;
-            set;
+            get
+            {
+                return Start.TimeZone;
+            }
+            set
+            {
+                Start.TimeZone = value;
+            }
         }
 
         [DataMember(Name = "location")]

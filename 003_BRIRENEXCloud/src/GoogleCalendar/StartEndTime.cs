@@ -22,6 +22,13 @@ namespace BRIRENEX.Cloud.GoogleCalendar
             set;
         }
 
+        [DataMember(Name = "timeZone")]
+        internal string TimeZone
+        {
+            get;
+            set;
+        }
+
         public DateTime DateTime
         {
             get

@@ -667,9 +667,15 @@ namespace BRIRENEX.Cloud.GoogleDrive
             switch (uploadType)
             {
                 case UploadType.Media:
-                    Post(ApiUploadBase + (String.IsNullOrEmpty(fileId) ? "" : "/" + fileId) +
-                         (!String.IsNullOrEmpty(folderId) ? "/" + folderId + "/children" : "") + "?" + parameters.Text,
-                        stream, result);
+                    var mediaUrl = ApiUploadBase + (String.IsNullOrEmpty(fileId) ? "" : "/" + fileId) + "?" + parameters.Text;
+                    if (String.IsNullOrEmpty(fileId))
+                        Post(mediaUrl, stream, result, info);
+                    else
+                        Put(mediaUrl, stream, result, info);
+                    // A media upload carries no metadata: the folder and the title are set after it.
+                    if (!String.IsNullOrEmpty(folderId))
+                        return PatchFile(JsonComponentUtil.LoadFromJson<FileMetaData>(result.StringData, this).Id, new FileMetaData
+                            { Title = Path.GetFileName(fileName), FileParents = new FileParentCollection { new FileParent { Id = folderId } } });
                     break;
                 case UploadType.MultiPart:
                     if (metaData == null)
@@ -703,12 +709,19 @@ namespace BRIRENEX.Cloud.GoogleDrive
                     resumableUploadRequest = resumableUploadRequest ?? new ResumableUploadRequest();
                     if (String.IsNullOrEmpty(resumableUploadRequest.Location))
                     {
+                        if (!String.IsNullOrEmpty(folderId))
+                        {
+                            metaData = metaData ?? new FileMetaData();
+                            metaData.FileParents = metaData.FileParents ?? new FileParentCollection();
+                            metaData.FileParents.Add(new FileParent { Id = folderId });
+                        }
                         var start = new HttpRequestInfo { ContentType = "application/json" };
                         start.Headers["X-Upload-Content-Type"] = contentTypeString;
                         start.Headers["X-Upload-Content-Length"] = stream.Length.ToString();
-                        resumableUploadRequest.Location = Post(ApiUploadBase + (String.IsNullOrEmpty(fileId) ? "" : "/" + fileId) +
-                         (!String.IsNullOrEmpty(folderId) ? "/" + folderId + "/children" : "") + "?" + parameters.Text,
-                        new CloudStringStream { StringData = JsonComponentUtil.GetJsonFrom((FileMetaData)metaData) }, result, start).Headers["Location"];
+                        var startUrl = ApiUploadBase + (String.IsNullOrEmpty(fileId) ? "" : "/" + fileId) + "?" + parameters.Text;
+                        var startMetaData = new CloudStringStream { StringData = JsonComponentUtil.GetJsonFrom((FileMetaData)metaData) };
+                        resumableUploadRequest.Location = (String.IsNullOrEmpty(fileId) ? Post(startUrl, startMetaData, result, start)
+                            : Put(startUrl, startMetaData, result, start)).Headers["Location"];
                     }
                     info.IgnoreErrors = true;
                     if (resumableUploadRequest.StartRange != null)

@@ -21,6 +21,14 @@ namespace BRIRENEX.Cloud.GoogleDrive
             get { return ParentFolder.Referer + "/" + base.FullPath; }
         }
 
+        // A folder is named by its id: the new folder goes inside this one.
+        public override void CreateDir(string folderName)
+        {
+            if (ItemType != ItemType.Folder)
+                throw new NotSupportedException("Item is a file and you cannot create a directory on it ");
+            CloudOAuth.CreateDir("/#" + MetaData.Id + "/" + folderName);
+        }
+
         protected override object ItemsObject
         {
             get { return Items; }
