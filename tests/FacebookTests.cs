@@ -68,7 +68,8 @@ namespace BRIRENEX.Tests
             var facebook = Open("fb-timelines");
             var me = facebook.UserProfile;
             var friend = Open("fb-timelines-friend").UserProfile;
-            for (int i = 0; i < 26; i++)
+            facebook.DefaultPageCount = 10;
+            for (int i = 0; i < 11; i++)
                 facebook.UserCreateStatus(me.Id, "status " + i);
             facebook.UserCreateLink(me.Id, "https://example.com/", "a link");
             var tags = new NameTagCollection();
@@ -76,7 +77,7 @@ namespace BRIRENEX.Tests
             string tagged = facebook.UserCreatePost(me.Id, "with a friend", null, tags: tags);
 
             var feed = facebook.ReadFeeds(me.Id);
-            Assert.Equal(25, feed.Count);
+            Assert.Equal(10, feed.Count);
             Assert.Equal("with a friend", feed[0].Message);
             Assert.Equal("https://example.com/", feed[1].Link);
             Assert.True(feed.HaveNext());
@@ -85,18 +86,18 @@ namespace BRIRENEX.Tests
             Assert.Equal(new[] { "status 2", "status 1", "status 0" }, feed.Select(p => p.Message));
             Assert.Equal(1, feed.CurrentPage);
             Assert.False(feed.Prior());
-            Assert.Equal(new[] { 25, 0 }, new[] { feed.Count, feed.CurrentPage });
+            Assert.Equal(new[] { 10, 0 }, new[] { feed.Count, feed.CurrentPage });
 
             facebook.LoadType = CursorLoadType.Continues;
             var all = facebook.ReadPosts(me.Id);
             Assert.True(all.More());
-            Assert.Equal(28, all.Count);
+            Assert.Equal(13, all.Count);
 
             Assert.Equal(feed[0].Id, facebook.ReadHome(me.Id)[0].Id);
             Assert.Equal(tagged, facebook.ReadTagged(friend.Id).Single().Id);
-            Assert.Equal(25, facebook.ReadStatuses(me.Id).Count);
-            Assert.Equal(25, me.Statuses.Count);
-            Assert.Equal(25, me.Feed.Count);
+            Assert.Equal(10, facebook.ReadStatuses(me.Id).Count);
+            Assert.Equal(10, me.Statuses.Count);
+            Assert.Equal(10, me.Feed.Count);
             Assert.Equal(me.Feed[0].Id, me.Home[0].Id);
             Assert.Equal(me.Id, me.Feed[0].ParentId);
         }
@@ -110,12 +111,15 @@ namespace BRIRENEX.Tests
                 actions: new LinkBaseCollection { new LinkBase { Name = "Read", LinkUrl = "https://example.com/read" } });
             string status = facebook.UserCreateStatus(me.Id, "a status");
             string link = facebook.UserCreateLink(me.Id, "https://example.com/b", "see this");
-            var inserted = me.Feed.InsertItem("from the list", null);
+            string page = me.Accounts[0].Id;
+            var inserted = me.Feed.InsertItem("from the list", null, place: page, privacy: "SELF");
             inserted.Post();
             Assert.StartsWith(me.Id + "_", inserted.Id);
 
             var feed = facebook.ReadFeeds(me.Id);
             Assert.Equal(new[] { inserted.Id, link, status, post }, feed.Select(p => p.Id));
+            Assert.Equal(new[] { page, "fb-publish page" }, new[] { feed[0].Place.Id, feed[0].Place.Name });
+            Assert.Equal(new[] { link, status }, Open("fb-publish-friend").ReadFeeds(me.Id).Select(p => p.Id));
             Assert.Equal("https://example.com/read", feed[3].Actions[0].LinkUrl);
             Assert.Equal("see this", facebook.ReadLinks(me.Id)[0].Message);
 
@@ -126,7 +130,6 @@ namespace BRIRENEX.Tests
             Assert.Empty(links);
             Assert.Equal(new[] { inserted.Id, status }, facebook.ReadFeeds(me.Id).Select(p => p.Id));
 
-            string page = me.Accounts[0].Id;
             string pagePost = facebook.UserCreatePost(page, "on the page");
             facebook.SetPagePostHidden(pagePost, true);
             Assert.Empty(facebook.ReadFeeds(page));

@@ -84,11 +84,12 @@ namespace BRIRENEX.Tests
         [Fact]
         public void SearchUsersAndTags()
         {
-            var instagram = Opened("ig-search");
-            Assert.Equal("Cleo Costa", Assert.Single(instagram.SearchUsers("cle")).FullName);
-            Tag sunset = Assert.Single(instagram.SearchTags("sun"));
+            var instagram = Opened("ig&search");
+            Assert.Equal("ig&search", Assert.Single(instagram.SearchUsers("g&s")).FullName);
+            Tag sunset = Assert.Single(instagram.SearchTags("#sun"));
             Assert.Equal("sunset", sunset.Name);
             Assert.Equal(2, sunset.MediaCount);
+            Assert.Empty(instagram.GetMediaByTag("#sunset", 0, "", ""));
         }
 
         [Fact]

@@ -176,6 +176,25 @@ namespace BRIRENEX.Tests
             Assert.Equal(new[] { "Second", "Hello" }, posts.Select(p => p.Title));
             Assert.Equal("http://site.example", posts[0].Attachment.ContentUrl);
             Assert.Equal("First post", linkedIn.GetGroupPost(first.Id).Summary);
+
+            staged.Delete();
+            staged.Post();
+            Assert.DoesNotContain(staged, group.Posts);
+            Assert.Equal(new[] { "Hello" }, linkedIn.GetGroupPosts(group.Id).Select(p => p.Title));
+        }
+
+        [Fact]
+        public void ShowPostsByRole()
+        {
+            var linkedIn = SignedIn("li-roles");
+            string groupId = linkedIn.MembershipOfGroups().Single().Group.Id;
+            string discussed = linkedIn.CreateGroupPost(groupId, "Discussed", "Commented on").Id;
+            string followed = linkedIn.CreateGroupPost(groupId, "Followed", "Followed one").Id;
+            linkedIn.AddComment(discussed, "Mine");
+            linkedIn.FollowAPost(followed);
+            Assert.Equal(new[] { "Followed", "Discussed" }, linkedIn.ShowPostsAUserStartedForAGroup(groupId).Select(p => p.Title));
+            Assert.Equal(new[] { "Discussed" }, linkedIn.ShowPostAUserParticipatedIn(groupId).Select(p => p.Title));
+            Assert.Equal(new[] { "Followed" }, linkedIn.ShowPostAUserFollowing(groupId).Select(p => p.Title));
         }
 
         [Fact]

@@ -17,7 +17,8 @@
  * "statuses", and on "tagged" of those in its tags; "subscribers", "subscribedto" show the friends
  * ("mutualfriends" those shared with the caller); an upload is on the album's or user's
  * "photos"/"videos" and the uploader's "photos/uploaded"; a page's "photo" becomes its picture; a
- * store location is updated by its store number. Errors
+ * store location is updated by its store number. A post's place (a page id) is shown as that page;
+ * a post whose privacy is SELF is listed only to the user it was posted for. Errors
  * come as {"error":{"message","type","code"}}: 401 without a token issued by SignIn, 400 for an
  * unknown object or a missing parameter.
  */
@@ -188,6 +189,7 @@ namespace StandIns
             {
                 items = items.Where(n => !n.Fields.ContainsKey("is_hidden") || n.Fields["is_hidden"] != "\"true\"");
             }
+            items = items.Where(n => n.Owner == me || !n.Fields.ContainsKey("privacy") || !n.Fields["privacy"].Contains("\"SELF\""));
             List<Node> all = items.ToList();
             int offset = Number(request, "offset", 0);
             int limit = Number(request, "limit", PageSize);
@@ -248,6 +250,12 @@ namespace StandIns
             if (edge == "feed")
             {
                 Add(node, form["link"] != null ? "links" : "statuses", created);
+                if (form["place"] != null)
+                {
+                    Node place = Find(form["place"]);
+                    created.Fields["place"] = Json.Object("id", place.Id, "name", JsonString(place.Fields["name"]));
+                    form.Remove("place");
+                }
                 foreach (Match tag in Regex.Matches(form["tags"] ?? "", "\"id\":\"([^\"]+)\""))
                 {
                     if (nodes.ContainsKey(tag.Groups[1].Value))

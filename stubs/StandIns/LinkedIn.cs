@@ -3,7 +3,8 @@
  * BRIRENEX.Cloud.LinkedIn.LinkedIn calls it: profiles (by id and by public profile URL), shares and
  * person activities, network updates, connections, people, company and job search, companies, job
  * bookmarks, job posting, group memberships and their settings, group suggestions, groups, group
- * posts with their likes, follows, category and comments. Each account (see SignIn.cs) has its own
+ * posts with their likes, follows, category and comments, and the posts a member started,
+ * commented on or follows (by role). Each account (see SignIn.cs) has its own
  * network in memory: the signed-in member, five connections (each with a shared update), three
  * companies, three groups (the member is in the first; the third is closed, where asking to join
  * only awaits confirmation) and two jobs, the first bookmarked. Lists come in the envelope
@@ -90,6 +91,10 @@ namespace StandIns
                     case "POST groups/*/posts":
                         CreatePost(request, net, MemberOf(net, path[1]));
                         break;
+                    case "DELETE posts/*":
+                        net.Posts.Remove(PostOf(net, path[1]));
+                        NoContent(request);
+                        break;
                     case "GET posts/*":
                         request.SendJson(200, PostJson(net, PostOf(net, path[1])));
                         break;
@@ -149,6 +154,7 @@ namespace StandIns
             }
             string[] rest = path.Skip(2).ToArray();
             string call = request.Method + " " + (rest.Length == 2 && rest[0] == "group-memberships" ? "group-memberships/*"
+                                                  : rest.Length == 3 && rest[0] == "group-memberships" && rest[2] == "posts" ? "group-memberships/*/posts"
                                                   : rest.Length == 3 && rest[0] == "suggestions" ? "suggestions/groups/*" : string.Join("/", rest));
             if (call == "GET ")
             {
@@ -208,6 +214,19 @@ namespace StandIns
                     break;
                 case "GET group-memberships/*":
                     request.SendJson(200, MembershipJson(Find(net.Memberships.Values, s => s.Group.Id == tail, "membership")));
+                    break;
+                case "GET group-memberships/*/posts":
+                    // The group's posts that the member started (creator), commented on (commenter) or follows (follower).
+                    Group group = MemberOf(net, rest[1]);
+                    string role = request.Param("role"), category = request.Param("category");
+                    if (role != "creator" && role != "commenter" && role != "follower")
+                    {
+                        throw new ApiError(400, "Invalid parameter: role");
+                    }
+                    var posts = net.Posts.Where(p => p.Group == group && (category == null || p.Category == category) &&
+                                                     (role == "creator" ? p.Creator == member
+                                                      : role == "commenter" ? p.Comments.Any(c => c.Creator == member) : p.Followers.Contains(member)));
+                    request.SendJson(200, Page(request, posts.Select(p => PostJson(net, p)).ToList()));
                     break;
                 case "PUT group-memberships/*":
                     Join(request, net, tail, Body(request));

@@ -806,7 +806,7 @@ namespace BRIRENEX.Cloud.Instagram
 		{
 			if(hashTag == "")
 				return null;
-			string jsonStr = Get(_baseUrl + "tags/" + hashTag + "/media/recent/" + GetUrl(count, maxId, minId));
+			string jsonStr = Get(_baseUrl + "tags/" + Uri.EscapeDataString(hashTag) + "/media/recent/" + GetUrl(count, maxId, minId));
 			InstagramMedia res = JsonComponentUtil.LoadFromJson<InstagramMedia>(jsonStr, null);
 			SetParent(res, this);
 			_media = res.Media;
@@ -842,7 +842,7 @@ namespace BRIRENEX.Cloud.Instagram
 		}
 		public List<Profile> SearchUsers(string keyword)
 		{
-			string jsonStr = Get(_baseUrl + "users/search/?q=" + keyword);
+			string jsonStr = Get(_baseUrl + "users/search/?q=" + Uri.EscapeDataString(keyword));
 			InstagramUsers res = JsonComponentUtil.LoadFromJson<InstagramUsers>(jsonStr, null);
 			SetParent(res, this);
 			_users = res.Profiles;
@@ -850,7 +850,7 @@ namespace BRIRENEX.Cloud.Instagram
 		}
 		public List<Tag> SearchTags(string keyword)
 		{
-			string jsonStr = Get(_baseUrl + "tags/search/?q=" + keyword);
+			string jsonStr = Get(_baseUrl + "tags/search/?q=" + Uri.EscapeDataString(keyword));
 			InstagramTags res = JsonComponentUtil.LoadFromJson<InstagramTags>(jsonStr, null);
 			SetParent(res, this);
 			_tags = res.Tags;

@@ -715,6 +715,10 @@ namespace BRIRENEX.Cloud.Facebook
             {
                 requestParameters["description"] = description;
             }
+            if (!string.IsNullOrEmpty(place))
+            {
+                requestParameters["place"] = place;
+            }
             if (actions != null)
             {
                 requestParameters["actions"] = JsonComponentUtil.GetJsonFrom<LinkBaseCollection>(actions, true);
@@ -1125,6 +1129,8 @@ namespace BRIRENEX.Cloud.Facebook
 
             RequiredActiveState();
             
+            if (!url.Contains("?limit=") && !url.Contains("&limit="))
+                url += (url.Contains("?") ? "&" : "?") + "limit=" + DefaultPageCount;
             FacebookDataObject<T> response = JsonComponentUtil.LoadFromJson<FacebookDataObject<T>>(Get(url));
 
             CheckForError<T>(response);

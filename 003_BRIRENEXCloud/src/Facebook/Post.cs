@@ -379,7 +379,7 @@ namespace BRIRENEX.Cloud.Facebook
         public FBPost InsertItem(FBPost item)
         {
             var existingIndex = IndexOf(item);
-            item.Id = Facebook.UserCreatePost(item.ParentId, item.Message, item.Link, item.Picture, item.Name, item.Caption, item.Description, item.Actions, null, item.MessageTags, item.Privacy);
+            item.Id = Facebook.UserCreatePost(item.ParentId, item.Message, item.Link, item.Picture, item.Name, item.Caption, item.Description, item.Actions, item.Place.Id, item.MessageTags, item.Privacy);
             if (existingIndex == -1)
             {
                 Insert(0, item);
@@ -414,7 +414,10 @@ namespace BRIRENEX.Cloud.Facebook
             currentPost.Actions = actions;
             currentPost.MessageTags = tags;
             currentPost.ItemState = ItemState.InsertedInClient;
-            currentPost.NodeValue = privacy;
+            if (place != null)
+                currentPost.Place = new Place { Id = place };
+            if (privacy != null)
+                currentPost.Privacy = (FeedPrivacy)Enum.Parse(typeof(FeedPrivacy), privacy.Replace("_", ""), true);
 
             return currentPost;
         }

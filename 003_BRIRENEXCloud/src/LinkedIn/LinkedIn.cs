@@ -1112,10 +1112,10 @@ namespace BRIRENEX.Cloud.LinkedIn
             string modifiedSince = "")
         {
             RequiredActiveState();
-            // The three Show methods share this path under the member's membership for the group.
-            // They differ only in the role filter, Creator, Commenter or Follower, which is sent
-            // lower-cased.
-            return  InternalGetGroupPosts(ApiBase + "/people/" + memberId + "/group-memberships/" + groupId, start, count, order, PostRole.Creator, category, modifiedSince);
+            // The three Show methods share the posts path under the member's membership for the
+            // group. They differ only in the role filter, Creator, Commenter or Follower, which is
+            // sent lower-cased as role=.
+            return  InternalGetGroupPosts(ApiBase + "/people/" + memberId + "/group-memberships/" + groupId + "/posts", start, count, order, PostRole.Creator, category, modifiedSince);
         }
 
         /// <summary>
@@ -1130,7 +1130,7 @@ namespace BRIRENEX.Cloud.LinkedIn
             string modifiedSince = "")
         {
             RequiredActiveState();
-            return InternalGetGroupPosts(ApiBase + "/people/" + memberId + "/group-memberships/" + groupId, start, count, order, PostRole.Commenter, category, modifiedSince);
+            return InternalGetGroupPosts(ApiBase + "/people/" + memberId + "/group-memberships/" + groupId + "/posts", start, count, order, PostRole.Commenter, category, modifiedSince);
         }
 
         /// <summary>
@@ -1145,7 +1145,7 @@ namespace BRIRENEX.Cloud.LinkedIn
             string modifiedSince = "")
         {
             RequiredActiveState();
-            return InternalGetGroupPosts(ApiBase + "/people/" + memberId + "/group-memberships/" + groupId, start, count, order, PostRole.Follower, category, modifiedSince);
+            return InternalGetGroupPosts(ApiBase + "/people/" + memberId + "/group-memberships/" + groupId + "/posts", start, count, order, PostRole.Follower, category, modifiedSince);
         }
 
         /// <summary>

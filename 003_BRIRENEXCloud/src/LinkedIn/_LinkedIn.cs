@@ -14,7 +14,7 @@ namespace BRIRENEX.Cloud.LinkedIn
         public LinkedInPost InsertItem(LinkedInPost item)
         {
             var index = IndexOf(item);
-            this.LinkedIn.CreateGroupPost(item.GroupId, item.Title, item.Summary, item.Attachment.Title, item.Attachment.Description, item.Attachment.ContentUrl, item.Attachment.ImageUrl);
+            item.Id = this.LinkedIn.CreateGroupPost(item.GroupId, item.Title, item.Summary, item.Attachment.Title, item.Attachment.Description, item.Attachment.ContentUrl, item.Attachment.ImageUrl).Id;
             if (index == -1)
             {
                 base.Insert(0, item);
@@ -26,7 +26,14 @@ namespace BRIRENEX.Cloud.LinkedIn
 
         public LinkedInPost DeleteItem(LinkedInPost item)
         {
-            return null;
+            var index = IndexOf(item);
+            this.LinkedIn.Delete(LinkedIn.ApiBase + "/posts/" + item.Id, "");
+            if (index != -1)
+            {
+                RemoveAt(index);
+            }
+            item.ItemState = ItemState.DeletedInServer;
+            return item;
         }
 
         public LinkedInPost InsertItem(string title, string summary, string contentTitle = "", string contentDescription = "", string contentSubmittedUrl = "", string submittedImageUrl = "")
