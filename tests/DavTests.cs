@@ -34,10 +34,12 @@ namespace BRIRENEX.Tests
             CalDavCalendar found = calDav.Calendars.Single(c => c.Referer == calendar);
             Assert.Equal("Work Calendar", found.DisplayText);
             Assert.Equal(vComponents.vEvent, found.SupportedComponents & vComponents.vEvent);
+            Assert.True(found.Options.ReportTypes.HasFlag(DavReportTypes.SyncCollection | DavReportTypes.Multiget | DavReportTypes.CalendarQuery));
             Assert.DoesNotContain(calDav.Calendars, c => c.Referer == book);
 
             CardDav cardDav = OpenCardDav();
             Assert.Equal("Family Contacts", cardDav.Cards.Single(c => c.Referer == book).DisplayText);
+            Assert.True(cardDav.Cards.Single(c => c.Referer == book).Options.ReportTypes.HasFlag(DavReportTypes.SyncCollection | DavReportTypes.AddressBookMultiGet | DavReportTypes.AddressbookQuery));
             Assert.DoesNotContain(cardDav.Cards, c => c.Referer == calendar);
         }
 
@@ -207,6 +209,74 @@ namespace BRIRENEX.Tests
             Assert.NotEqual(bookToken, card.SyncToken);
         }
 
+        // Items deleted by another client leave on the next Sync(); a first Sync() from a token older than the delete adds no entry.
+        [Fact]
+        public void SyncAfterDeleteOutside()
+        {
+            string calendar = NewCollection(true, "Deleted"), book = NewCollection(false, "Deleted");
+            foreach (string id in new[] { "1", "2" })
+            {
+                Send("PUT", calendar + "e" + id + ".ics", string.Format(Event, "e" + id, "Event " + id));
+                Send("PUT", book + "c" + id + ".vcf", string.Format(Card, "c" + id, "Card " + id));
+            }
+            CalDav calDav = OpenCalDav();
+            CardDav cardDav = OpenCardDav();
+            CalDavCalendar cal = calDav.Calendars.Single(c => c.Referer == calendar);
+            CardDavCard card = cardDav.Cards.Single(c => c.Referer == book);
+            cal.SupportSync = card.SupportSync = true;
+            calDav.Sync();
+            cardDav.Sync();
+
+            Send("DELETE", calendar + "e1.ics", null);
+            Send("DELETE", book + "c1.vcf", null);
+            CalDav laterCalDav = OpenCalDav();
+            CardDav laterCardDav = OpenCardDav();
+            CalDavCalendar laterCal = laterCalDav.Calendars.Single(c => c.Referer == calendar);
+            CardDavCard laterCard = laterCardDav.Cards.Single(c => c.Referer == book);
+            laterCal.SupportSync = laterCard.SupportSync = true;
+            laterCal.SyncToken = cal.SyncToken;
+            laterCard.SyncToken = card.SyncToken;
+            foreach (var component in new CloudBase[] { calDav, cardDav, laterCalDav, laterCardDav })
+                component.Sync();
+
+            foreach (var items in new[] { cal.Items.Select(i => i.Referer), calDav.Items.Select(i => i.Referer).Where(r => r.StartsWith(calendar)), laterCal.Items.Select(i => i.Referer) })
+                Assert.Equal(new[] { calendar + "e2.ics" }, items);
+            foreach (var items in new[] { card.Items.Select(i => i.Referer), cardDav.Items.Select(i => i.Referer).Where(r => r.StartsWith(book)), laterCard.Items.Select(i => i.Referer) })
+                Assert.Equal(new[] { book + "c2.vcf" }, items);
+        }
+
+        // MoveTo, CreateDir and RemoveDir change the server; an item moves itself; LOCK reaches the server (Radicale answers 405).
+        [Fact]
+        public void MoveLockAndFolders()
+        {
+            string calendar = NewCollection(true, "Move"), other = NewCollection(true, "Target");
+            Send("PUT", calendar + "e1.ics", string.Format(Event, "e1", "Moved"));
+            CalDav calDav = OpenCalDav();
+
+            calDav.MoveTo(calendar + "e1.ics", other + "e1.ics");
+            Assert.Null(Send("GET", calendar + "e1.ics", null));
+            calDav.Refresh();
+            CalDavItem item = calDav.Calendars.Single(c => c.Referer == other).Items.Single();
+            item.Move(other + "e2.ics");
+            Assert.Equal(other + "e2.ics", item.Referer);
+            Assert.Null(Send("GET", other + "e1.ics", null));
+            Assert.Contains("SUMMARY:Moved", item.DownloadString());
+
+            foreach (Action locking in new Action[] { () => calDav.Lock(other, "write", "Second-60"), () => item.Lock("write", 60), () => item.UnLock() })
+                Assert.Equal(HttpStatusCode.MethodNotAllowed, Assert.ThrowsAny<CloudWebException>(locking).StatusCode);
+
+            string newCalendar = "/" + User + "/" + Guid.NewGuid().ToString("N") + "/", newBook = "/" + User + "/" + Guid.NewGuid().ToString("N") + "/";
+            calDav.CreateDir(newCalendar);
+            CardDav cardDav = OpenCardDav();
+            cardDav.CreateDir(newBook);
+            Assert.Contains(OpenCalDav().Calendars, c => c.Referer == newCalendar);
+            Assert.Contains(OpenCardDav().Cards, c => c.Referer == newBook);
+            calDav.RemoveDir(newCalendar);
+            cardDav.RemoveDir(newBook);
+            Assert.Null(Send("GET", newCalendar, null));
+            Assert.Null(Send("GET", newBook, null));
+        }
+
         private static CalDav OpenCalDav()
         {
             var calDav = new CalDav { DavServiceProvider = DavServiceProvider.Url, UrlAddress = Server, Username = User, Password = Password };
@@ -221,7 +291,7 @@ namespace BRIRENEX.Tests
             return cardDav;
         }
 
-        // Creates a calendar (MKCALENDAR) or an address book (extended MKCOL), which the components can't do; returns its path.
+        // Creates a calendar (MKCALENDAR) or an address book (extended MKCOL) with a display name, which the components don't set; returns its path.
         private static string NewCollection(bool calendar, string displayName)
         {
             string path = "/" + User + "/" + Guid.NewGuid().ToString("N") + "/";

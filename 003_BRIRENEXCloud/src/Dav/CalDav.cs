@@ -277,6 +277,7 @@ namespace BRIRENEX.Cloud.Dav
     {
         public CalDavCalendar(CloudStorageFolderCollection<CalDavCalendar> parent) : base(parent)
         {
+            Options = new CalDavOptions();
             Items = new CalDavItemCollection(this);
             _internalItems = Items;
         }
@@ -497,13 +498,13 @@ namespace BRIRENEX.Cloud.Dav
                                                             {
                                                                 name = doc.DocumentElement.ChildNodes[i].ChildNodes[j].ChildNodes
                                                                     [k].ChildNodes[l].ChildNodes[m].LocalName;
-                                                                if (name == "report")
+                                                                if (name == "supported-report")
                                                                 {
                                                                     for (int n = 0;
                                                                          n <
                                                                          doc.DocumentElement.ChildNodes[i].ChildNodes[j]
-                                                                             .ChildNodes[k].ChildNodes[l].ChildNodes[m].ChildNodes
-                                                                             .Count - 1;
+                                                                             .ChildNodes[k].ChildNodes[l].ChildNodes[m]["report", "DAV:"].ChildNodes
+                                                                             .Count;
                                                                          n++)
                                                                     {
                                                                         item.Options.ReportTypes = item.Options.ReportTypes |
@@ -511,7 +512,7 @@ namespace BRIRENEX.Cloud.Dav
                                                                                                        doc.DocumentElement.ChildNodes
                                                                                                            [i].ChildNodes[j].ChildNodes
                                                                                                            [k].ChildNodes[l].ChildNodes
-                                                                                                           [m].ChildNodes[n].LocalName);
+                                                                                                           [m]["report", "DAV:"].ChildNodes[n].LocalName);
                                                                     }
                                                                 }
                                                             }

@@ -138,6 +138,12 @@ namespace BRIRENEX.Cloud.Dav
                             {
                                 if (string.IsNullOrEmpty(CloudBase.GetFileName(xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].InnerText)))
                                     break;
+                                // A response whose own status is 404 names an item deleted on the server.
+                                if (CloudBase.SeparateStatus(xmlitem.DocumentElement.ChildNodes[j]["status", "DAV:"]?.InnerText)?.StatusCode == System.Net.HttpStatusCode.NotFound)
+                                {
+                                    Remove((CalDavItem)FindItemByReferer(xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].InnerText));
+                                    break;
+                                }
                                 if (synchronizing)
                                 {
 

@@ -182,9 +182,9 @@ namespace BRIRENEX.Cloud.Dav
                                                                 {
                                                                     for (var q = 0; q < xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].ChildNodes[o].ChildNodes[p].ChildNodes.Count; q++)
                                                                     {
-                                                                        if (xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].ChildNodes[o].ChildNodes[p].ChildNodes[q].LocalName == "report")
+                                                                        if (xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].ChildNodes[o].ChildNodes[p].ChildNodes[q].LocalName == "supported-report")
                                                                         {
-                                                                            for (var m = 0; m < xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].ChildNodes[o].ChildNodes[p].ChildNodes[q].ChildNodes.Count - 1; m++)
+                                                                            for (var m = 0; m < xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].ChildNodes[o].ChildNodes[p].ChildNodes[q]["report", "DAV:"].ChildNodes.Count; m++)
                                                                             {
                                                                                 
                                                                                     book.Options.ReportTypes |=
@@ -193,7 +193,7 @@ namespace BRIRENEX.Cloud.Dav
                                                                                                 ChildNodes[j].ChildNodes
                                                                                                     [l].ChildNodes[o].
                                                                                                     ChildNodes[p]
-                                                                                                    .ChildNodes[q]
+                                                                                                    .ChildNodes[q]["report", "DAV:"]
                                                                                                     .ChildNodes[m].
                                                                                                     LocalName);
                                                                                 

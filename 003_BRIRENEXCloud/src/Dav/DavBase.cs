@@ -250,22 +250,26 @@ namespace BRIRENEX.Cloud.Dav
 
         public virtual void MoveTo(string sourcePath, string targetPath)
         {
-
+            HttpRequestInfo requestInfo = new HttpRequestInfo();
+            requestInfo.Headers["Destination"] = MergerPath(Url, targetPath);
+            Move(sourcePath, null, requestInfo);
         }
 
         public virtual void Lock(string serverPath, string lockType, string timeOut)
         {
-
+            HttpRequestInfo requestInfo = new HttpRequestInfo();
+            requestInfo.Headers["Timeout"] = timeOut;
+            Lock(serverPath, "<?xml version=\"1.0\" encoding=\"utf-8\"?><D:lockinfo xmlns:D=\"DAV:\"><D:lockscope><D:exclusive/></D:lockscope><D:locktype><D:" + lockType.ToLower() + "/></D:locktype></D:lockinfo>", requestInfo);
         }
 
         public virtual void CreateDir(string serverPath)
         {
-
+            MkCol(serverPath, "<?xml version=\"1.0\" encoding=\"utf-8\"?><D:mkcol xmlns:D=\"DAV:\"><D:set><D:prop><D:resourcetype><D:collection/>" + (DavContentType.StartsWith("text/calendar") ? "<C:calendar xmlns:C=\"urn:ietf:params:xml:ns:caldav\"/>" : "<C:addressbook xmlns:C=\"urn:ietf:params:xml:ns:carddav\"/>") + "</D:resourcetype></D:prop></D:set></D:mkcol>");
         }
 
         public virtual void RemoveDir(string serverPath)
         {
-
+            Delete(serverPath);
         }
 
         #region RegionName Documents

@@ -245,9 +245,18 @@ namespace BRIRENEX.Cloud.Dav
 
         public override void Lock(string lockType, Int32 timeout)
         {
+            HttpRequestInfo requestInfo = new HttpRequestInfo();
+            requestInfo.Headers["Timeout"] = "Second-" + timeout;
+            CloudStringStream requestStream = new CloudStringStream() { StringData = "<?xml version=\"1.0\" encoding=\"utf-8\"?><D:lockinfo xmlns:D=\"DAV:\"><D:lockscope><D:exclusive/></D:lockscope><D:locktype><D:" + lockType.ToLower() + "/></D:locktype></D:lockinfo>" };
+            CloudResponse response = ((DavBase<TItemType>)(object)this.CloudObject).Lock(this.FullPath, requestStream, new CloudStringStream(), requestInfo);
+            this.LockInfo = new LockInfo { LockType = (LockType)Enum.Parse(typeof(LockType), lockType, true), LockScope = LockScope.Exclusive, TimeOut = requestInfo.Headers["Timeout"], Token = response.Headers["Lock-Token"], Root = this.FullPath };
         }
         public override void UnLock()
         {
+            HttpRequestInfo requestInfo = new HttpRequestInfo();
+            requestInfo.Headers["Lock-Token"] = this.LockInfo == null ? "" : this.LockInfo.Token;
+            ((DavBase<TItemType>)(object)this.CloudObject).UnLock(this.FullPath, null, new CloudStringStream(), requestInfo);
+            this.LockInfo = null;
         }
 
         public override void Post()
@@ -274,15 +283,19 @@ namespace BRIRENEX.Cloud.Dav
         public override void CreateDir(string folderName)
         {
             this.RequiredBeFolder();
+            ((DavBase<TItemType>)(object)this.CloudObject).CreateDir(CloudBase.RemoveLastSlash(this.FullPath) + "/" + folderName);
         }
 
         public override void RemoveDir(string folderName)
         {
             this.RequiredBeFolder();
+            ((DavBase<TItemType>)(object)this.CloudObject).RemoveDir(CloudBase.RemoveLastSlash(this.FullPath) + "/" + folderName);
         }
 
         public override void Move(string path)
         {
+            ((DavBase<TItemType>)(object)this.CloudObject).MoveTo(this.FullPath, path);
+            this.Referer = path;
         }
 
 }
