@@ -99,26 +99,6 @@ namespace StandIns
             }
         }
 
-        /// <summary>
-        /// Drops every service's stored data (files, folders, uploads). Sign-ins and the tokens they
-        /// issued stay valid.
-        /// </summary>
-        public static void Reset()
-        {
-            lock (Sync)
-            {
-                Dropbox.Reset();
-                MyCloudData.Reset();
-                Google.Reset();
-                LinkedIn.Reset();
-                Flickr.Reset();
-                FourSquare.Reset();
-                Live.Reset();
-                Instagram.Reset();
-                Facebook.Reset();
-            }
-        }
-
         private static void Route(string url, Action<StandInRequest> handler)
         {
             var uri = new Uri(url);

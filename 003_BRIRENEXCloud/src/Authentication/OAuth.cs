@@ -79,7 +79,7 @@ namespace BRIRENEX.Cloud.Authentication
             : base(owner)
         {
             Version = version;
-            _initParams = initParams ?? new OAuthInitParamCollection();
+            _initParams = initParams;
             _scopes = scopes ?? new ScopeCollection();
         }
 

@@ -7,16 +7,13 @@ namespace BRIRENEX.Cloud.Base
     /// </summary>
     public class HttpRequestInfo
     {
-        private NameValueCollection _headers = new NameValueCollection();
-        private bool _allowAutoRedirect = true;
-
         public string ContentType { get; set; }
         public string AcceptEncoding { get; set; }
         public string Accept { get; set; }
-        public bool AllowAutoRedirect { get { return _allowAutoRedirect; } set { _allowAutoRedirect = value; } }
+        public bool AllowAutoRedirect { get; set; } = true;
         public bool DontSendAuthorization { get; set; }
         public bool IgnoreErrors { get; set; }
-        public NameValueCollection Headers { get { return _headers; } set { _headers = value; } }
+        public NameValueCollection Headers { get; } = new NameValueCollection();
         public RequestParameters ContentRequestParameters { get; set; }
         public RequestParameters AuthenticationRequestParameters { get; set; }
         public bool ContainsMultipartRequest { get; set; }

@@ -278,8 +278,6 @@ namespace BRIRENEX.Cloud.Base
         UpdatedInServer,
         InsertedInServer,
         DeletedInServer,
-        UpToDate = 0x8,
-        Updated = 0x10,
         DELETED = 0x20,
         INSYNC = 0x40
     }
