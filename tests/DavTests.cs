@@ -180,40 +180,12 @@ namespace BRIRENEX.Tests
         }
 
         // A folder whose SupportSync is set lists its items with sync-collection reports: the first gives every
-        // item and a sync token, the next only what changed since, and the items already held stay.
+        // item and a sync token, the next only what changed since (items added, and items deleted by another client
+        // leave), and the items already held stay; a first Sync() from a token older than a delete adds no entry.
         [Fact]
         public void SyncWithSyncToken()
         {
             string calendar = NewCollection(true, "Sync"), book = NewCollection(false, "Sync");
-            Send("PUT", calendar + "e1.ics", string.Format(Event, "e1", "First"));
-            Send("PUT", book + "c1.vcf", string.Format(Card, "c1", "First"));
-            CalDav calDav = OpenCalDav();
-            CardDav cardDav = OpenCardDav();
-            CalDavCalendar cal = calDav.Calendars.Single(c => c.Referer == calendar);
-            CardDavCard card = cardDav.Cards.Single(c => c.Referer == book);
-            cal.SupportSync = card.SupportSync = true;
-            calDav.Sync();
-            cardDav.Sync();
-            string calendarToken = cal.SyncToken, bookToken = card.SyncToken;
-            Assert.NotEmpty(calendarToken);
-            Assert.NotEmpty(bookToken);
-
-            Send("PUT", calendar + "e2.ics", string.Format(Event, "e2", "Second"));
-            Send("PUT", book + "c2.vcf", string.Format(Card, "c2", "Second"));
-            calDav.Sync();
-            cardDav.Sync();
-
-            Assert.Equal(new[] { "First", "Second" }, cal.Items.Select(i => i.vCalendar.vEvents[0].Summary).OrderBy(s => s));
-            Assert.Equal(new[] { "First", "Second" }, card.Items.Select(i => i.vCard.Contacts[0].FullName).OrderBy(s => s));
-            Assert.NotEqual(calendarToken, cal.SyncToken);
-            Assert.NotEqual(bookToken, card.SyncToken);
-        }
-
-        // Items deleted by another client leave on the next Sync(); a first Sync() from a token older than the delete adds no entry.
-        [Fact]
-        public void SyncAfterDeleteOutside()
-        {
-            string calendar = NewCollection(true, "Deleted"), book = NewCollection(false, "Deleted");
             foreach (string id in new[] { "1", "2" })
             {
                 Send("PUT", calendar + "e" + id + ".ics", string.Format(Event, "e" + id, "Event " + id));
@@ -226,23 +198,32 @@ namespace BRIRENEX.Tests
             cal.SupportSync = card.SupportSync = true;
             calDav.Sync();
             cardDav.Sync();
+            string calendarToken = cal.SyncToken, bookToken = card.SyncToken;
+            Assert.NotEmpty(calendarToken);
+            Assert.NotEmpty(bookToken);
 
             Send("DELETE", calendar + "e1.ics", null);
             Send("DELETE", book + "c1.vcf", null);
+            Send("PUT", calendar + "e3.ics", string.Format(Event, "e3", "Event 3"));
+            Send("PUT", book + "c3.vcf", string.Format(Card, "c3", "Card 3"));
             CalDav laterCalDav = OpenCalDav();
             CardDav laterCardDav = OpenCardDav();
             CalDavCalendar laterCal = laterCalDav.Calendars.Single(c => c.Referer == calendar);
             CardDavCard laterCard = laterCardDav.Cards.Single(c => c.Referer == book);
             laterCal.SupportSync = laterCard.SupportSync = true;
-            laterCal.SyncToken = cal.SyncToken;
-            laterCard.SyncToken = card.SyncToken;
+            laterCal.SyncToken = calendarToken;
+            laterCard.SyncToken = bookToken;
             foreach (var component in new CloudBase[] { calDav, cardDav, laterCalDav, laterCardDav })
                 component.Sync();
 
+            Assert.Equal(new[] { "Event 2", "Event 3" }, cal.Items.Select(i => i.vCalendar.vEvents[0].Summary).OrderBy(s => s));
+            Assert.Equal(new[] { "Card 2", "Card 3" }, card.Items.Select(i => i.vCard.Contacts[0].FullName).OrderBy(s => s));
+            Assert.NotEqual(calendarToken, cal.SyncToken);
+            Assert.NotEqual(bookToken, card.SyncToken);
             foreach (var items in new[] { cal.Items.Select(i => i.Referer), calDav.Items.Select(i => i.Referer).Where(r => r.StartsWith(calendar)), laterCal.Items.Select(i => i.Referer) })
-                Assert.Equal(new[] { calendar + "e2.ics" }, items);
+                Assert.Equal(new[] { calendar + "e2.ics", calendar + "e3.ics" }, items.OrderBy(r => r));
             foreach (var items in new[] { card.Items.Select(i => i.Referer), cardDav.Items.Select(i => i.Referer).Where(r => r.StartsWith(book)), laterCard.Items.Select(i => i.Referer) })
-                Assert.Equal(new[] { book + "c2.vcf" }, items);
+                Assert.Equal(new[] { book + "c2.vcf", book + "c3.vcf" }, items.OrderBy(r => r));
         }
 
         // MoveTo, CreateDir and RemoveDir change the server; an item moves itself; LOCK reaches the server (Radicale answers 405).
