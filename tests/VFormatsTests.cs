@@ -117,8 +117,7 @@ namespace BRIRENEX.Tests
             Assert.Equal(vAddressType.Work | vAddressType.Pref, jane.Addresses[0].AddressType);
             Assert.Equal("Freedonia", jane.Addresses[0].Country);
 
-            string written = Save(card);
-            AssertWellFolded(written);
+            string written = SaveAndReread(card, Describe);
             Assert.Contains("\r\nX-CUSTOM;X-P=\"a:b\":raw,value;kept\r\n", written);
             Assert.Contains("\r\nTEL;WORK;VOICE;PREF:+1 555 0200\r\n", written);
             Assert.Contains("\r\nEMAIL;INTERNET;PREF:jane@example.com\r\n", written);
@@ -126,10 +125,6 @@ namespace BRIRENEX.Tests
             Assert.Contains("\r\nADR;TYPE=HOME,PREF:;Apt 4;1 Main St\\, Flat 3\\; B;Springfield;IL;62701;USA\r\n", written);
             Assert.Contains("\r\nPHOTO;VALUE=uri:http://example.com/john.jpg\r\n", written);
             Assert.Contains("\r\nPHOTO;VALUE=URL:http://example.com/jane.jpg\r\n", written);
-
-            var reread = Load<vCard>(written);
-            Assert.Equal(Describe(card), Describe(reread));
-            Assert.Equal(written, Save(reread));
         }
 
         [Fact]
@@ -167,8 +162,7 @@ namespace BRIRENEX.Tests
             Assert.Equal(new DateTime(2024, 2, 1, 17, 0, 0, DateTimeKind.Utc), todo.Due.DateTimeValue);
             Assert.Equal(DateTimeKind.Utc, todo.Due.DateTimeValue.Value.Kind);
 
-            string written = Save(calendar);
-            AssertWellFolded(written);
+            string written = SaveAndReread(calendar, Describe);
             Assert.StartsWith("BEGIN:VCALENDAR\r\nVERSION:2.0\r\n", written);
             Assert.Contains("\r\nDTSTART;TZID=Europe/Berlin:20240105T093000\r\n", written);
             Assert.Contains("\r\nDTSTART;VALUE=DATE:20240110\r\n", written);
@@ -176,10 +170,6 @@ namespace BRIRENEX.Tests
             Assert.Contains("\r\nRRULE:FREQ=WEEKLY;BYDAY=FR\r\n", written);
             Assert.Contains("\r\nBEGIN:VALARM\r\nACTION:DISPLAY\r\nTRIGGER:-PT15M\r\nEND:VALARM\r\n", written);
             Assert.Contains("\r\nBEGIN:STANDARD\r\nDTSTART:19701025T030000\r\n", written);
-
-            var reread = Load<vCalendar>(written);
-            Assert.Equal(Describe(calendar), Describe(reread));
-            Assert.Equal(written, Save(reread));
         }
 
         [Fact]
@@ -249,14 +239,20 @@ namespace BRIRENEX.Tests
             return new StreamReader(stream).ReadToEnd();
         }
 
-        private static void AssertWellFolded(string written)
+        // Saves, checks the folding, and checks that reading the text back gives the same content and text.
+        private static string SaveAndReread<T>(T format, Func<T, string> describe) where T : vFormat, new()
         {
+            string written = Save(format);
+            T reread = Load<T>(written);
+            Assert.Equal(describe(format), describe(reread));
+            Assert.Equal(written, Save(reread));
             Assert.EndsWith("\r\n", written);
             string[] lines = written.Substring(0, written.Length - 2).Split(new[] { "\r\n" }, StringSplitOptions.None);
             Assert.All(lines, line => Assert.InRange(line.Length, 1, 75));
             Assert.Contains(lines, line => line.Length == 75);
             Assert.DoesNotContain("\n", string.Join("", lines));
             Assert.True(written.All(c => c < 128), "no character is added to folded lines");
+            return written;
         }
 
         private static string Describe(vCard card)

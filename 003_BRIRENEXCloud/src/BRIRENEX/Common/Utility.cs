@@ -59,16 +59,11 @@ namespace BRIRENEX.Common
         }
 
         /// <summary>
-        /// Writes the date and time in ISO 8601 with the given separators; empty separators give
-        /// the basic format, e.g. 20170101T090000+0200. An unspecified kind counts as local time.
+        /// Writes the date and time in ISO 8601, e.g. 2017-01-01T09:00:00+02:00. An unspecified kind counts as local time.
         /// </summary>
-        public static string DateTimeToIso(DateTime value, string dateSeparator = "-", string timeSeparator = ":",
-            string offsetSeparator = ":")
+        public static string DateTimeToIso(DateTime value)
         {
-            var time = new DateTimeOffset(value);
-            return time.ToString("yyyy'" + dateSeparator + "'MM'" + dateSeparator + "'dd'T'HH'" + timeSeparator +
-                                 "'mm'" + timeSeparator + "'ss", CultureInfo.InvariantCulture) +
-                   time.ToString("zzz", CultureInfo.InvariantCulture).Replace(":", offsetSeparator);
+            return new DateTimeOffset(value).ToString("yyyy-MM-dd'T'HH:mm:sszzz", CultureInfo.InvariantCulture);
         }
 
         /// <summary>

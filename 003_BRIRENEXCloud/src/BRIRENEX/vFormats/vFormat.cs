@@ -6,19 +6,15 @@ using System.Text.RegularExpressions;
 namespace BRIRENEX.vFormats
 {
     /// <summary>
-    /// A vCard or iCalendar text read from and written to a stream.
+    /// A vCard or iCalendar text read from and written to a stream in UTF-8.
     /// </summary>
     public abstract class vFormat : vComponent
     {
+        private static readonly Encoding Utf8 = new UTF8Encoding(false);
+
         protected vFormat(string name) : base(name)
         {
-            StorageEncoding = StorageEncoding.Utf8;
         }
-
-        /// <summary>
-        /// Gets or sets the text encoding of the stream (UTF-8 by default).
-        /// </summary>
-        public StorageEncoding StorageEncoding { get; set; }
 
         /// <summary>
         /// Replaces the content with the text read from the stream's current position.
@@ -28,7 +24,7 @@ namespace BRIRENEX.vFormats
         {
             vProperties = ((vFormat)Activator.CreateInstance(GetType())).vProperties;
             string text;
-            using (var reader = new StreamReader(stream, GetEncoding(), true, 1024, true))
+            using (var reader = new StreamReader(stream, Utf8, true, 1024, true))
             {
                 text = reader.ReadToEnd();
             }
@@ -55,27 +51,10 @@ namespace BRIRENEX.vFormats
             var sb = new StringBuilder();
             AppendToStringBuilder(sb, info.FormatType, info.FormatVersion);
             string text = sb.ToString().Replace("\r\n", "\n").Replace("\n", "\r\n");
-            byte[] bytes = GetEncoding().GetBytes(text);
+            byte[] bytes = Utf8.GetBytes(text);
             stream.SetLength(0);
             stream.Write(bytes, 0, bytes.Length);
             stream.Position = 0;
-        }
-
-        private Encoding GetEncoding()
-        {
-            switch (StorageEncoding)
-            {
-                case StorageEncoding.AnsiString:
-                    return Encoding.Default;
-                case StorageEncoding.Utf7:
-                    return Encoding.UTF7;
-                case StorageEncoding.Unicode:
-                    return Encoding.Unicode;
-                case StorageEncoding.Utf32:
-                    return Encoding.UTF32;
-                default:
-                    return new UTF8Encoding(false);
-            }
         }
     }
 }

@@ -1,5 +1,3 @@
-using System.Text.RegularExpressions;
-
 namespace BRIRENEX.vFormats
 {
     /// <summary>
@@ -12,12 +10,12 @@ namespace BRIRENEX.vFormats
 
         public override void Encode(vCalenderVersion version)
         {
-            base.Value = Value == null ? null : Value.Replace("\\", "\\\\").Replace(";", "\\;").Replace(",", "\\,").Replace("\r\n", "\\n").Replace("\n", "\\n");
+            base.Value = Value == null ? null : vUtility.EscapeText(Value);
         }
 
         public override void Decode(vCalenderVersion version)
         {
-            Value = base.Value == null ? null : Regex.Replace(base.Value, @"\\([\\;,nN])", m => m.Groups[1].Value.ToLowerInvariant() == "n" ? "\n" : m.Groups[1].Value);
+            Value = base.Value == null ? null : vUtility.UnescapeText(base.Value);
         }
 
         public override void Encode(vCardVersion version)

@@ -187,7 +187,7 @@ namespace BRIRENEX.vFormats
         {
             var parts = new StringList();
             if (!string.IsNullOrEmpty(value))
-                parts.AddRange(Regex.Split(value, @"(?<=(?<!\\)(?:\\\\)*);").Select(p => Regex.Replace(p, version == vCardVersion.v21 ? @"\\(;)" : @"\\([\\;,nN])", m => m.Groups[1].Value.ToLowerInvariant() == "n" ? "\n" : m.Groups[1].Value)));
+                parts.AddRange(Regex.Split(value, @"(?<=(?<!\\)(?:\\\\)*);").Select(p => UnescapeText(p, version == vCardVersion.v21)));
             return parts;
         }
 
@@ -196,7 +196,23 @@ namespace BRIRENEX.vFormats
         /// </summary>
         internal static string JoinStructured(StringList parts, vCardVersion version)
         {
-            return string.Join(";", parts.Select(p => p == null ? null : version == vCardVersion.v21 ? p.Replace(";", "\\;") : p.Replace("\\", "\\\\").Replace(";", "\\;").Replace(",", "\\,").Replace("\r\n", "\\n").Replace("\n", "\\n")));
+            return string.Join(";", parts.Select(p => p == null ? null : version == vCardVersion.v21 ? p.Replace(";", "\\;") : EscapeText(p)));
+        }
+
+        /// <summary>
+        /// Escapes backslash, semicolon, comma and line breaks of a text value (iCalendar, vCard 3.0).
+        /// </summary>
+        internal static string EscapeText(string text)
+        {
+            return text.Replace("\\", "\\\\").Replace(";", "\\;").Replace(",", "\\,").Replace("\r\n", "\\n").Replace("\n", "\\n");
+        }
+
+        /// <summary>
+        /// Reads what EscapeText writes; with onlySemicolon (vCard 2.1) only \; is unescaped.
+        /// </summary>
+        internal static string UnescapeText(string text, bool onlySemicolon = false)
+        {
+            return Regex.Replace(text, onlySemicolon ? @"\\(;)" : @"\\([\\;,nN])", m => m.Groups[1].Value.ToLowerInvariant() == "n" ? "\n" : m.Groups[1].Value);
         }
 
         internal static vPhoneTypes StartReceive(vParamCollection vParamCollection, vCardVersion versionAttr)
