@@ -75,7 +75,7 @@ namespace BRIRENEX.Tests
         }
 
         [Fact]
-        public void InterestsAndActivityLists()
+        public void InterestsActivityAndPaymentLists()
         {
             var facebook = Open("fb-interests");
             var me = facebook.UserProfile;
@@ -88,6 +88,8 @@ namespace BRIRENEX.Tests
             Assert.Empty(me.Books);
             Assert.Empty(facebook.ReadQuestions(me.Id));
             Assert.Empty(facebook.ReadLocations(me.Id));
+            Assert.Empty(facebook.ReadPayments(me.Id));
+            Assert.Empty(facebook.ReadPaymentTransactions(me.Id));
 
             Assert.Empty(facebook.LikesBelongs(me.Id, page));
             Assert.True(facebook.Like(page));
@@ -133,14 +135,6 @@ namespace BRIRENEX.Tests
             Assert.Equal(achievement, me.Achievements.Single().Id);
             facebook.DeleteAchievement(me.Id, achievement);
             Assert.Empty(facebook.ReadAchievements(me.Id));
-        }
-
-        [Fact]
-        public void Payments()
-        {
-            var facebook = Open("fb-payments");
-            Assert.Empty(facebook.ReadPayments(facebook.UserProfile.Id));
-            Assert.Empty(facebook.ReadPaymentTransactions(facebook.UserProfile.Id));
         }
 
         [Fact]

@@ -31,7 +31,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Web;
 
 namespace StandIns
 {
@@ -185,7 +184,7 @@ namespace StandIns
             {
                 items = items.Intersect(Edge(me, "friends"));
             }
-            if (edge == "feed" && request.Param("include_hidden") != "true")
+            if (edge == "feed")
             {
                 items = items.Where(n => !n.Fields.ContainsKey("is_hidden") || n.Fields["is_hidden"] != "\"true\"");
             }
