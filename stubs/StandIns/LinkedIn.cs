@@ -158,7 +158,7 @@ namespace StandIns
                                                   : rest.Length == 3 && rest[0] == "suggestions" ? "suggestions/groups/*" : string.Join("/", rest));
             if (call == "GET ")
             {
-                request.SendJson(200, PersonJson(member, member.Share, member.Status));
+                request.SendJson(200, PersonJson(member, member.Share, null));
                 return;
             }
             if (member != net.Me)
@@ -197,7 +197,7 @@ namespace StandIns
                         "updateContent", new Json.Raw(Json.Object("person", new Json.Raw(PersonJson(u.Member, u.Share, u.Status)))))).ToList()));
                     break;
                 case "GET connections":
-                    request.SendJson(200, Page(request, net.Connections.Select(m => PersonJson(m, m.Share, m.Status)).ToList()));
+                    request.SendJson(200, Page(request, net.Connections.Select(m => PersonJson(m, m.Share, null)).ToList()));
                     break;
                 case "GET job-bookmarks":
                     request.SendJson(200, Page(request, net.Bookmarks.Select(j => Json.Object(
@@ -628,7 +628,7 @@ namespace StandIns
 
         private sealed class Member
         {
-            public string Id, FirstName, LastName, Headline, Title, Company, School, ProfileUrl, Status;
+            public string Id, FirstName, LastName, Headline, Title, Company, School, ProfileUrl;
             public Share Share;
         }
 

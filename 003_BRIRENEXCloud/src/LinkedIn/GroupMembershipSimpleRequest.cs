@@ -10,13 +10,7 @@ namespace BRIRENEX.Cloud.LinkedIn
     [DataContract]
     public class GroupMembershipSimpleRequest : LinkedinItemBase
     {
-        private StateHolder _membershipState;
-
         [DataMember(Name = "membershipState")]
-        public StateHolder MembershipState
-        {
-            get { return _membershipState = _membershipState ?? new StateHolder(); }
-            set { _membershipState = value; }
-        }
+        public StateHolder MembershipState { get; set; } = new StateHolder();
     }
 }

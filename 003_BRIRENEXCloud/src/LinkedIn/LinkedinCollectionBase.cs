@@ -22,12 +22,6 @@ namespace BRIRENEX.Cloud.LinkedIn
             }
         }
 
-        public new bool LoadedFromServer
-        {
-            get { return base.LoadedFromServer; }
-            set { base.LoadedFromServer = value; }
-        }
-
         public MoreDelegate CurrentPalette { get; set; }
 
         protected LinkedIn LinkedIn
