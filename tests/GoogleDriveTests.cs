@@ -117,12 +117,7 @@ namespace BRIRENEX.Tests
             File.WriteAllText(local, "local");
             Assert.True(drive.UploadTo("/#" + root + "/file.txt", local));
             drive.Folders[0].Items.InsertFile("item.txt", Text("i")).Upload();
-            ResumableUploadRequest upload = null;
-            FileMetaData resumed = drive.InsertFile("big.txt", Text(new string('x', 100000)), UploadType.Resumable, ref upload,
-                metaData: new FileMetaData { Title = "big.txt" });
-            Assert.Equal("100000", resumed.FileSize);
-            Assert.Null(upload);
-            Assert.Equal(new[] { "big.txt", "file.txt", "item.txt", "stream.txt" }, Names(drive.GetList(root)));
+            Assert.Equal(new[] { "file.txt", "item.txt", "stream.txt" }, Names(drive.GetList(root)));
             Assert.Equal("local", Read(drive, drive.GetList(root).Single(i => i.Name == "file.txt").MetaData.DownloadUrl));
         }
 
@@ -133,7 +128,9 @@ namespace BRIRENEX.Tests
             string folder = drive.CreateFolder(drive.UserProfile.RootFolderId, "in").Id;
             ResumableUploadRequest upload = null;
             FileMetaData media = drive.InsertFile("m.txt", Text("media"), UploadType.Media, ref upload, folder, contentTypeString: "text/plain");
-            FileMetaData resumed = drive.InsertFile("r.txt", Text("resumable"), UploadType.Resumable, ref upload, folder, new FileMetaData { Title = "r.txt" });
+            FileMetaData resumed = drive.InsertFile("r.txt", Text(new string('x', 100000)), UploadType.Resumable, ref upload, folder, new FileMetaData { Title = "r.txt" });
+            Assert.Equal("100000", resumed.FileSize);
+            Assert.Null(upload);
             Assert.Equal(new[] { "m.txt", "r.txt" }, Names(drive.GetList(folder)));
             Assert.Equal("text/plain", media.MimeType);
             drive.UpdateFile("m.txt", Text("media 2"), UploadType.Media, ref upload, media.Id, contentTypeString: "text/plain");

@@ -497,31 +497,16 @@ namespace StandIns
             }
             Match boundary = Regex.Match(call.Request.Headers["Content-Type"] ?? "", "multipart/form-data;\\s*boundary=(.+)$");
             byte[] body = call.Request.Body;
-            int start = boundary.Success ? IndexOf(body, Encoding.ASCII.GetBytes("\r\n\r\n"), 0) : -1;
-            int end = start < 0 ? -1 : IndexOf(body, Encoding.ASCII.GetBytes("\r\n--" + boundary.Groups[1].Value), start + 4);
+            // Latin-1 keeps one char per byte, so the text's indexes are the body's.
+            string text = Encoding.GetEncoding("iso-8859-1").GetString(body);
+            int start = boundary.Success ? text.IndexOf("\r\n\r\n", StringComparison.Ordinal) : -1;
+            int end = start < 0 ? -1 : text.IndexOf("\r\n--" + boundary.Groups[1].Value, start + 4, StringComparison.Ordinal);
             if (end < 0)
             {
                 throw new ApiError(400, "The file must come as multipart/form-data.");
             }
             row.Value[column.Name] = body.Skip(start + 4).Take(end - start - 4).ToArray();
             call.Answer(new Dictionary<string, object>());
-        }
-
-        private static int IndexOf(byte[] data, byte[] part, int from)
-        {
-            for (int i = from; i <= data.Length - part.Length; i++)
-            {
-                int j = 0;
-                while (j < part.Length && data[i + j] == part[j])
-                {
-                    j++;
-                }
-                if (j == part.Length)
-                {
-                    return i;
-                }
-            }
-            return -1;
         }
 
         // One request: its parameters come in the query or, as JSON, in the body.
