@@ -45,12 +45,6 @@ namespace StandIns
         // Form fields that may carry a JSON object or array (kept as it is, not quoted).
         private static readonly string[] jsonFields = { "actions", "tags", "privacy", "place_topics", "hours" };
 
-        internal static void Reset()
-        {
-            nodes.Clear();
-            users.Clear();
-        }
-
         internal static void Handle(StandInRequest request)
         {
             try
@@ -422,24 +416,15 @@ namespace StandIns
             string type = request.Headers["Content-Type"] ?? "";
             if (type.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase))
             {
-                string boundary = "--" + type.Substring(type.IndexOf("boundary=", StringComparison.Ordinal) + 9);
-                string body = Encoding.GetEncoding(28591).GetString(request.Body);
-                foreach (string part in body.Split(new[] { boundary }, StringSplitOptions.None))
+                foreach (Part part in request.Multipart().Where(p => p.Name != null))
                 {
-                    int headerEnd = part.IndexOf("\r\n\r\n", StringComparison.Ordinal);
-                    Match name = Regex.Match(part, "name=\"([^\"]*)\"");
-                    if (headerEnd < 0 || !name.Success)
+                    if (part.FileName != null)
                     {
-                        continue;
-                    }
-                    string value = part.Substring(headerEnd + 4, part.Length - headerEnd - 6);
-                    if (part.Substring(0, headerEnd).Contains("filename="))
-                    {
-                        fields.File = Encoding.GetEncoding(28591).GetBytes(value);
+                        fields.File = part.Content;
                     }
                     else
                     {
-                        fields[name.Groups[1].Value] = Encoding.UTF8.GetString(Encoding.GetEncoding(28591).GetBytes(value));
+                        fields[part.Name] = Encoding.UTF8.GetString(part.Content);
                     }
                 }
             }

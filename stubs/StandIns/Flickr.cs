@@ -32,12 +32,6 @@ namespace StandIns
         private static readonly Dictionary<string, Album> albums = new Dictionary<string, Album>();
         private static long lastId = 52000000000;
 
-        internal static void Reset()
-        {
-            photos.Clear();
-            albums.Clear();
-        }
-
         internal static void Handle(StandInRequest request)
         {
             bool upload = !request.Path.StartsWith("/services/rest", StringComparison.OrdinalIgnoreCase);
@@ -216,8 +210,8 @@ namespace StandIns
 
         private static void Upload(StandInRequest request, string me, bool replace)
         {
-            Dictionary<string, KeyValuePair<string, byte[]>> parts = Parts(request);
-            KeyValuePair<string, byte[]> file;
+            Dictionary<string, Part> parts = Parts(request);
+            Part file;
             if (!parts.TryGetValue("photo", out file))
             {
                 throw new Fail(2, "No photo specified");
@@ -237,7 +231,7 @@ namespace StandIns
             }
             try
             {
-                using (Image image = Image.FromStream(new MemoryStream(file.Value)))
+                using (Image image = Image.FromStream(new MemoryStream(file.Content)))
                 {
                     photo.Width = image.Width;
                     photo.Height = image.Height;
@@ -247,8 +241,8 @@ namespace StandIns
             {
                 throw new Fail(5, "Filetype was not recognised");
             }
-            photo.Data = file.Value;
-            photo.Format = Path.GetExtension(file.Key ?? "").TrimStart('.').ToLowerInvariant();
+            photo.Data = file.Content;
+            photo.Format = Path.GetExtension(file.FileName ?? "").TrimStart('.').ToLowerInvariant();
             photo.Secret = Guid.NewGuid().ToString("N").Substring(0, 10);
             photos[photo.Id] = photo;
             request.Send(200, "text/xml", Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\" ?>\n<rsp stat=\"ok\">\n<photoid>" + photo.Id + "</photoid>\n</rsp>\n"));
@@ -267,35 +261,21 @@ namespace StandIns
             request.Send(200, MimeMapping.GetMimeMapping("photo." + photo.Format), photo.Data);
         }
 
-        // The multipart body's parts: name -> (file name or null, bytes).
-        private static Dictionary<string, KeyValuePair<string, byte[]>> Parts(StandInRequest request)
+        // The multipart body's parts by name.
+        private static Dictionary<string, Part> Parts(StandInRequest request)
         {
-            var parts = new Dictionary<string, KeyValuePair<string, byte[]>>();
-            Match boundary = Regex.Match(request.Headers["Content-Type"] ?? "", "boundary=\"?([^\";]+)");
-            if (!boundary.Success)
+            var parts = new Dictionary<string, Part>();
+            foreach (Part part in request.Multipart().Where(p => p.Name != null))
             {
-                return parts;
-            }
-            Encoding bytes = Encoding.GetEncoding(28591); // one char per byte
-            foreach (string part in bytes.GetString(request.Body).Split(new[] { "--" + boundary.Groups[1].Value }, StringSplitOptions.None))
-            {
-                int end = part.IndexOf("\r\n\r\n", StringComparison.Ordinal);
-                Match name = Regex.Match(end < 0 ? "" : part.Substring(0, end), "\\bname=\"([^\"]*)\"");
-                if (name.Success)
-                {
-                    Match file = Regex.Match(part.Substring(0, end), "filename=\"([^\"]*)\"");
-                    string data = part.Substring(end + 4);
-                    parts[name.Groups[1].Value] = new KeyValuePair<string, byte[]>(file.Success ? file.Groups[1].Value : null,
-                                                                                   bytes.GetBytes(data.EndsWith("\r\n") ? data.Substring(0, data.Length - 2) : data));
-                }
+                parts[part.Name] = part;
             }
             return parts;
         }
 
-        private static string Field(Dictionary<string, KeyValuePair<string, byte[]>> parts, string name)
+        private static string Field(Dictionary<string, Part> parts, string name)
         {
-            KeyValuePair<string, byte[]> part;
-            return parts.TryGetValue(name, out part) ? Encoding.UTF8.GetString(part.Value) : null;
+            Part part;
+            return parts.TryGetValue(name, out part) ? Encoding.UTF8.GetString(part.Content) : null;
         }
 
         // The photo named by the request (or id), which the caller may see, or must own to change.

@@ -59,11 +59,6 @@ namespace StandIns
                 "Cocktails half price before nine.");
         }
 
-        internal static void Reset()
-        {
-            checkIns.Clear();
-        }
-
         internal static void Handle(StandInRequest request)
         {
             try

@@ -2,7 +2,7 @@
  * Stands in for Google's APIs as the BRIRENEX Google components call them; this file holds what
  * the services share: the token check (401 without an access token issued by SignIn.cs), Google's
  * JSON error body {"error": {"errors": [{"domain", "reason", "message"}], "code", "message"}},
- * the readers for JSON, multipart and Atom request bodies, and the GData JSON (alt=json) that the
+ * the readers for JSON and Atom request bodies, and the GData JSON (alt=json) that the
  * GData services answer with: each element an object named prefix$name, its attributes and its
  * text ("$t") as members, elements that may repeat as arrays. Each service is a part of this class
  * in its own file: GoogleDrive.cs (Drive v2), GoogleCalendar.cs (Calendar v3), GoogleContacts.cs
@@ -22,15 +22,6 @@ namespace StandIns
     internal static partial class Google
     {
         private static long lastId;
-
-        internal static void Reset()
-        {
-            drives.Clear();
-            uploads.Clear();
-            calendars.Clear();
-            contacts.Clear();
-            albums.Clear();
-        }
 
         // Runs the service's handler for the account whose token the request carries, and answers
         // an ApiError it throws with Google's error body.
@@ -177,72 +168,6 @@ namespace StandIns
         {
             object value;
             return json.TryGetValue(name, out value) && value != null ? Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture) : null;
-        }
-
-        // The parts of a multipart body (the boundary from the Content-Type header): each part's
-        // headers and its content.
-        private static List<Part> ReadMultipart(StandInRequest request)
-        {
-            string type = request.Headers["Content-Type"] ?? "";
-            int at = type.IndexOf("boundary=", StringComparison.OrdinalIgnoreCase);
-            if (at < 0)
-            {
-                throw new ApiError(400, "badContent", "The multipart body has no boundary.");
-            }
-            byte[] delimiter = Encoding.ASCII.GetBytes("--" + type.Substring(at + 9).Trim('"'));
-            byte[] body = request.Body;
-            var parts = new List<Part>();
-            int start = IndexOf(body, delimiter, 0);
-            while (start >= 0)
-            {
-                start += delimiter.Length;
-                if (start + 1 < body.Length && body[start] == '-' && body[start + 1] == '-')
-                {
-                    break;
-                }
-                int next = IndexOf(body, delimiter, start);
-                if (next < 0)
-                {
-                    break;
-                }
-                int headersEnd = IndexOf(body, Encoding.ASCII.GetBytes("\r\n\r\n"), start);
-                var part = new Part();
-                foreach (string line in Encoding.UTF8.GetString(body, start, headersEnd - start).Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries))
-                {
-                    int colon = line.IndexOf(':');
-                    part.Headers[line.Substring(0, colon).Trim()] = line.Substring(colon + 1).Trim();
-                }
-                // The part's content ends before the CRLF that precedes the next delimiter.
-                int contentStart = headersEnd + 4;
-                part.Content = new byte[Math.Max(0, next - 2 - contentStart)];
-                Array.Copy(body, contentStart, part.Content, 0, part.Content.Length);
-                parts.Add(part);
-                start = next;
-            }
-            return parts;
-        }
-
-        private static int IndexOf(byte[] data, byte[] pattern, int from)
-        {
-            for (int i = from; i <= data.Length - pattern.Length; i++)
-            {
-                int j = 0;
-                while (j < pattern.Length && data[i + j] == pattern[j])
-                {
-                    j++;
-                }
-                if (j == pattern.Length)
-                {
-                    return i;
-                }
-            }
-            return -1;
-        }
-
-        private sealed class Part
-        {
-            public readonly Dictionary<string, string> Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-            public byte[] Content;
         }
 
         private sealed class ApiError : Exception

@@ -201,7 +201,7 @@ namespace StandIns
                     type = request.Headers["Content-Type"];
                     break;
                 case "multipart":
-                    List<Part> parts = ReadMultipart(request);
+                    List<Part> parts = request.Multipart();
                     if (parts.Count != 2)
                     {
                         throw new ApiError(400, "badContent", "A multipart upload needs the metadata and the content.");

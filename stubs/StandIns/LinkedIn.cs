@@ -30,11 +30,6 @@ namespace StandIns
         private static readonly Dictionary<string, Network> networks = new Dictionary<string, Network>();
         private static int lastId;
 
-        internal static void Reset()
-        {
-            networks.Clear();
-        }
-
         internal static void Handle(StandInRequest request)
         {
             try

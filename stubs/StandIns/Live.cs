@@ -22,11 +22,6 @@ namespace StandIns
         private static readonly string[] visibilities = { "normal", "private" };
         private static int lastId;
 
-        internal static void Reset()
-        {
-            calendars.Clear();
-        }
-
         internal static void Handle(StandInRequest request)
         {
             try

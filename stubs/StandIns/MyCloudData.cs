@@ -27,11 +27,6 @@ namespace StandIns
         private static readonly Dictionary<string, Store> stores = new Dictionary<string, Store>();
         private static int lastTableId;
 
-        internal static void Reset()
-        {
-            stores.Clear();
-        }
-
         internal static void Handle(StandInRequest request)
         {
             try
@@ -495,17 +490,12 @@ namespace StandIns
                 call.Request.Send(200, "application/octet-stream", data);
                 return;
             }
-            Match boundary = Regex.Match(call.Request.Headers["Content-Type"] ?? "", "multipart/form-data;\\s*boundary=(.+)$");
-            byte[] body = call.Request.Body;
-            // Latin-1 keeps one char per byte, so the text's indexes are the body's.
-            string text = Encoding.GetEncoding("iso-8859-1").GetString(body);
-            int start = boundary.Success ? text.IndexOf("\r\n\r\n", StringComparison.Ordinal) : -1;
-            int end = start < 0 ? -1 : text.IndexOf("\r\n--" + boundary.Groups[1].Value, start + 4, StringComparison.Ordinal);
-            if (end < 0)
+            Part file = call.Request.Multipart().FirstOrDefault();
+            if (file == null)
             {
                 throw new ApiError(400, "The file must come as multipart/form-data.");
             }
-            row.Value[column.Name] = body.Skip(start + 4).Take(end - start - 4).ToArray();
+            row.Value[column.Name] = file.Content;
             call.Answer(new Dictionary<string, object>());
         }
 

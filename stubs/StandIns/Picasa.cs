@@ -135,7 +135,7 @@ namespace StandIns
             {
                 throw new ApiError(400, "badContent", "A photo is posted as multipart/related.");
             }
-            List<Part> parts = ReadMultipart(request);
+            List<Part> parts = request.Multipart();
             string type;
             if (parts.Count != 2 || !parts[1].Headers.TryGetValue("Content-Type", out type) || !type.StartsWith("image/"))
             {

@@ -3,10 +3,12 @@
  * would have seen it (its host, path, query, body), and the ways a handler answers it.
  */
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Web;
 
 namespace StandIns
@@ -93,6 +95,66 @@ namespace StandIns
             return values == null ? null : values[0];
         }
 
+        /// <summary>
+        /// The parts of a multipart body (the boundary from the Content-Type header), each with its
+        /// headers and content; none when the body has no boundary.
+        /// </summary>
+        public List<Part> Multipart()
+        {
+            var parts = new List<Part>();
+            Match boundary = Regex.Match(Headers["Content-Type"] ?? "", "boundary=\"?([^\";]+)");
+            if (!boundary.Success)
+            {
+                return parts;
+            }
+            byte[] delimiter = Encoding.ASCII.GetBytes("--" + boundary.Groups[1].Value);
+            int start = IndexOf(Body, delimiter, 0);
+            while (start >= 0)
+            {
+                start += delimiter.Length;
+                if (start + 1 < Body.Length && Body[start] == '-' && Body[start + 1] == '-')
+                {
+                    break;
+                }
+                int next = IndexOf(Body, delimiter, start);
+                if (next < 0)
+                {
+                    break;
+                }
+                int headersEnd = IndexOf(Body, Encoding.ASCII.GetBytes("\r\n\r\n"), start);
+                var part = new Part();
+                foreach (string line in Encoding.UTF8.GetString(Body, start, headersEnd - start).Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    int colon = line.IndexOf(':');
+                    part.Headers[line.Substring(0, colon).Trim()] = line.Substring(colon + 1).Trim();
+                }
+                // The part's content ends before the CRLF that precedes the next delimiter.
+                int contentStart = headersEnd + 4;
+                part.Content = new byte[Math.Max(0, next - 2 - contentStart)];
+                Array.Copy(Body, contentStart, part.Content, 0, part.Content.Length);
+                parts.Add(part);
+                start = next;
+            }
+            return parts;
+        }
+
+        private static int IndexOf(byte[] data, byte[] pattern, int from)
+        {
+            for (int i = from; i <= data.Length - pattern.Length; i++)
+            {
+                int j = 0;
+                while (j < pattern.Length && data[i + j] == pattern[j])
+                {
+                    j++;
+                }
+                if (j == pattern.Length)
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+
         public void Send(int status, string contentType, byte[] body)
         {
             HttpListenerResponse response = context.Response;
@@ -120,6 +182,33 @@ namespace StandIns
         {
             context.Response.RedirectLocation = location;
             Send(302, null, new byte[0]);
+        }
+    }
+
+    /// <summary>
+    /// One part of a multipart body: its headers, its content, and the name and file name that its
+    /// Content-Disposition gives (null when absent).
+    /// </summary>
+    internal sealed class Part
+    {
+        public readonly Dictionary<string, string> Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        public byte[] Content;
+
+        public string Name
+        {
+            get { return Disposition("name"); }
+        }
+
+        public string FileName
+        {
+            get { return Disposition("filename"); }
+        }
+
+        private string Disposition(string key)
+        {
+            string disposition;
+            Match value = Regex.Match(Headers.TryGetValue("Content-Disposition", out disposition) ? disposition : "", "\\b" + key + "=\"([^\"]*)\"");
+            return value.Success ? value.Groups[1].Value : null;
         }
     }
 }
