@@ -165,6 +165,8 @@ namespace BRIRENEX.Tests
             FileMetaData inner = Put(drive, "in.txt", "x", sub);
             Assert.True(drive.DeleteFile("/#" + sub + "/" + inner.Id));
             Assert.Equal(new[] { "deeper" }, Names(drive.GetList(sub)));
+            subItem.RemoveDir(drive.GetList(sub).Single().MetaData.Id);
+            Assert.Empty(drive.GetList(sub));
             Assert.True(drive.RemoveDir("/#" + root + "/" + sub));
             Assert.True(drive.DeleteFileOrFolder(top.MetaData.Id));
             Assert.Empty(drive.GetList(root));

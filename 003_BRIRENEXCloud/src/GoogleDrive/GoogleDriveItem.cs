@@ -29,6 +29,14 @@ namespace BRIRENEX.Cloud.GoogleDrive
             CloudOAuth.CreateDir("/#" + MetaData.Id + "/" + folderName);
         }
 
+        // The sub-folder is named by its id and removed from this folder.
+        public override void RemoveDir(string folderName)
+        {
+            if (ItemType != ItemType.Folder)
+                throw new NotSupportedException("Item is a file");
+            CloudOAuth.RemoveDir("/#" + MetaData.Id + "/" + folderName);
+        }
+
         protected override object ItemsObject
         {
             get { return Items; }
