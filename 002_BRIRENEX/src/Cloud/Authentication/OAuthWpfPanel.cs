@@ -231,6 +231,7 @@ namespace BRIRENEX.Cloud.Authentication
                         ? "" : e.Uri.Fragment.Substring(1, e.Uri.Fragment.Length - 1)) 
                     : e.Uri.Query.Substring(1, e.Uri.Query.Length -1);
                 NameValueCollection qscoll = UrlUtility.ParseQueryString(query);
+                Browser = null;
                 CloseForm();
                 OAuth.ReadResultQuery(qscoll);
                 OAuth.GetAuthTokens();
