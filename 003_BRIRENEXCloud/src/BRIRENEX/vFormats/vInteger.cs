@@ -13,7 +13,7 @@ namespace BRIRENEX.vFormats
 
         public override void Decode(vCalenderVersion version)
         {
-            Value = Convert.ToInt64(base.Value);
+            Value = base.Value == string.Empty ? (long?)null : Convert.ToInt64(base.Value);
         }
 
         public override void Encode(vCardVersion version)
