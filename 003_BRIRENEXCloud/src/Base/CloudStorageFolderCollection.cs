@@ -67,7 +67,7 @@ namespace BRIRENEX.Cloud.Base
         {
             for(var i = 0; i < Count; i++)
             {
-                if (this[i].Referer.ToLower() == referer.ToLower())
+                if (this[i].Referer != null && this[i].Referer.ToLower() == referer.ToLower())
                     return i;
             }
             return -1;
