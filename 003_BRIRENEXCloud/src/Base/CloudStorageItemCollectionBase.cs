@@ -241,6 +241,7 @@ namespace BRIRENEX.Cloud.Base
 
         public  TItemType InsertFile(string fileName)
         {
+            CheckReadOnly(SupportedItemActions.AddFile);
             var item = GetNew(Path.GetFileName(fileName));
             item.LocalFileName = fileName;
             item.ItemState = ItemState.InsertedInClient;
