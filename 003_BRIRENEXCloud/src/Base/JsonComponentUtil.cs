@@ -122,7 +122,8 @@ namespace BRIRENEX.Cloud.Base
 
         // A type whose base is generic is described by its base's first type argument instead,
         // without using up a level.
-        if (dataContractType.BaseType != null && dataContractType.BaseType.GetGenericArguments().Length > 0)
+        if (dataContractType.BaseType != null && dataContractType.BaseType.GetGenericArguments().Length > 0
+            && dataContractType.BaseType.GetGenericArguments()[0] != dataContractType)
             return CreateDataEntityTypeSubMemberList(dataContractType.BaseType.GetGenericArguments()[0], levels, ref currentLevel);
 
         currentLevel++;
