@@ -15,7 +15,7 @@ namespace BRIRENEX.Cloud.Facebook
 		public string Name { get; set; }
 		[DataMember(Name="canvas_name")]
 		public string CanvasName { get; set; }
-		[DataMember(Name="Namespace")]
+		[DataMember(Name="namespace")]
 		public string Namespace { get; set; }
 	}
 }
