@@ -13,9 +13,9 @@ namespace BRIRENEX.Cloud.Facebook
 		public override string Id { get; set; }
 		[DataMember(Name="type")]
 		public string Type { get; set; }
-		[DataMember(Name="Location")]
+		[DataMember(Name="location")]
 		public StringList Location{ get; set; }
-		[DataMember(Name="Age")]
+		[DataMember(Name="age")]
 		public double Age { get; set; }
 		[DataMember(Name="age_distribution")]
 		public string AgeDistibution { get; set; }
