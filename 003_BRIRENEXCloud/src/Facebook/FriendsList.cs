@@ -13,7 +13,7 @@ namespace BRIRENEX.Cloud.Facebook
 	{
 		[DataMember(Name="id")]
 		public override string Id { get; set; }
-		[DataMember(Name="Name")]
+		[DataMember(Name="name")]
 		public string Name { get; set; }
 		[DataMember(Name="list_type")]
 		public string ListType { get; set; }
