@@ -390,7 +390,7 @@ namespace StandIns
         {
             Membership membership;
             net.Memberships.TryGetValue(g.Id, out membership);
-            return Json.Object("id", g.Id, "name", g.Name, "short-description", g.ShortDescription, "description", g.Description,
+            return Json.Object("id", g.Id, "name", g.Name, "shortDescription", g.ShortDescription, "description", g.Description,
                                "relationToViewer", new Json.Raw(Json.Object("membershipState", new Json.Raw(Json.Object("code", membership == null ? "non-member" : membership.State)))));
         }
 

@@ -22,7 +22,7 @@ namespace BRIRENEX.Cloud.Facebook
 		public string Description { get; set; }
 		[DataMember(Name="link")]
 		public string Link { get; set; }
-		public GroupPrivacy Privacy{get{GroupPrivacy privacy= GroupPrivacy.None; Enum.TryParse(this.PrivacyString,true, out privacy); return privacy;}
+		public GroupPrivacy Privacy{get{GroupPrivacy privacy= GroupPrivacy.None; if(!Enum.TryParse(this.PrivacyString,true, out privacy)) privacy= GroupPrivacy.None; return privacy;}
 		                                      set{this.PrivacyString=value.ToString().ToUpper();}}
 		[DataMember(Name="privacy")]
 		public string PrivacyString { get; set; }
