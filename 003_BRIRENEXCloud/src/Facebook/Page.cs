@@ -180,8 +180,11 @@ namespace BRIRENEX.Cloud.Facebook
             tagged = new PostCollection();
             links = new LinkCollection();
             photos = new PhotoCollection();
+            albums = new AlbumCollection();
+            statuses = new StatusMessageCollection();
             videos = new VideoCollection();
             notes = new NoteCollection();
+            posts = new PostCollection();
             promotablePosts = new PostCollection();
             questions = new QuestionCollection();
             events = new EventCollection();
@@ -198,8 +201,11 @@ namespace BRIRENEX.Cloud.Facebook
             tagged.Parent = this;
             links.Parent = this;
             photos.Parent = this;
+            albums.Parent = this;
+            statuses.Parent = this;
             videos.Parent = this;
             notes.Parent = this;
+            posts.Parent = this;
             promotablePosts.Parent = this;
             questions.Parent = this;
             events.Parent = this;
