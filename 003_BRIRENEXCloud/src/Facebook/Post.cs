@@ -391,6 +391,13 @@ namespace BRIRENEX.Cloud.Facebook
         public FBPost DeleteItem(FBPost item)
         {
             Facebook.DeletePost(item.Id);
+
+            var existingIndex = IndexOf(item);
+            if (existingIndex != -1)
+            {
+                RemoveAt(existingIndex);
+            }
+
             return item;
         }
 
