@@ -157,7 +157,7 @@ namespace BRIRENEX.Cloud.FourSquare
             }
             else
             {
-                RequestUrl = RequestUrl + "&ll=" + latitude + "," + longitude;
+                RequestUrl = RequestUrl + "&ll=" + latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + longitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
 
             if (keyword != "")
