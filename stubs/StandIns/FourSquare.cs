@@ -9,8 +9,8 @@
  * check-ins are kept in memory and counted in the venue's and the user's stats. Every answer is
  * {"meta":{"code":n,...},"response":{...}}, with the HTTP status of meta.code: 401 invalid_auth without
  * a token issued by SignIn, 400 param_error for an unknown id or a bad parameter, 403 for another
- * user's check-ins. Two shapes follow the component rather than the public API: a search's "geocode"
- * sits beside "response" (not inside it), and a venue location's country code is "countrycode" (not "cc").
+ * user's check-ins. One shape follows the component rather than the public API: a search's "geocode"
+ * sits beside "response" (not inside it).
  */
 using System;
 using System.Collections.Generic;
@@ -246,7 +246,7 @@ namespace StandIns
                 "canonicalUrl", "https://foursquare.com/v/" + venue.Id, "url", "http://www." + venue.Name.ToLowerInvariant().Replace(" ", "").Replace("é", "e") + ".example",
                 "contact", new Json.Raw(Json.Object("phone", "+31201234567")),
                 "location", new Json.Raw(Json.Object("address", venue.Address, "lat", venue.Latitude, "lng", venue.Longitude, "city", venue.City,
-                                                     "country", venue.Country == "NL" ? "Netherlands" : "Germany", "countrycode", venue.Country)),
+                                                     "country", venue.Country == "NL" ? "Netherlands" : "Germany", "cc", venue.Country)),
                 "categories", Json.Array(new[] { CategoryJson(Category(venue.Category), true) }),
                 "stats", new Json.Raw(Json.Object("checkinsCount", count, "usersCount", venue.Users, "tipCount", venue.Tips.Count)),
                 "hereNow", new Json.Raw(Json.Object("count", 0)), "specials", new Json.Raw(Json.Object("count", 0, "items", Json.Array(new string[0]))),

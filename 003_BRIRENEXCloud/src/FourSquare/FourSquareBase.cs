@@ -273,7 +273,7 @@ namespace BRIRENEX.Cloud.FourSquare
         [DataMember(Name = "country")]
         public string Country { get; set; }
 
-        [DataMember(Name = "countrycode")]
+        [DataMember(Name = "cc")]
         public string CountryCode { get; set; }
     }
 
