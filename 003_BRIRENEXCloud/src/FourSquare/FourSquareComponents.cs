@@ -151,7 +151,7 @@ namespace BRIRENEX.Cloud.FourSquare
 
         public int FriendsCount
         {
-            get { return _Friends.Count; }
+            get { return _Friends != null ? _Friends.Count : 0; }
         }
 
         [DataMember(Name = "checkins")]
@@ -159,7 +159,7 @@ namespace BRIRENEX.Cloud.FourSquare
 
         public int CheckInsCount
         {
-            get { return _CheckIns.Count; }
+            get { return _CheckIns != null ? _CheckIns.Count : 0; }
         }
     }
 
@@ -221,7 +221,7 @@ namespace BRIRENEX.Cloud.FourSquare
 
         public int HereNowCount
         {
-            get { return HereNow.Count; }
+            get { return HereNow != null ? HereNow.Count : 0; }
         }
 
         [DataMember(Name = "specials")]
@@ -229,7 +229,7 @@ namespace BRIRENEX.Cloud.FourSquare
 
         public List<Special> Specials
         {
-            get { return _Specials.Items; }
+            get { return _Specials != null ? _Specials.Items : null; }
         }
 
         [DataMember(Name = "hours")]
@@ -275,7 +275,7 @@ namespace BRIRENEX.Cloud.FourSquare
 
         public GeoLocation Location
         {
-            get { return Geocode.Location; }
+            get { return Geocode != null ? Geocode.Location : null; }
         }
     }
 
