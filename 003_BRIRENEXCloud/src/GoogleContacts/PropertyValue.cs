@@ -18,7 +18,7 @@ namespace BRIRENEX.Cloud.GoogleContacts
             }
             set
             {
-                this.value = value.Replace("\r\n", "\n");
+                this.value = value == null ? null : value.Replace("\r\n", "\n");
             }
         }
     }
