@@ -20,7 +20,7 @@ namespace BRIRENEX.Cloud.LinkedIn
             {
                 this.Insert(0, item);
             }
-            item.ItemState = ItemState.UpdatedInServer;
+            item.ItemState = ItemState.InsertedInServer;
             return item;
         }
         public Comment DeleteItem(Comment item)
