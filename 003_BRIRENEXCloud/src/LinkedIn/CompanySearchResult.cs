@@ -26,7 +26,7 @@ namespace BRIRENEX.Cloud.LinkedIn
         {
             get
             {
-                return _companies.Total;
+                return _companies != null ? _companies.Total : (uint?)null;
             }
         }
         [DataMember(Name = "companies", IsRequired = false)]
