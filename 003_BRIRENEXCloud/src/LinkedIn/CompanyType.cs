@@ -9,11 +9,11 @@ namespace BRIRENEX.Cloud.LinkedIn {
 		Educational,
 		[EnumMember(Value = "self-employed")]
 		SelfEmployed,
-		[EnumMember(Value = "government ")]
+		[EnumMember(Value = "government")]
 		GovernmentAgency,
 		[EnumMember(Value = "non-profit")]
 		NeoProfit,
-		[EnumMember(Value = "self-owned  ")]
+		[EnumMember(Value = "self-owned")]
 		SelfOwned,
 		[EnumMember(Value = "privately-held")]
 		PrivatelyHeld,
