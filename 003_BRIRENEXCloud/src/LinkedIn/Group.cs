@@ -12,7 +12,7 @@ namespace BRIRENEX.Cloud.LinkedIn
     [Serializable]
     public class Group : GroupBase
     {
-        [DataMember(Name = "short-description", IsRequired = false)]
+        [DataMember(Name = "shortDescription", IsRequired = false)]
         public string ShortDescription { get; set; }
 
         [DataMember(Name = "description", IsRequired = false)]
