@@ -26,7 +26,7 @@ namespace BRIRENEX.Cloud.MyCloudData.FieldValues
                     break;
                 case MyCloudDataFieldDataType.Float:
                     float real;
-                    if (float.TryParse(fieldValue.ToString(), out real))
+                    if (float.TryParse(Convert.ToString(fieldValue, CultureInfo.InvariantCulture), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out real))
                     {
                         return real;
                     }
