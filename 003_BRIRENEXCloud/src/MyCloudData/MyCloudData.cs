@@ -961,7 +961,7 @@ namespace BRIRENEX.Cloud.MyCloudData
         {
             RequiredActiveState();
 
-            var url = ApiUrl + $"/schema/table/field?tableid={tableId}&fieldname={fieldName}";
+            var url = ApiUrl + $"/schema/table/field?tableid={tableId}&fieldname={Uri.EscapeDataString(fieldName)}";
             try
             {
                 Delete(url, handling: ShouldHandle());
