@@ -23,7 +23,7 @@ namespace BRIRENEX.Cloud.OneDrive
 			get;
 			set;
 		}
-		[DataMember(Name = "city ")]
+		[DataMember(Name = "city")]
 		public string Citu
 		{
 			get;
