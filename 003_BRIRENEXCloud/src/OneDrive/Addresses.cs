@@ -1,5 +1,5 @@
 /*
- * Groups two Address items read from the keys "Personal" and "business"; JSON key matching is
+ * Groups two Address items read from the keys "personal" and "business"; JSON key matching is
  * case-sensitive.
  */
 using System;
@@ -11,7 +11,7 @@ namespace BRIRENEX.Cloud.OneDrive
 	[DataContract]
 	public sealed class Addresses : LiveItemBase
 	{
-		[DataMember(Name = "Personal")]
+		[DataMember(Name = "personal")]
 		public Address Personal
 		{
 			get;
