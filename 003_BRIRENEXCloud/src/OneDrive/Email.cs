@@ -5,9 +5,10 @@ using System.Runtime.Serialization;
 using BRIRENEX.Common;
 namespace BRIRENEX.Cloud.OneDrive
 {
+	[DataContract]
 	public class Email
 	{
-		[DataMember(Name = "preferred ")]
+		[DataMember(Name = "preferred")]
 		public string Latitude
 		{
 			get;
