@@ -60,7 +60,7 @@ namespace BRIRENEX.Cloud.OneDrive{
 		PostalAddresses = 8192,
 		Share = 16384,
 		OneDrive = 32768,
-		OneDriveUpdate = 64436,
+		OneDriveUpdate = 65536,
 		WorkProfile = 131072,
 		ContactsPhotos = 262144
 	}
