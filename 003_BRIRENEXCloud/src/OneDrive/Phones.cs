@@ -23,7 +23,7 @@ namespace BRIRENEX.Cloud.OneDrive
 			get;
 			set;
 		}
-		[DataMember(Name = "mobile ")]
+		[DataMember(Name = "mobile")]
 		public string Mobile
 		{
 			get;
