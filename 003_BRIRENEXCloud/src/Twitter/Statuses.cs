@@ -4,6 +4,7 @@ namespace BRIRENEX.Cloud.Twitter
 
     using global::BRIRENEX.Cloud.Base;
     using System;
+    using System.Globalization;
     using System.IO;
 
     #endregion
@@ -133,13 +134,13 @@ namespace BRIRENEX.Cloud.Twitter
             CloudStringStream stream = new CloudStringStream();
             postParams.AddString("status", message, UrlEncodingType.Auto);
             if (possiblySensitive)
-                postParams["possiblySensitive"] = "true";
+                postParams["possibly_sensitive"] = "true";
             if (inReplyToStatusId.HasValue)
                 postParams["in_reply_to_status_id"] = inReplyToStatusId.Value.ToString();
             if (latitude.HasValue)
-                postParams["lat"] = latitude.Value.ToString();
+                postParams["lat"] = latitude.Value.ToString(CultureInfo.InvariantCulture);
             if (longitude.HasValue)
-                postParams["long"] = longitude.Value.ToString();
+                postParams["long"] = longitude.Value.ToString(CultureInfo.InvariantCulture);
             if (!String.IsNullOrEmpty(placeId))
                 postParams["place_id"] = placeId;
             if (displayCoordinates)
@@ -199,9 +200,9 @@ namespace BRIRENEX.Cloud.Twitter
             if (inReplyToStatusId.HasValue)
                 Parameters["in_reply_to_status_id"] = inReplyToStatusId.Value.ToString();
             if (latitude.HasValue)
-                Parameters["lat"] = latitude.Value.ToString();
+                Parameters["lat"] = latitude.Value.ToString(CultureInfo.InvariantCulture);
             if (longitude.HasValue)
-                Parameters["long"] = longitude.Value.ToString();
+                Parameters["long"] = longitude.Value.ToString(CultureInfo.InvariantCulture);
             if (!String.IsNullOrEmpty(placeId))
                 Parameters["place_id"] = placeId;
             if (displayCoordinates)
