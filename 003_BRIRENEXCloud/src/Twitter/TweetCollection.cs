@@ -155,7 +155,7 @@ namespace BRIRENEX.Cloud.Twitter
             if (CursorLoadType != CursorLoadType.Continues)
                 throw new NotSupportedException("Continues load not supported when CursorLoadtype is not set to Continues");
             var NewStatusesItems = new TweetCollection();
-            Twitter.GetStatusList(ref NewStatusesItems, StatusType, PageSize, null, MinId, ((User)((ITwitterComponent)Parent).Parent).Id);
+            Twitter.GetStatusList(ref NewStatusesItems, StatusType, PageSize, null, MaxId, ((User)((ITwitterComponent)Parent).Parent).Id);
             if (NewStatusesItems.Count > 0)
             {
                 CurrentPage++;
@@ -207,7 +207,6 @@ namespace BRIRENEX.Cloud.Twitter
             base.Clear();
             if (NewStatusesItems.Count > 0)
             {
-                CurrentPage++;
                 AddRange(NewStatusesItems);
                 Parent = Parent;
                 CurrentPage--;
@@ -377,8 +376,9 @@ namespace BRIRENEX.Cloud.Twitter
         public Tweet Retweet(int index)
         {
             this[index].CheckIsSaved();
+            var id = this[index].Id;
             var newTweet = InsertItem();
-            newTweet.Id = this[index].Id;
+            newTweet.Id = id;
             newTweet.Retweeted = true;
             return newTweet;
         }
