@@ -83,7 +83,7 @@ namespace BRIRENEX.Cloud.Twitter
         {
             if (CursorLoadType != CursorLoadType.Continues)
                 throw new NotSupportedException("Continues load not supported when CursorLoadtype is not set to Continues");
-            var users = Twitter.GetFriends(ResultType, Profile.Id, null, new long?(CursorObjects.ContainsKey("next") ? (int)CursorObjects["next"] : -1), false, true);
+            var users = Twitter.GetFriends(ResultType, Profile.Id, new long?(CursorObjects.ContainsKey("next") ? (long)CursorObjects["next"] : -1L), new long?(PageSize), false, true);
             if (users.Count > 0)
             {
                 AddRange(users);
@@ -212,14 +212,9 @@ namespace BRIRENEX.Cloud.Twitter
                     var loadedUsers = Twitter.UserLookup(IdItems.Select(c => c.Value).ToList(), true);
                     foreach (var intValue in IdItems.Select(c => c.Key).ToList())
                     {
-                        if (this[intValue].Id == loadedUsers[intValue].Id)
-                            this[intValue] = loadedUsers[intValue];
-                        else
-                        {
-                            var rightItem = this.Where(val => val.Id == loadedUsers[intValue].Id).First();
-                            if (rightItem != null)
-                                this[this.IndexOf(rightItem)] = loadedUsers[intValue];
-                        }
+                        var loadedUser = loadedUsers.FirstOrDefault(val => val.Id == this[intValue].Id);
+                        if (loadedUser != null)
+                            this[intValue] = loadedUser;
                         IdItems.Clear();
                     }
                     foreach (var item in loadedUsers)
