@@ -212,6 +212,7 @@ namespace BRIRENEX.Cloud.Authentication
                               ? ""
                               : e.Url.Fragment.Substring(1, e.Url.Fragment.Length - 1)
                         : e.Url.Query.Substring(1, e.Url.Query.Length - 1)));
+                Browser = null;
                 CloseForm();
                 OAuth.ReadResultQuery(resultQuery);
                 OAuth.GetAuthTokens();
