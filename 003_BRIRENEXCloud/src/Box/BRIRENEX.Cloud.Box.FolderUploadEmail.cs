@@ -15,7 +15,7 @@ namespace BRIRENEX.Cloud.Box
                 var ret = SharedLinkAccess.None;
                 if (string.IsNullOrEmpty(AccessString))
                     return ret;
-                Enum.TryParse(AccessString, true, out ret);
+                if (!Enum.TryParse(AccessString, true, out ret)) ret = SharedLinkAccess.None;
                 return ret;
             }
             set

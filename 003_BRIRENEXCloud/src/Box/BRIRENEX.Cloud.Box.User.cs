@@ -58,7 +58,7 @@ namespace BRIRENEX.Cloud.Box
             get
             {
                 var ret = UserStatus.None;
-                Enum.TryParse(this.StatusString, true, out ret);
+                if (!Enum.TryParse(this.StatusString, true, out ret)) ret = UserStatus.None;
                 return ret;
             }
             set

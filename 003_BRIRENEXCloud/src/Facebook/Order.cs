@@ -33,7 +33,7 @@ namespace BRIRENEX.Cloud.Facebook
             {
                 var o = OrderStatus.None;
                 if (string.IsNullOrEmpty(StatusString)) return o;
-                Enum.TryParse(StatusString, true, out o);
+                if (!Enum.TryParse(StatusString, true, out o)) o = OrderStatus.None;
                 return o;
             }
         }
