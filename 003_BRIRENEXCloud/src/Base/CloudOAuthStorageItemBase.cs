@@ -218,7 +218,7 @@ namespace BRIRENEX.Cloud.Base
                     break;
                 case ItemState.InsertedInClient:
                     Upload();
-                    ItemState = ItemState.UpdatedInServer;
+                    ItemState = ItemState.InsertedInServer;
                     break;
                 case ItemState.DeletedInClient:
                     Delete();

@@ -20,7 +20,7 @@ namespace BRIRENEX.Cloud.LinkedIn
                 base.Insert(0, item);
                 item.Parent = this;
             }
-            item.ItemState = ItemState.UpdatedInServer;
+            item.ItemState = ItemState.InsertedInServer;
             return item;
         }
 

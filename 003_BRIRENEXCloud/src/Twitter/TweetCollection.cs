@@ -59,7 +59,7 @@ namespace BRIRENEX.Cloud.Twitter
                 Insert(0, arg);
             else
                 this[d] = arg;
-            item.ItemState = ItemState.UpdatedInServer;
+            item.ItemState = ItemState.InsertedInServer;
             return arg;
         }
         /// <summary>
