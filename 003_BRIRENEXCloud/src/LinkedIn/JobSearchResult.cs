@@ -17,7 +17,7 @@ namespace BRIRENEX.Cloud.LinkedIn
         {
             get
             {
-                return _jobs.Total;
+                return _jobs != null ? _jobs.Total : (uint?)null;
             }
         }
 
