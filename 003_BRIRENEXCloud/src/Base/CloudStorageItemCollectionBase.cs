@@ -254,7 +254,7 @@ namespace BRIRENEX.Cloud.Base
         {
             foreach (var item in this)
             {
-                if (item!=null && referer!=null &&  item.Referer.ToLower() == referer.ToLower())
+                if (item!=null && referer!=null && item.Referer != null && item.Referer.ToLower() == referer.ToLower())
                     return item;
             }
             return null;
@@ -316,7 +316,7 @@ namespace BRIRENEX.Cloud.Base
             if (!string.IsNullOrEmpty(referer))
                 for (var i = 0; i < Count; i++)
                 {
-                    if (referer.ToLower() == this[i].Referer.ToLower())
+                    if (this[i].Referer != null && referer.ToLower() == this[i].Referer.ToLower())
                         return i;
                 }
             return -1;
