@@ -129,6 +129,9 @@ namespace BRIRENEX.Tests
             links[0].Post();
             Assert.Empty(links);
             Assert.Equal(new[] { inserted.Id, status }, facebook.ReadFeeds(me.Id).Select(p => p.Id));
+            inserted.Delete();
+            inserted.Post();
+            Assert.DoesNotContain(inserted, me.Feed);
 
             string pagePost = facebook.UserCreatePost(page, "on the page");
             facebook.SetPagePostHidden(pagePost, true);

@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Net;
+using System.Threading;
 using BRIRENEX.Cloud.Base;
 using BRIRENEX.Cloud.FourSquare;
 using StandIns;
@@ -68,6 +70,17 @@ namespace BRIRENEX.Tests
             Assert.Equal(2, foursquare.GetNearbyVenues(52.3728, 4.8936, resultCount: 2).Response.Venues.Count);
             // A negative count asks for the default of 10.
             Assert.Equal(4, foursquare.GetNearbyVenues(52.3728, 4.8936, resultCount: -1).Response.Venues.Count);
+            // Coordinates go out with a dot where the culture writes decimals with a comma.
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(2, foursquare.GetNearbyVenues(52.52, 13.405).Response.Venues.Count);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -76,6 +89,7 @@ namespace BRIRENEX.Tests
             var foursquare = Open("square-venue");
             Venue venue = foursquare.GetVenue(Central(foursquare));
             Assert.Equal("Damrak 12", venue.Location.Address);
+            Assert.Equal("NL", venue.Location.CountryCode);
             Assert.Equal("Café", venue.Categories[0].Name);
             Assert.Equal(3, venue.Stats.TipCount);
             Assert.Equal(new[] { "Café Noord", "Café Mitte" }, foursquare.GetSimilarVenues(venue.ID).Response.SimilarVenues.Venues.Select(v => v.Name));
@@ -91,6 +105,7 @@ namespace BRIRENEX.Tests
             Assert.Empty(foursquare.GetTips(venue, FourSquareSort.Friends));
             Tip second = foursquare.GetTips(venue, FourSquareSort.Recent, 1, 1).Single();
             Assert.Equal("Ben", second.User.FirstName);
+            Assert.Equal(0, second.User.FriendsCount);
             Assert.Equal("0", second.Likes);
             // Without a count the offset still starts the query.
             Assert.Equal(2, foursquare.GetTips(venue, FourSquareSort.Popular, 0, 1).Count);
