@@ -111,8 +111,8 @@ namespace BRIRENEX.Cloud.Base
         // The counter starts at 0 and rises by one per nested type, so level is the maximum depth.
         // Level 1 lists only the top type's members and turns every nested complex member into a
         // null entry.
-        int runningNumberedValueUses = 0;
-        return CreateDataEntityTypeSubMemberList(type,level, ref runningNumberedValueUses);
+        int currentLevel = 0;
+        return CreateDataEntityTypeSubMemberList(type,level, ref currentLevel);
     }
     
         static DataContractList? CreateDataEntityTypeSubMemberList(Type dataContractType, int levels,
