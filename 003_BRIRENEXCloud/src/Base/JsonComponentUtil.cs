@@ -121,7 +121,7 @@ namespace BRIRENEX.Cloud.Base
         DataContractList result = new DataContractList();
 
         // A type whose base is generic is described by its base's first type argument instead,
-        // without using up a level.
+        // without using up a level, unless that argument is the type itself.
         if (dataContractType.BaseType != null && dataContractType.BaseType.GetGenericArguments().Length > 0
             && dataContractType.BaseType.GetGenericArguments()[0] != dataContractType)
             return CreateDataEntityTypeSubMemberList(dataContractType.BaseType.GetGenericArguments()[0], levels, ref currentLevel);
