@@ -129,6 +129,12 @@ namespace BRIRENEX.Tests
             links[0].Post();
             Assert.Empty(links);
             Assert.Equal(new[] { inserted.Id, status }, facebook.ReadFeeds(me.Id).Select(p => p.Id));
+            var shared = links.Insert(0);
+            shared.LinkUrl = "https://example.com/c";
+            shared.Message = "from the links";
+            shared.ItemState = ItemState.InsertedInClient;
+            links.Post();
+            Assert.Equal(new[] { shared.Id, "from the links" }, facebook.ReadLinks(me.Id).Select(l => new[] { l.Id, l.Message }).Single());
             inserted.Delete();
             inserted.Post();
             Assert.DoesNotContain(inserted, me.Feed);

@@ -27,6 +27,11 @@ namespace StandIns
         {
             Serve(request, account =>
             {
+                // An Authorization header is read only in its "Bearer <token>" form.
+                if (request.Headers["Authorization"] != null && !request.Headers["Authorization"].StartsWith("Bearer "))
+                {
+                    throw new ApiError(401, "authError", "Invalid Credentials");
+                }
                 if (!albums.ContainsKey(account))
                 {
                     albums[account] = new Dictionary<string, PicasaAlbum>();

@@ -87,7 +87,6 @@ namespace StandIns
                 Route("https://picasaweb.google.com/data/", Google.PicasaApi);
                 Route("https://lh3.googleusercontent.com/", Google.PicasaImage);
                 Route("https://api.linkedin.com/v1/", LinkedIn.Handle);
-                Route("http://api.linkedin.com/v1/", LinkedIn.Handle);
                 Route("https://api.flickr.com/services/", Flickr.Handle);
                 Route("https://up.flickr.com/services/", Flickr.Handle);
                 Route("https://live.staticflickr.com/", Flickr.Handle);

@@ -29,7 +29,7 @@ namespace BRIRENEX.Cloud.Authentication
         public OAuthInitParam AddHeaderParam(string key, string scope, string value, OAuthRequestSteps step)
         {
             OAuthInitParam param = new OAuthInitParam(key, scope, value, step,
-                 OAuthRenderLocation.Content | OAuthRenderLocation.QueryString, UrlEncodingType.Auto);
+                 OAuthRenderLocation.Header, UrlEncodingType.Auto);
             base.Add(param);
             return param;
         }

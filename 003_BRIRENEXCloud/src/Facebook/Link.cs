@@ -35,9 +35,12 @@ namespace BRIRENEX.Cloud.Facebook
 		{
 			switch(this.ItemState)
 			{
-					case ItemState.None:
 					case ItemState.UpdatedInClient:
+					throw new NotSupportedException();
 					case ItemState.InsertedInClient:
+					((LinkCollection)this.Parent).InsertItem(this);
+					return ;
+					case ItemState.None:
 					case ItemState.UpdatedInServer:
 					case ItemState.InsertedInServer:
 					case ItemState.DeletedInServer:

@@ -878,7 +878,7 @@ namespace BRIRENEX.Cloud.LinkedIn
             groupMembership.AllowMessagesFromMembers = allowMessagesFromMembers;
             groupMembership.EmailForEveryNewPost = emailForEveryNewPost;
 
-            Put("http://api.linkedin.com/v1/people/~/group-memberships/" + groupId, JsonComponentUtil.GetJsonFrom<GroupMembership>(groupMembership, true));
+            Put(ApiBase + "/people/~/group-memberships/" + groupId, JsonComponentUtil.GetJsonFrom<GroupMembership>(groupMembership, true));
             return true;
         }
         
@@ -896,7 +896,7 @@ namespace BRIRENEX.Cloud.LinkedIn
                 requestParameters["start"] = start.ToString();
             if (count != null)
                 requestParameters["count"] = count.ToString();
-            string url = "http://api.linkedin.com/v1/people/" + userId + "/job-bookmarks" + (!string.IsNullOrEmpty(requestParameters.Text) ? "?" + requestParameters.Text : "");
+            string url = ApiBase + "/people/" + userId + "/job-bookmarks" + (!string.IsNullOrEmpty(requestParameters.Text) ? "?" + requestParameters.Text : "");
             LinkedinValues<JobBookmarkCollection> companies = JsonComponentUtil.LoadFromJson<LinkedinValues<JobBookmarkCollection>>(Get(url), this);
             // The paging values recorded on the collection come from the reply's envelope, not
             // from the arguments.

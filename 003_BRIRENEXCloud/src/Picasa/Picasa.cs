@@ -629,7 +629,7 @@ namespace BRIRENEX.Cloud.Picasa
         protected HttpRequestInfo GetMyRequestInfo()
         {
             var requestInformation = new HttpRequestInfo();
-            requestInformation.Headers["Authorization"] = Authenticator.GetValues("access_token");
+            requestInformation.Headers["Authorization"] = "Bearer " + Authenticator.GetValues("access_token");
             requestInformation.ContentType = "application/atom+xml";
             return requestInformation;
         }

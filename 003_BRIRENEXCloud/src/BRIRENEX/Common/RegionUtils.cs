@@ -89,11 +89,11 @@ namespace BRIRENEX.Common
             if (_countryName != null)
                 return;
 
-            _countryName = new ConcurrentDictionary<string, CountryObject>();
-            _iso3166B = new ConcurrentDictionary<string, CountryObject>();
-            _iso3166A = new ConcurrentDictionary<string, CountryObject>();
+            var countryName = new ConcurrentDictionary<string, CountryObject>();
+            var iso3166B = new ConcurrentDictionary<string, CountryObject>();
+            var iso3166A = new ConcurrentDictionary<string, CountryObject>();
 
-            _enum = new ConcurrentDictionary<CountriesEnum, CountryObject>();
+            var enumOf = new ConcurrentDictionary<CountriesEnum, CountryObject>();
 
             Dictionary<string, string> dic = new Dictionary<string, string>()
             {
@@ -236,13 +236,19 @@ namespace BRIRENEX.Common
                 Enum.TryParse<CountriesEnum>(_CountryObject.CountryName.Replace(" ", ""), true, out eNumOf);
                 _CountryObject.EnumOf = eNumOf;
 
-                _iso3166B[_CountryObject.Iso3166Alpha2] = _CountryObject;
-                _iso3166A[_CountryObject.Iso3166Alpha3] = _CountryObject;
+                iso3166B[_CountryObject.Iso3166Alpha2] = _CountryObject;
+                iso3166A[_CountryObject.Iso3166Alpha3] = _CountryObject;
 
-                _enum[_CountryObject.EnumOf] = _CountryObject;
+                enumOf[_CountryObject.EnumOf] = _CountryObject;
 
-                _countryName[_CountryObject.CountryName] = _CountryObject;
+                countryName[_CountryObject.CountryName] = _CountryObject;
             }
+            // The filled tables are published last, _countryName (the guard above) after the others,
+            // so a reader that finds a field set outside the lock never sees a table being filled.
+            _iso3166B = iso3166B;
+            _iso3166A = iso3166A;
+            _enum = enumOf;
+            _countryName = countryName;
         }
 
         public static string OlsonTimeZToWindows(string olsonTimeZString)
