@@ -119,6 +119,7 @@ namespace BRIRENEX.Tests
 
             Assert.Equal("GMT Standard Time", RegionUtils.OlsonTimeZToWindows("Europe/London"));
             Assert.Equal("Asia/Tokyo", RegionUtils.WindowsToOlsonTimeZ("Tokyo Standard Time"));
+            Assert.Equal("America/Adak", RegionUtils.WindowsToOlsonTimeZ("Hawaiian Standard Time"));
             Assert.Equal("", RegionUtils.OlsonTimeZToWindows("Nowhere/Else"));
         }
     }

@@ -144,6 +144,7 @@ namespace BRIRENEX.Tests
             var me = facebook.UserProfile;
             string page = me.Accounts[0].Id;
             string other = Open("fb-page-admin-other").UserProfile.Id;
+            Assert.Equal("fb-page-admin page", JsonComponentUtil.LoadFromJson<Page>(facebook.Get(Facebook.ApiBase + "/" + page)).Name);
             Assert.Equal(me.Id, facebook.PageReadAdmins(page, null).Single().Id);
             Assert.Single(facebook.PageAdminBelongs(page, me.Id));
             Assert.Empty(facebook.PageAdminBelongs(page, other));

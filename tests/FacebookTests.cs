@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -156,6 +157,11 @@ namespace BRIRENEX.Tests
             facebook.CreateComment(post, "second");
             Assert.Equal(new[] { "second", "first" }, facebook.ReadComments(post).Select(c => c.Message));
             Assert.Equal("fb-comments-friend", facebook.ReadComments(post)[1].From.Name);
+            // Local authentication values go in place of the component's.
+            string third = facebook.CreateComment(post, "third", new Dictionary<string, string> { { "access_token", friend.Authenticator.GetValues("access_token") } });
+            Assert.Equal("fb-comments-friend", facebook.ReadComments(post)[0].From.Name);
+            friend.DeleteComment(third);
+            Assert.Throws<OAuthException>(() => facebook.ReadComments(post, new Dictionary<string, string> { { "access_token", "not-issued" } }));
             Assert.True(friend.Like(post));
             Assert.Equal(friend.UserProfile.Id, facebook.ReadLikes(post).Single().Id);
 

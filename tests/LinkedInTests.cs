@@ -74,6 +74,8 @@ namespace BRIRENEX.Tests
             Assert.Equal(new[] { "Grace", "Alan", "Ada" }, names());
             updates.Prior();
             Assert.Equal(new[] { "Grace", "Alan" }, names());
+            // A reply without values is an empty list.
+            Assert.Empty(linkedIn.GetUpdateList(updateType: NetworkUpdateType.Recommendations));
         }
 
         [Fact]

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using BRIRENEX.Cloud.MyCloudData;
 using BRIRENEX.Cloud.MyCloudData.Entities;
 using BRIRENEX.Cloud.MyCloudData.Entities.Enumerations;
@@ -112,6 +114,7 @@ namespace BRIRENEX.Tests
             meta.AddOrUpdateField("age", MyCloudDataFieldDataType.Integer);
             meta.Fields.Remove(meta.GetField("note"));
             table.SaveMetaData();
+            meta.Save();
 
             MyCloudDataTableMetaData saved = db.GetTableMetaData(table.TableId);
             Assert.Equal(new[] { "fullname", "age", "kind" }, saved.Fields.Select(f => f.FieldName));
@@ -294,10 +297,22 @@ namespace BRIRENEX.Tests
         [Fact]
         public void SchemaWithBlankSettingsIsRead()
         {
-            MyCloudDataTableMetaData meta = new MyCloudDataMetaDataSerializer().Parse(1,
-                "[{\"column_name\":\"_ID\",\"data_type\":\"bigint\"},{\"column_name\":\"a\",\"data_type\":\"int\",\"fieldtypedfield\":null," +
-                "\"fieldtypedvalues\":null},{\"column_name\":\"b\",\"data_type\":\"nvarchar\",\"fieldtypedfield\":\" \"}]");
+            // Limits are read with a dot as the decimal separator whatever the machine's culture.
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            MyCloudDataTableMetaData meta;
+            try
+            {
+                meta = new MyCloudDataMetaDataSerializer().Parse(1,
+                    "[{\"column_name\":\"_ID\",\"data_type\":\"bigint\"},{\"column_name\":\"a\",\"data_type\":\"int\",\"fieldtypedfield\":null," +
+                    "\"fieldtypedvalues\":null,\"fieldmin\":\"1.5\",\"fieldmax\":2.5},{\"column_name\":\"b\",\"data_type\":\"nvarchar\",\"fieldtypedfield\":\" \"}]");
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
             Assert.Equal(new[] { "a", "b" }, meta.Fields.Select(f => f.FieldName));
+            Assert.Equal(new float?[] { 1.5f, 2.5f }, new[] { meta.GetField("a").Minimum, meta.GetField("a").Maximum });
             Assert.Null(meta.GetField("a").TypedFieldType);
             Assert.Empty(meta.GetField("a").TypedValues);
         }

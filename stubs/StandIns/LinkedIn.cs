@@ -431,7 +431,7 @@ namespace StandIns
         {
             int start = Number(request, "start", 0);
             int count = Number(request, "count", Math.Max(items.Count - start, 0));
-            return Json.Object("_total", items.Count, "_start", start, "_count", count, "values", Json.Array(items.Skip(start).Take(count)));
+            return items.Count == 0 ? Json.Object("_total", 0) : Json.Object("_total", items.Count, "_start", start, "_count", count, "values", Json.Array(items.Skip(start).Take(count)));
         }
 
         private static int Number(StandInRequest request, string name, int fallback)

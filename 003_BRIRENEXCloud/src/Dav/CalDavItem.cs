@@ -229,7 +229,7 @@ namespace BRIRENEX.Cloud.Dav
                                                                     break;
                                                                 case "getlastmodified":
                                                                     {
-                                                                        item.LastModifiedDateTime = string.IsNullOrEmpty(xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].ChildNodes[o].ChildNodes[p].InnerText) ? (System.DateTime?)null : System.Convert.ToDateTime(xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].ChildNodes[o].ChildNodes[p].InnerText);
+                                                                        item.LastModifiedDateTime = string.IsNullOrEmpty(xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].ChildNodes[o].ChildNodes[p].InnerText) ? (System.DateTime?)null : System.Convert.ToDateTime(xmlitem.DocumentElement.ChildNodes[j].ChildNodes[l].ChildNodes[o].ChildNodes[p].InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                                     }
                                                                     break;
                                                                 case "displayname":

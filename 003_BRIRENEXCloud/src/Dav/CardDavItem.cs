@@ -214,7 +214,7 @@ namespace BRIRENEX.Cloud.Dav
                                                                             .ChildNodes[l]
                                                                             .ChildNodes[o]
                                                                             .ChildNodes[p]
-                                                                            .InnerText);
+                                                                            .InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                             }
                                                             break;
                                                         case "displayname":

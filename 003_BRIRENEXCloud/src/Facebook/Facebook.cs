@@ -743,7 +743,14 @@ namespace BRIRENEX.Cloud.Facebook
             HttpRequestInfo requestInfo = new HttpRequestInfo();
             requestInfo.ContentRequestParameters = requestParameters;
             requestInfo.ContentType = contentType;
-            VariableSlot id = JsonComponentUtil.LoadFromJson<VariableSlot>(Post(url, null, requestInfo));
+            // Local authentication values (e.g. a page's access token) go in place of the component's.
+            if (localAuthenticationValues != null)
+                foreach (var pair in localAuthenticationValues)
+                    requestParameters[pair.Key] = pair.Value;
+            requestInfo.DontSendAuthorization = localAuthenticationValues != null;
+            if (requestInfo.DontSendAuthorization)
+                requestInfo.ContentType = contentType ?? requestParameters.ContentType;
+            VariableSlot id = JsonComponentUtil.LoadFromJson<VariableSlot>(Post(url, requestInfo.DontSendAuthorization ? requestParameters.Text : null, requestInfo));
             return id.ExternalHttpIp;
         }
 
@@ -769,7 +776,7 @@ namespace BRIRENEX.Cloud.Facebook
 
             RequestParameters requestParameters = new RequestParameters();
             requestParameters["message"] = message;
-            return CreateRequestAndGetId(Facebook.ApiBase + "/" + objectId + @"/comments", requestParameters,null);
+            return CreateRequestAndGetId(Facebook.ApiBase + "/" + objectId + @"/comments", requestParameters,localAuthenticationValues);
         }
 
         public CommentCollection ReadComments(string objectId, Dictionary<string, string> localAuthenticationValues = null)
@@ -1131,7 +1138,11 @@ namespace BRIRENEX.Cloud.Facebook
             
             if (!url.Contains("?limit=") && !url.Contains("&limit="))
                 url += (url.Contains("?") ? "&" : "?") + "limit=" + DefaultPageCount;
-            FacebookDataObject<T> response = JsonComponentUtil.LoadFromJson<FacebookDataObject<T>>(Get(url));
+            // Local authentication values (e.g. a page's access token) go in place of the component's.
+            if (localAuthenticationValues != null)
+                foreach (var pair in localAuthenticationValues)
+                    url += "&" + pair.Key + "=" + Uri.EscapeDataString(pair.Value);
+            FacebookDataObject<T> response = JsonComponentUtil.LoadFromJson<FacebookDataObject<T>>(Get(url, new HttpRequestInfo { DontSendAuthorization = localAuthenticationValues != null }));
 
             CheckForError<T>(response);
 

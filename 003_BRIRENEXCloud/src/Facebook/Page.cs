@@ -147,7 +147,7 @@ namespace BRIRENEX.Cloud.Facebook
         [DataMember(Name = "events")]
         public EventCollection Events => (events = events.LoadedFromServer ? events : ReadEvents());
 
-        [DataMember(Name = "checkins")]
+        [IgnoreDataMember]
         public CheckinCollection Checkins => (checkins = checkins.LoadedFromServer ? checkins : ReadCheckins());
 
         [DataMember(Name = "admins")]

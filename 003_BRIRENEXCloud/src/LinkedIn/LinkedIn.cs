@@ -282,7 +282,7 @@ namespace BRIRENEX.Cloud.LinkedIn
         /// Loads the values wrapped in a LinkedIn response.
         /// </summary>
         /// <param name="json">json received from the service</param>
-        protected T LoadFromJson<T>(string json) where T : class
+        protected T LoadFromJson<T>(string json) where T : class, new()
         {
            // Unwraps the values envelope: the reply is parsed as LinkedinValues<T> with this
            // component as parent, and only Values is returned, so any paging totals in the
@@ -399,8 +399,8 @@ namespace BRIRENEX.Cloud.LinkedIn
             if (showHiddenMembers != null)
                 requestParameters["show-hidden-members"] = showHiddenMembers.ToString().ToLower();
 
-            // The reply is unwrapped without a parent; the collection receives this component as
-            // Parent only when the envelope carried values.
+            // The reply is unwrapped without a parent; the collection then receives this component
+            // as Parent.
             LinkedinValues<UpdateContentCollection> updateListLinkedInCursrored =
                 JsonComponentUtil.LoadFromJson<LinkedinValues<UpdateContentCollection>>(Get(ApiBase + "/people/" + userId + "/network/updates?" + requestParameters.Text), null);
 
@@ -1288,8 +1288,7 @@ namespace BRIRENEX.Cloud.LinkedIn
 
             LinkedinValues<PersonCollection> connectionCollection =
                 JsonComponentUtil.LoadFromJson<LinkedinValues<PersonCollection>>(Get(ApiBase + "/people/" + memberId + "/connections?" + requestParameters.Text), this);
-            // AppendPaging runs before Parent is set. Both use connectionCollection.Values, so the
-            // reply must contain values.
+            // AppendPaging runs before Parent is set. Both use connectionCollection.Values.
             AppendPaging(connectionCollection.Values, ApiBase + "/people/" + memberId + "/connections?" + requestParameters.Text, connectionCollection.ResultStart, connectionCollection.ResultCount, connectionCollection.Total);            
             ((ICloudComponent)connectionCollection.Values).Parent = this;
             return connectionCollection.Values;

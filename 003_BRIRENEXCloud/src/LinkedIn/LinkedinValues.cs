@@ -8,9 +8,10 @@ using BRIRENEX.Cloud.Base;
 namespace BRIRENEX.Cloud.LinkedIn
 {
     [DataContract]
-    public class LinkedinValues<T> : ICloudComponent where T : class
+    public class LinkedinValues<T> : ICloudComponent where T : class, new()
     {
         private object _parent;
+        private T values;
 
         [DataMember(Name = "_total")]
         public uint? Total { get; set; }
@@ -21,8 +22,9 @@ namespace BRIRENEX.Cloud.LinkedIn
         [DataMember(Name = "_count")]
         public uint? ResultCount { get; set; }
 
+        // A reply without "values" (an empty list) gives an empty T.
         [DataMember(Name = "values")]
-        public T Values { get; set; }
+        public T Values { get { return values = values ?? new T(); } set { values = value; } }
 
         public object Parent
         {

@@ -58,7 +58,7 @@ namespace BRIRENEX.Cloud.LinkedIn
         /*! \brief	Return the job function in which this position is. */
 
         [DataMember(Name = "job-functions")]
-        public bool JobFunctions { get; set; }
+        public CodeNNameCollection JobFunctions { get; set; }
 
         /*! \brief	Level of experience the position requires. This parameter can be one of the following: entry-level, experienced, director, executive, other. */
 

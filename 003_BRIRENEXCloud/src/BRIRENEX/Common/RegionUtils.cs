@@ -284,7 +284,7 @@ namespace BRIRENEX.Common
         public static string[] OlsonTimeZ = new string[]
         {
             "Pacific/Apia", "-11", "Samoa Standard Time", "(UTC-11:00) Samoa",
-            "Pacific/Midway", "-11", "Hawaiian Standard Time", "(UTC-10:00) Hawaii",
+            "Pacific/Midway", "-11", "UTC-11", "(UTC-11:00) Coordinated Universal Time-11",
             "Pacific/Niue", "-11", "Samoa Standard Time", "(UTC-11:00) Samoa",
             "Pacific/Pago_Pago", "-11", "Samoa Standard Time", "(UTC-11:00) Samoa",
             "America/Adak", "-10", "Hawaiian Standard Time", "(UTC-10:00) Hawaii",

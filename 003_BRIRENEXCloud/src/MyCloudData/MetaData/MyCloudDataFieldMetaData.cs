@@ -51,7 +51,7 @@ namespace BRIRENEX.Cloud.MyCloudData.MetaData
         /// <summary>
         /// The original name is the value of the programatically created names, it's used in <see cref="BRIRENEX.Cloud.MyCloudData.MetaData.MyCloudDataTableMetaData.Save"/> in order to Update the metadata.
         /// </summary>
-        public string OriginalFieldName { get; private set; }
+        public string OriginalFieldName { get; internal set; }
         /// <summary>
         /// Data Type for the field, it's mandatory, it can't be <see cref="MyCloudDataFieldDataType.Unknown"/>
         /// </summary>

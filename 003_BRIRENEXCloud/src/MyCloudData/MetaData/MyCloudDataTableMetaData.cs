@@ -123,6 +123,8 @@ namespace BRIRENEX.Cloud.MyCloudData.MetaData
 
                 }
             }
+            foreach (var field in newFieldCollection)
+                field.OriginalFieldName = field.FieldName;
             MetaDataCacheManager.ResetManagerMetaDataTable(TableId);
         }
         #endregion

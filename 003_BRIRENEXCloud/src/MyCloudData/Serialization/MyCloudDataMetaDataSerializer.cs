@@ -280,11 +280,11 @@ namespace BRIRENEX.Cloud.MyCloudData.Serialization
             }
 
             // Any non-null value is tried through its text, so a boxed int 3 becomes "3" and then
-            // 3f; parsing uses the current culture's decimal and group separators.
+            // 3f; text and parsing use the invariant culture, so a dot is always the decimal separator.
             if (input != null && !string.IsNullOrWhiteSpace(input.ToString()))
             {
                 float result;
-                if (float.TryParse(input.ToString(), out result))
+                if (float.TryParse(Convert.ToString(input, CultureInfo.InvariantCulture), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
                 {
                     return result;
                 }
